@@ -21,6 +21,61 @@ namespace torneTec.ModelDesk.PlotManager
         internal static IDictionary<string, IFrameCommandImpl> Commands { get; } =
             new Dictionary<string, IFrameCommandImpl> ();
 
+        #region Command identifiers
+
+        // The identifiers that the commands are bound and dispatched by; the strings are those of Command.
+        internal const string ActivateCommandID = Command.ID_CONFIGURATION_ACTIVATE_FROM_POOL;
+        internal const string Add1x1LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_1X1;
+        internal const string Add1x2LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_1X2;
+        internal const string Add2x1LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_2X1;
+        internal const string Add2x2LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_2X2;
+        internal const string AddCaptureFromPoolCommandID = Command.ID_MEASUREMENTS_ADD_REFERENCE_FROM_POOL;
+        internal const string AddLayoutCommandID = Command.ID_RIBBONMENU_ADD_LAYOUT;
+        internal const string AddReferenceCommandID = Command.ID_LAYOUTS_ADD_REFERENCE_FROM_POOL;
+        internal const string AddStartTriggerCommandID = Command.ID_RIBBONMENU_ADD_START_TRIGGER;
+        internal const string AddStartTriggerFromPoolCommandID = Command.ID_TRIGGER_START_ADD_REFERENCE_FROM_POOL;
+        internal const string AddStopTriggerCommandID = Command.ID_RIBBONMENU_ADD_STOP_TRIGGER;
+        internal const string AddStopTriggerFromPoolCommandID = Command.ID_TRIGGER_STOP_ADD_REFERENCE_FROM_POOL;
+        internal const string CloseConfigurationCommandID = Command.ID_CONFIGURATION_CLOSE;
+        internal const string CloseLayoutCommandID = Command.ID_LAYOUT_CLOSE;
+        internal const string CloseMeasurementCommandID = Command.ID_MEASUREMENT_CLOSE;
+        internal const string ContextMenuAdd1x1LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_1X1_CONTEXT_MENU;
+        internal const string ContextMenuAdd1x2LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_1X2_CONTEXT_MENU;
+        internal const string ContextMenuAdd2x1LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_2X1_CONTEXT_MENU;
+        internal const string ContextMenuAdd2x2LayoutCommandID = Command.ID_LAYOUTS_ADD_NEW_2X2_CONTEXT_MENU;
+        internal const string HideLayoutGridCommandID = Command.ID_LAYOUT_GRID_HIDE;
+        internal const string NewCommandID = Command.ID_CONFIGURATION_NEW;
+        internal const string NewStartTriggerCommandID = Command.ID_TRIGGER_START_NEW;
+        internal const string NewStopTriggerCommandID = Command.ID_TRIGGER_STOP_NEW;
+        internal const string OpenActiveCommandID = Command.ID_CONFIGURATION_OPEN;
+        internal const string OpenLayoutCommandID = Command.ID_LAYOUT_OPEN;
+        internal const string OpenMeasurementCommandID = Command.ID_MEASUREMENT_OPEN;
+        internal const string RemoveConfigurationCommandID = Command.ID_CONFIGURATION_REMOVE;
+        internal const string RemoveLayoutCommandID = Command.ID_LAYOUT_REMOVE;
+        internal const string RemoveMeasurementCommandID = Command.ID_MEASUREMENT_REMOVE;
+        internal const string RemoveStartTriggerCommandID = Command.ID_TRIGGER_START_REMOVE;
+        internal const string RemoveStopTriggerCommandID = Command.ID_TRIGGER_STOP_REMOVE;
+        internal const string SaveCaptureCommandID = Command.ID_MEASUREMENTS_SAVE_RESULTS;
+        internal const string SaveCommandID = Command.ID_CONFIGURATION_SAVE;
+        internal const string SaveConfigurationAsCommandID = Command.ID_CONFIGURATION_SAVE_AS;
+        internal const string SaveLayoutAsCommandID = Command.ID_LAYOUT_SAVE_AS;
+        internal const string SaveLayoutCommandID = Command.ID_LAYOUT_SAVE;
+        internal const string SaveStartTriggerAsCommandID = Command.ID_TRIGGER_START_SAVE_AS;
+        internal const string SaveStartTriggerCommandID = Command.ID_TRIGGER_START_SAVE;
+        internal const string SaveStopTriggerAsCommandID = Command.ID_TRIGGER_STOP_SAVE_AS;
+        internal const string SaveStopTriggerCommandID = Command.ID_TRIGGER_STOP_SAVE;
+        internal const string ShowConfigurationPropertiesCommandID = Command.ID_CONFIGURATION_PROPERTIES;
+        internal const string ShowLayoutCommandID = Command.ID_LAYOUT_SHOW;
+        internal const string ShowLayoutGridCommandID = Command.ID_LAYOUT_GRID_SHOW;
+        internal const string ShowMeasurementConfigurationCommandID = Command.ID_MEASUREMENT_CONFIGURATION;
+        internal const string ShowStartPropertiesCommandID = Command.ID_TRIGGER_START_PROPERTIES;
+        internal const string ShowStopPropertiesCommandID = Command.ID_TRIGGER_STOP_PROPERTIES;
+        internal const string StartPlottingCommandID = Command.ID_PLOTTING_START;
+        internal const string StopPlottingCommandID = Command.ID_PLOTTING_STOP;
+        internal const string TriggerLoggingCommandID = Command.ID_TRIGGER_LOG;
+
+        #endregion
+
         #region Methods and internal events
 
         /// <summary>

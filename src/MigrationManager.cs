@@ -9,7 +9,7 @@ namespace torneTec.ModelDesk.PlotManager
     using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
     using ProjectMigrationInterfacesLib;
 
-    public class MigrationManager
+    public class MigrationManager : IMigrationManager
     {
         private readonly List<BaseMigrator> migrators;
         private IMessageWrapperExt messageManager;

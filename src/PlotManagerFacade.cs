@@ -1,7 +1,6 @@
 using System;
 using torneTec.Common.FrameComponent;
 using torneTec.ModelDesk.BaseLibraries.AbstractionProvider.Factories;
-using torneTec.ModelDesk.BaseLibraries.CommonUtils;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.BaseLibraries.ProjectAccess;
 using torneTec.ModelDesk.ModelDeskNXFrameAccess;
@@ -20,7 +19,6 @@ using torneTec.ModelDesk.PlotManagerInterfaces.DataSupply;
 using torneTec.ModelDesk.PlotManagerInterfaces.Factories;
 using torneTec.Scenario.Algorithms.FactoryManager.Interfaces;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.Interfaces;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 using Messages = torneTec.ModelDesk.PlotManager.Messages;
@@ -58,7 +56,7 @@ namespace torneTec.ModelDesk.PlotManager
     /// <summary>
     /// local reference to signal selector view.
     /// </summary>
-    private SignalSelectorView signalSelectorView;
+    private ISignalSelector signalSelectorView;
 
     /// <summary>
     /// Instance of the simulation controller.
@@ -176,7 +174,10 @@ namespace torneTec.ModelDesk.PlotManager
       FillFactoryManager();
       messageManager = new PlotManagerMessages.MessageManager();
       ThreadInvoker.Init();
+#if WPF_HOST
+      // The Signal Selector is WPF: it exists only on a host with WPF.
       signalSelectorView = new SignalSelectorView();
+#endif
       // Must exist before ConnectEvents at the end of Initialize subscribes to it. Uninitialize
       // also relies on it still being set when DisconnectEvents runs first.
       projectManagerEvents = new ProjectManagerEvents();

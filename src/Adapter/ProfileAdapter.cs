@@ -2,7 +2,6 @@ using System;
 
 using torneTec.Common.Configuration;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
-using torneTec.ModelDesk.BaseLibraries.ProfileStore;
 using torneTec.ModelDesk.PlotManager.Properties;
 
 namespace torneTec.ModelDesk.PlotManager.Adapter

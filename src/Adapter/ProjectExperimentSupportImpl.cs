@@ -6,7 +6,6 @@ using torneTec.Common.Serialization;
 using torneTec.Common.DataTypes;
 using torneTec.Common.ComBase;
 using torneTec.ProjectExperimentInternalLib5;
-using torneTec.ProjectExperimentInternalLib5.Scenario;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.MessageHandler;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;

@@ -40,7 +40,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
         private IDataAcquisitionManager dataAcquisitionManager;
         private ActivePlottingAutomation automation;
         private IMessageWrapperExt messageManager;
-        private SignalSelectorView signalSelectorView;
+        private ISignalSelector signalSelectorView;
 
         #endregion
 
@@ -56,7 +56,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                                           ITriggerSerializer triggerSerializer,
                                           IMDLDParametrizationAdapter parametrizationAdapter,
                                           IDataAcquisitionManager dataAcquisitionManager, TriggerEditControl triggerEditControl,
-                                          ProjectManagerEvents projectManagerEvents, SignalSelectorView signalSelectorView)
+                                          ProjectManagerEvents projectManagerEvents, ISignalSelector signalSelectorView)
         {
             this.messageManager = messageManager;
             this.projectManagerAdapter = projectManagerAdapter;

@@ -1,6 +1,5 @@
 using torneTec.ModelDesk.PlotManager.Serialization;
 using torneTec.ModelDesk.PlotManagerInterfaces;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.Interfaces;
 
 namespace torneTec.ModelDesk.PlotManager.Factories
 {

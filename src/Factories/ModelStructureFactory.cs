@@ -2,7 +2,6 @@ namespace torneTec.ModelDesk.PlotManager.Factories
 {
     using torneTec.ModelDesk.PlotManager.Model;
     using torneTec.ModelDesk.PlotManagerInterfaces;
-    using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.Interfaces;
 
     /// <summary>
     /// The model structure factory class.

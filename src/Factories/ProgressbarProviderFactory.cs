@@ -2,7 +2,6 @@ namespace torneTec.ModelDesk.PlotManager.Factories
 {
     using torneTec.ModelDesk.BaseLibraries.FrameSupport;
     using torneTec.ModelDesk.PlotManagerInterfaces.Factories;
-    using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.Interfaces;
 
     /// <summary>
     /// This factory instantiate a IProgressbarProvider depending on the

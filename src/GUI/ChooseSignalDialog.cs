@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 
-using torneTec.ModelDesk.Sim.Instrumentation.ArraysAndPlots.PlotManager;
 using DevExpress.XtraTreeList.Columns;
 
 using PMI = torneTec.ModelDesk.PlotManagerInterfaces;
@@ -292,7 +291,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             // Returns false for an empty list. Otherwise it stops at the first match under
             // SignalEqualityComparer.
             bool isContained = false;
-            Measurements.SignalEqualityComparer SignalComparer = new Measurements.SignalEqualityComparer();
+            Utils.SignalEqualityComparer SignalComparer = new Utils.SignalEqualityComparer();
 
             foreach (PMI.ISignal availsignal in signalList)
             {

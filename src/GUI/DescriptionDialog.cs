@@ -1,6 +1,6 @@
 using torneTec.Common.MessageHandler;
-using torneTec.MDLDProjectManagerInternalLib;
-using torneTec.Messages;
+using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
+using torneTec.ModelDesk.PlotManager.Messages;
 using torneTec.ModelDesk.PlotManager.Adapter;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using System;
@@ -175,7 +175,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
             // Only the last name part and the extension come from the user; the helper chooses the
             // directory.
-            filePath = this.m_SerializationHelper.GenerateAbsoluteFilePath(fileType, name, extension, DSScopeType.Local);
+            filePath = this.m_SerializationHelper.GenerateAbsoluteFilePath(fileType, name, extension, ScopeType.Local);
             if (File.Exists(filePath))
             {
 

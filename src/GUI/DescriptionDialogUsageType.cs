@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 
-using torneTec.ModelDesk.XDeskAccess.Internal;
-using torneTec.ModelDesk.XDeskLayouter;
 
 using DevExpress.XtraPrinting.Native;
 using torneTec.ModelDesk.PlotManager.Adapter;

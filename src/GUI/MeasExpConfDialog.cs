@@ -58,7 +58,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
                 // ------------------------------------
                 // roads
-                foreach (string item in m_projectManagerAdapter.GetAvailableObjects(ScopeType.eExperimentScope, ExperimentContentType.eRoadCatalog, ExperimentActivationOptions.IgnoreErrors_Silent))
+                foreach (string item in m_projectManagerAdapter.GetAvailableObjects(ScopeType.eExperimentScope, ExperimentContentType.eRoadCatalog, (int)ExperimentActivationOptions.IgnoreErrors_Silent))
                 {
                     comboBoxRoads.Items.Add(item);
                 }
@@ -73,7 +73,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
                 // ------------------------------------
                 // traffic scenarios
-                foreach (string item in m_projectManagerAdapter.GetAvailableObjects(ScopeType.eExperimentScope, ExperimentContentType.eTrafficScenario, ExperimentActivationOptions.IgnoreErrors_Silent))
+                foreach (string item in m_projectManagerAdapter.GetAvailableObjects(ScopeType.eExperimentScope, ExperimentContentType.eTrafficScenario, (int)ExperimentActivationOptions.IgnoreErrors_Silent))
                 {
                     // Scenarios are listed by file name only, so "dir/City.xml" shows as
                     // "City.xml" and matches the active scenario's file name.
@@ -87,7 +87,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
                 // ------------------------------------
                 // parameterset
-                foreach (string item in m_projectManagerAdapter.GetAvailableObjects(ScopeType.eExecutionScope, ExperimentContentType.eParameterSet, ExperimentActivationOptions.IgnoreErrors_Silent))
+                foreach (string item in m_projectManagerAdapter.GetAvailableObjects(ScopeType.eExecutionScope, ExperimentContentType.eParameterSet, (int)ExperimentActivationOptions.IgnoreErrors_Silent))
                 {
                     comboBoxParameterSets.Items.Add(item);
                 }

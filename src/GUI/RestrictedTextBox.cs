@@ -4,7 +4,6 @@ namespace torneTec.ModelDesk.PlotManager.GUI
     using System.Linq;
     using System.IO;
 
-    using ScenarioCoreUtilsInterfaces;
     using System.Windows.Forms;
 
     /// <summary>

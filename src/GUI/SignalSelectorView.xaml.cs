@@ -6,9 +6,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
     using torneTec.ModelDesk.PlotManagerInterfaces;
     using torneTec.Common.FrameComponent;
-    using torneTec.ModelDesk.PlotManager.Controller;
     using System;
-    using torneTec.ModelDesk.PlotManagerInterfaces.PlotTypes;
     using global::DevExpress.Xpf.Grid;
     using System.Linq;
     using torneTec.Visualization.Layouter;
@@ -18,7 +16,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
     /// <summary>
     /// A WPF view used to show the Plotmanager's signalselector
     /// </summary>
-    public partial class SignalSelectorView : UserControl, IToolWindow, IWindow, System.IDisposable
+    public partial class SignalSelectorView : UserControl, IToolWindow, IWindow, System.IDisposable, ISignalSelector
     {
         #region Constructors
 

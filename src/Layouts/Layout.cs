@@ -11,7 +11,6 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
     using torneTec.Common.Configuration;
     using torneTec.Common.FrameComponent;
     using torneTec.Common.MessageHandler;
-    using torneTec.ModelDesk.Base.FrameSupport;
     using torneTec.ModelDesk.BaseLibraries.FrameSupport;
     using torneTec.ModelDesk.PlotManager.Instruments;
     using torneTec.ModelDesk.PlotManager.Messages;

@@ -24,7 +24,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
     {
         #region Fields
 
-        private SignalSelectorView signalSeclectorView = null;
+        private ISignalSelector signalSeclectorView = null;
         private ISerializationHelper serializationHelper = null;
         private IMessageWrapperExt messageWrapper = null;
         private List<IMeasurement> measurements = null;
@@ -59,7 +59,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
 
         #region Constructor
 
-        public MeasurementManager(IMDLDProjectManagerAdapter mdldProjectManagerAdapter, SignalSelectorView signalSelectorView, ISerializationHelper serializationHelper, IMessageWrapperExt messageWrapper,
+        public MeasurementManager(IMDLDProjectManagerAdapter mdldProjectManagerAdapter, ISignalSelector signalSelectorView, ISerializationHelper serializationHelper, IMessageWrapperExt messageWrapper,
                                                                         IRestrictedFileDialogProvider restictedFileDialogProvider, IMDLDParametrizationAdapter parametrizationAdapter)
         {
             projectManagerAdapter = mdldProjectManagerAdapter;
@@ -572,7 +572,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 retVal = measurement.Close(options);
                 if (retVal)
                 {
-                    signalSeclectorView.Remove(measurement);
+                    signalSeclectorView?.Remove(measurement);
                     if (MeasurementRemoved != null)
                     {
                         MeasurementRemoved(measurement);
@@ -645,7 +645,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 // open. The message group is always closed in finally.
                 if (measurement.Open())
                 {
-                    signalSeclectorView.New(measurement);
+                    signalSeclectorView?.New(measurement);
 
                     retVal = true;
                     measurement.OnSignalAdded += OnSignalAddedEventSink;

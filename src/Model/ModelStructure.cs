@@ -4,7 +4,9 @@ using torneTec.Common.MessageHandler;
 using Measurements;
 using Messages;
 using PlotManagerInterfaces;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Xml.XPath;
 
 /// <summary>

@@ -1,5 +1,6 @@
 namespace torneTec.ModelDesk.PlotManager.Model;
 
+using System;
 using torneTec.Common.MessageHandler;
 using Measurements;
 using Messages;

@@ -11,7 +11,7 @@ namespace ProjectMigrationInterfacesLib
     /// InterfaceType 1 is InterfaceIsIUnknown, so calls go through the vtable in declared order and
     /// members must not be reordered or removed.
     /// </summary>
-    [ComImport, InterfaceType((short) 1), TypeIdentifier, Guid("2E2AF44A-3256-4F8F-8704-C2740984C275")]
+    [ComImport, InterfaceType((short) 1), Guid("2E2AF44A-3256-4F8F-8704-C2740984C275")]
     public interface IDsMigrationSupportEvents
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -24,7 +24,7 @@ namespace ProjectMigrationInterfacesLib
         void EndMigrationStep();
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("83CE458F-D697-4B09-9546-E8D95E7298B8"), TypeIdentifier]
+    [ComImport, InterfaceType((short) 1), Guid("83CE458F-D697-4B09-9546-E8D95E7298B8")]
     public interface IDsMigrationSupportInfo
     {
         /// <summary>
@@ -39,14 +39,14 @@ namespace ProjectMigrationInterfacesLib
         string LogFilePath { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("5196B811-4228-4965-BD1D-32712F349CA7"), TypeIdentifier]
+    [ComImport, InterfaceType((short) 1), Guid("5196B811-4228-4965-BD1D-32712F349CA7")]
     public interface IDsProductInfo
     {
         [DispId(0x60010000)]
         IDsVersionSteps ProductVersionHistory { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [ComImport, InterfaceType((short) 1), TypeIdentifier, Guid("04EC3321-7E23-4EE1-9002-C303C0969067")]
+    [ComImport, InterfaceType((short) 1), Guid("04EC3321-7E23-4EE1-9002-C303C0969067")]
     public interface IDsVersion
     {
         /// <summary>
@@ -73,7 +73,7 @@ namespace ProjectMigrationInterfacesLib
         bool Equals([In, MarshalAs(UnmanagedType.Interface)] IDsVersion pOther);
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("D451CAC7-5CD9-4B7C-97B9-5FF3B2A6EC1D"), TypeIdentifier]
+    [ComImport, InterfaceType((short) 1), Guid("D451CAC7-5CD9-4B7C-97B9-5FF3B2A6EC1D")]
     public interface IDsVersionStep
     {
         [DispId(0x60010000)]
@@ -86,7 +86,7 @@ namespace ProjectMigrationInterfacesLib
     /// DefaultMember Item lets late-bound callers index the collection directly, and DispId 0 marks
     /// Item as the default member.
     /// </summary>
-    [ComImport, Guid("3A4BEBE2-2CA3-4A9E-AF4C-70E3724B74B4"), TypeIdentifier, DefaultMember("Item")]
+    [ComImport, Guid("3A4BEBE2-2CA3-4A9E-AF4C-70E3724B74B4"), DefaultMember("Item")]
     public interface IDsVersionSteps : IEnumerable
     {
         [MethodImpl(MethodImplOptions.InternalCall)][return: MarshalAs(UnmanagedType.Interface)]
@@ -102,5 +102,31 @@ namespace ProjectMigrationInterfacesLib
         [DispId(-4)]
         [return: MarshalAs(UnmanagedType.CustomMarshaler, MarshalType="System.Runtime.InteropServices.CustomMarshalers.EnumeratorToEnumVariantMarshaler, CustomMarshalers, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
         IEnumerator GetEnumerator();
+    }
+
+    /// <summary>
+    /// Implemented by a component whose files take part in the migration of a project.
+    /// </summary>
+    public interface IDsMigrationSupport
+    {
+        IDsMigrationStatusInfo GetStatusInfo(IDsVersionSteps VersionSteps);
+        IDsMigrationStepInfo GetStepInfo(IDsVersionStep VersionStep);
+        bool MigrateAll(IDsMigrationSupportInfo info);
+    }
+
+    /// <summary>
+    /// Whether a component's files need a migration and whether it can be done.
+    /// </summary>
+    public interface IDsMigrationStatusInfo
+    {
+        bool MigrationRequired { get; set; }
+        bool ReadyForMigration { get; set; }
+    }
+
+    /// <summary>
+    /// What a component reports about one migration step.
+    /// </summary>
+    public interface IDsMigrationStepInfo
+    {
     }
 }

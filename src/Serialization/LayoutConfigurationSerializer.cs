@@ -3,7 +3,6 @@ using System.Xml;
 using System.IO;
 using System.Collections.Generic;
 using torneTec.Common.MessageHandler;
-using torneTec.ModelDesk.PlotManager.Extensions;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core;
 using torneTec.ModelDesk.PlotManagerInterfaces;
@@ -67,7 +66,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                     this.messageWrapper.MessageDisplayType = MessageDisplayType.NoDialogsDuringSerialization;
                     if (xmlFileName.Trim() != String.Empty)
                     {
-                        IFileInfoWrapper fileInfo = FactoryManager.FactoryManager.Instance.GetFactory<IFileInfoWrapperFactory>().Create(xmlFileName);
+                        IFileInfoWrapper fileInfo = torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.FactoryManager.Instance.GetFactory<IFileInfoWrapperFactory>().Create(xmlFileName);
                         if (fileInfo.Exists)
                         {
                             XmlDocument xmlDocument;
@@ -288,12 +287,12 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 
             // An existing file is left untouched and false is returned unless overwriting is
             // allowed.
-            if(FactoryManager.FactoryManager.Instance.GetFactory<IFileWrapperHolder>().Instance.Exists(filePathWithName) && !allowOverwrite)
+            if(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.FactoryManager.Instance.GetFactory<IFileWrapperHolder>().Instance.Exists(filePathWithName) && !allowOverwrite)
             {
                 return false;
             }
 
-            IFileInfoWrapper fileInfo = FactoryManager.FactoryManager.Instance.GetFactory<IFileInfoWrapperFactory>().Create(filePathWithName);
+            IFileInfoWrapper fileInfo = torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.FactoryManager.Instance.GetFactory<IFileInfoWrapperFactory>().Create(filePathWithName);
 
             if (!fileInfo.DirectoryExists)
             {
@@ -308,7 +307,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 //setup the XML writer
                 XmlWriterSettings xmlSettings = new XmlWriterSettings();
                 xmlSettings.Indent = true;
-                IXmlWriterWrapper xmlWriter = FactoryManager.FactoryManager.Instance.GetFactory<IXmlWriterWrapperFactory>().Create(filePathWithName ,xmlSettings);
+                IXmlWriterWrapper xmlWriter = torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.FactoryManager.Instance.GetFactory<IXmlWriterWrapperFactory>().Create(filePathWithName ,xmlSettings);
 
                 //write the file
                 xmlWriter.WriteStartElement("LayoutConfiguration");

@@ -8,7 +8,6 @@ using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.ModelDesk.PlotManager.Adapter;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 using torneTec.ModelDesk.PlotManager.Measurements;
-using torneTec.ModelDesk.PlotManager.XYPlotterVisu;
 
 namespace torneTec.ModelDesk.PlotManager.Serialization
 {

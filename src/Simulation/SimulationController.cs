@@ -3,7 +3,6 @@ using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.ModelDesk.PlotManager.Measurements;
 using torneTec.ModelDesk.PlotManager.Messages;
 using torneTec.Common.MessageHandler;
-using torneTec.ModelDesk.PlotManager.Exceptions;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 
 namespace torneTec.ModelDesk.PlotManager.Simulation

@@ -5,7 +5,6 @@ using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.MessageHandler;
 using torneTec.ModelDesk.PlotManager.Messages;
 using torneTec.ModelDesk.PlotManager.Measurements;
-using torneTec.ModelDesk.PlotManager.Exceptions;
 using torneTec.ModelDesk.BaseLibraries.Controls;
 using torneTec.ModelDesk.PlotManager.Properties;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;

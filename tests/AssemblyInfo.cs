@@ -1,0 +1,4 @@
+using Xunit;
+
+// Parallel WinForms tests crash Mono.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
