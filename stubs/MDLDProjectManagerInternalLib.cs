@@ -5,12 +5,14 @@ using torneTec.Common.DataTypes;
 
 namespace MDLDProjectManagerInternalLib
 {
+  /// <summary>Properties of a navigator node, as flags of its item.</summary>
   [Flags]
   public enum DsENodeProperties
   {
-    DsNPFlagAlias,
-    npACCESSABLE,
-    npEXPANDED
+    DsNPFlagAlias = 1,
+    /// <summary>The user may work with the node (its commands are offered).</summary>
+    npACCESSABLE = 32,
+    npEXPANDED = 64
   }
 
   public interface IDSExperimentConfiguration

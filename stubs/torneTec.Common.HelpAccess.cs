@@ -1,14 +1,13 @@
-// Stand-in for the host program's torneTec.Common.HelpAccess (declarations the plug-in uses).
-using System;
+// Stand-in for the host program's help (torneTec.Common.HelpAccess): it keeps the topics asked for; there is no
+// help viewer here.
 using System.Collections.Generic;
-using torneTec.Common.DataTypes;
 
 namespace torneTec.Common.HelpAccess
 {
   public interface IHelpManager
   {
-    void DisplayHelp(string empty, int arg1);
-    void DisplayHelp(string empty, int arg1, torneTec.Common.HelpAccess.HelpCommands eContents, int arg3);
+    void DisplayHelp(string helpFile, int topicId);
+    void DisplayHelp(string helpFile, int topicId, HelpCommands command, int windowHandle);
   }
 
   public enum HelpCommands
@@ -16,5 +15,13 @@ namespace torneTec.Common.HelpAccess
     eContents,
     HelpContext,
     Topic
+  }
+
+  /// <summary>The host's help: it records the topics that were asked for.</summary>
+  public class HelpManager : IHelpManager
+  {
+    public List<int> Topics { get; } = new List<int>();
+    public void DisplayHelp(string helpFile, int topicId) { Topics.Add(topicId); }
+    public void DisplayHelp(string helpFile, int topicId, HelpCommands command, int windowHandle) { Topics.Add(topicId); }
   }
 }

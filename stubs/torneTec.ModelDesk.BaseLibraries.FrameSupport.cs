@@ -1,46 +1,73 @@
-// Stand-in for the host program's torneTec.ModelDesk.BaseLibraries.FrameSupport (declarations the plug-in uses).
+// Stand-in for the host program's frame support (torneTec.ModelDesk.BaseLibraries.FrameSupport): the host's services
+// that a component reaches statically, the collection of the host's components, and the progress bar.
 using System;
 using System.Collections.Generic;
-using torneTec.Common.DataTypes;
+using System.Linq;
 
 namespace torneTec.ModelDesk.BaseLibraries.FrameSupport
 {
+  /// <summary>The host's grid of the layouter.</summary>
   public interface IXGrid
   {
     bool IsReadOnly { get; set; }
   }
 
+  /// <summary>The grid setting of the layouter.</summary>
+  public class XGrid : IXGrid
+  {
+    public bool IsReadOnly { get; set; }
+  }
+
+  /// <summary>The host's services; the host (the example, the tests) sets them before it loads the components.</summary>
   public static class ServiceProviderAdapter
   {
     public static torneTec.Common.Configuration.IEnvironmentAccessor EnvironmentAccessor { get; set; }
     public static torneTec.ProjectExperimentInternalLib5.IDSComponentSupport ProjectExperiment { get; set; }
     public static torneTec.Visualization.Layouter.IXDeskLayouter XDeskLayouter { get; set; }
-    public static torneTec.Common.HelpAccess.IHelpManager HelpManager { get; }
-    public static IXGrid XGrid { get; }
+    public static torneTec.Common.HelpAccess.IHelpManager HelpManager { get; set; } = new torneTec.Common.HelpAccess.HelpManager();
+    public static IXGrid XGrid { get; set; } = new XGrid();
   }
 
+  /// <summary>The host's components; GetInterface finds the one that offers an interface.</summary>
   public class ComponentsCollectionAdapter
   {
-    public static ComponentsCollectionAdapter Instance { get; }
-    public T GetInterface<T>() { throw new System.NotImplementedException(); }
-    public torneTec.ModelDesk.ParameterSetSupportInterfaces.Interfaces.IParameterSetSupport ProjectDataSupply { get; set; }
-    public torneTec.ProjectExperimentInternalLib5.IDSProjectManager3 ProjectManager { get; set; }
+    public static ComponentsCollectionAdapter Instance { get; } = new ComponentsCollectionAdapter();
+
+    /// <summary>The host's components (the project manager, the parametrization, other components' data supplies).</summary>
+    public List<object> Components { get; } = new List<object>();
+
+    public T GetInterface<T>() { return Components.OfType<T>().FirstOrDefault(); }
+
+    public torneTec.ProjectExperimentInternalLib5.IDSProjectDataSupply ProjectDataSupply
+    {
+      get { return GetInterface<torneTec.ProjectExperimentInternalLib5.IDSProjectDataSupply>(); }
+    }
+
+    public torneTec.ProjectExperimentInternalLib5.IDSProjectManager3 ProjectManager
+    {
+      get { return GetInterface<torneTec.ProjectExperimentInternalLib5.IDSProjectManager3>(); }
+    }
   }
 
   public interface IProgressBarProvider
   {
-    void ChangeDescription(string iDS_PROGRESS_OPEN_LC_STEP_INIT);
+    void ChangeDescription(string description);
     void CloseProgressbar();
-    void StartNewGlobalProgress(string iDS_PROGRESS_OPEN_LC_TITLE);
-    void Step(int arg0);
+    void StartNewGlobalProgress(string title);
+    void Step(int steps);
   }
 
+  /// <summary>The host's progress bar: it keeps its title, description and position (no window here).</summary>
   public class ProgressBarProvider : IProgressBarProvider
   {
-    public void ChangeDescription(string iDS_PROGRESS_OPEN_LC_STEP_INIT) { throw new System.NotImplementedException(); }
-    public void CloseProgressbar() { throw new System.NotImplementedException(); }
-    public void StartNewGlobalProgress(string iDS_PROGRESS_OPEN_LC_TITLE) { throw new System.NotImplementedException(); }
-    public void Step(int arg0) { throw new System.NotImplementedException(); }
-  }
+    public string Title { get; private set; }
+    public string Description { get; private set; }
+    public int Position { get; private set; }
+    public bool IsOpen { get; private set; }
 
+    public void StartNewGlobalProgress(string title) { Title = title; Position = 0; IsOpen = true; }
+    public void ChangeDescription(string description) { Description = description; }
+    public void Step(int steps) { Position += steps; }
+    public void CloseProgressbar() { IsOpen = false; }
+  }
 }

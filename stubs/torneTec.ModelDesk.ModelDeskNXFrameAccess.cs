@@ -1,12 +1,22 @@
-// Stand-in for the host program's torneTec.ModelDesk.ModelDeskNXFrameAccess (declarations the plug-in uses).
-using System;
+// Stand-in for the host program's component access (torneTec.ModelDesk.ModelDeskNXFrameAccess): components
+// registered by name so that other components find them.
 using System.Collections.Generic;
-using torneTec.Common.DataTypes;
+using torneTec.ModelDesk.ModelDeskNXFrameAccess.Interfaces;
 
 namespace torneTec.ModelDesk.ModelDeskNXFrameAccess
 {
-  public class ModelDeskComponentAccess : torneTec.ModelDesk.ModelDeskNXFrameAccess.Interfaces.IMNXModelDeskComponentAccess
+  public class ModelDeskComponentAccess : IMNXModelDeskComponentAccess
   {
-    public void Register(object component, string name) { throw new System.NotImplementedException(); }
+    private static readonly Dictionary<string, object> components = new Dictionary<string, object>();
+
+    public void Register(object component, string name) { components[name] = component; }
+
+    /// <summary>The component registered under the name, or null.</summary>
+    public object Get(string name)
+    {
+      object component;
+      components.TryGetValue(name, out component);
+      return component;
+    }
   }
 }

@@ -1,17 +1,26 @@
-// Stand-in for the host program's torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils (declarations the plug-in uses).
-using System;
-using System.Collections.Generic;
-using torneTec.Common.DataTypes;
+// Stand-in for the host program's file-system wrappers (torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils):
+// thin wrappers of System.IO.
+using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 
 namespace torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils
 {
-  public class FileWrapperHolder : torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.IFileWrapperHolder
+  public class FileWrapperHolder : IFileWrapperHolder
   {
-    public torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.IFileWrapper Instance { get; }
+    public IFileWrapper Instance { get; } = new FileWrapper();
   }
 
-  public class PathWrapperHolder : torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.IPathWrapperHolder
+  public class PathWrapperHolder : IPathWrapperHolder
   {
-    public torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.IPathWrapper Instance { get; set; }
+    public IPathWrapper Instance { get; } = new PathWrapper();
+  }
+
+  internal class FileWrapper : IFileWrapper
+  {
+    public bool Exists(string filePathWithName) { return System.IO.File.Exists(filePathWithName); }
+  }
+
+  internal class PathWrapper : IPathWrapper
+  {
+    public string GetFileNameWithoutExtension(string path) { return System.IO.Path.GetFileNameWithoutExtension(path); }
   }
 }
