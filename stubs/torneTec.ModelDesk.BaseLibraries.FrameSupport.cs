@@ -21,8 +21,10 @@ namespace torneTec.ModelDesk.BaseLibraries.FrameSupport
 
   public class ComponentsCollectionAdapter
   {
-    public static ComponentsCollectionAdapter Instance { get; }
-    public T GetInterface<T>() { throw new System.NotImplementedException(); }
+    public static ComponentsCollectionAdapter Instance { get; } = new ComponentsCollectionAdapter();
+    /// <summary>The interfaces that the host's components offer to each other.</summary>
+    public List<object> Interfaces { get; } = new List<object>();
+    public T GetInterface<T>() { return System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<T>(Interfaces)); }
     public torneTec.ModelDesk.ParameterSetSupportInterfaces.Interfaces.IParameterSetSupport ProjectDataSupply { get; set; }
     public torneTec.ProjectExperimentInternalLib5.IDSProjectManager3 ProjectManager { get; set; }
   }

@@ -30,9 +30,39 @@ namespace torneTec.ModelDesk.BaseLibraries.ProjectAccess
     public torneTec.ModelDesk.BaseLibraries.ProjectAccess.IProjectPoolAdapter Instance { get; set; }
   }
 
+  /// <summary>
+  /// The project pool: the component's folders of the open project on disk.
+  /// </summary>
   public static class ProjectPoolAdapter
   {
-    public static string GetStoragePath(string componentName) { throw new System.NotImplementedException(); }
-    public static IEnumerable<string> GetAvailableObjects(string componentName, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType all) { throw new System.NotImplementedException(); }
+    /// <summary>The component's storage folder in the open project; set by the host.</summary>
+    public static string StoragePath { get; set; }
+
+    /// <summary>The pool folders, relative to the storage folder, that hold each content type; set by the host.</summary>
+    public static Dictionary<torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType, string[]> PoolFolders { get; } =
+      new Dictionary<torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType, string[]>();
+
+    public static string GetStoragePath(string componentName) { return StoragePath; }
+
+    /// <summary>The files in the pool folders of the content type, relative to the storage folder.</summary>
+    public static IEnumerable<string> GetAvailableObjects(string componentName, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType all)
+    {
+      var files = new List<string>();
+      if (PoolFolders.TryGetValue(contentType, out string[] folders))
+      {
+        foreach (string folder in folders)
+        {
+          string path = System.IO.Path.Combine(StoragePath, folder);
+          if (System.IO.Directory.Exists(path))
+          {
+            foreach (string file in System.IO.Directory.GetFiles(path))
+            {
+              files.Add(System.IO.Path.Combine(folder, System.IO.Path.GetFileName(file)));
+            }
+          }
+        }
+      }
+      return files;
+    }
   }
 }
