@@ -27,7 +27,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
     {
         private IMessageWrapperExt messageWrapper;
         private ISerializationHelper serializationHelper;
-        private ImportState convertOnImport;
+        private ImportState convertOnImport = ImportState.PerFile;
         
         /// <summary>
         /// Contructor
@@ -1073,10 +1073,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     filesToCheck = new ExperimentContentType[] { ExperimentContentType.SCEnterMeasurementSetup };
                     break;
                 case ".xml":
-                    // A .xml file may be a layout configuration or a trigger; only the
-                    // start-trigger type is asked about triggers, and the parameterization check
-                    // runs first.
-                    filesToCheck = new ExperimentContentType[] { ExperimentContentType.SCEnterParameterization, ExperimentContentType.SCEnterTriggerStart };
+                    // A .xml file may be a layout configuration or a trigger (start and stop
+                    // rules share one format); the configuration check runs first. These are the
+                    // content types the migrators register.
+                    filesToCheck = new ExperimentContentType[] { ExperimentContentType.LayoutConfiguration, ExperimentContentType.Trigger };
                     break;
                 default: return false;
             }
@@ -1118,11 +1118,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         {
                             //Yes_to_all selected
                             case DialogResultCode.Yes_To_All:
-                                this.convertOnImport = ImportState.OverwriteNone;
+                                convertFile = true;
+                                this.convertOnImport = ImportState.OverwriteAll;
                                 break;
                             //No_to_all selected
                             case DialogResultCode.No_To_All:
-                                this.convertOnImport = ImportState.PerFile;
+                                this.convertOnImport = ImportState.OverwriteNone;
                                 break;
                             case DialogResultCode.Yes:
                                 convertFile = true;
