@@ -107,7 +107,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 writer.WriteStartElement("TriggerRule");
                 // write header
                 writer.WriteStartElement("Header");
-                writer.WriteElementString("TriggerType", triggerRule.Type.ToString());
+                writer.WriteElementString("TriggerType", triggerRule.Type == TriggerType.StartTrigger ? nameof(TriggerType.StartTrigger) : nameof(TriggerType.StopTrigger));
 
                 // The header has already been started at this point, so an early return leaves a
                 // truncated file on disk.
@@ -121,7 +121,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 
                 // The version text is fixed and does not come from the rule's VersionOfDocument.
                 writer.WriteElementString("Version", "2.0");
-                writer.WriteElementString("TriggerState", triggerRule.IsTriggerEnabled.ToString());
+                writer.WriteElementString("TriggerState", triggerRule.IsTriggerEnabled == EnableTriggerState.TriggerEnabled ? nameof(EnableTriggerState.TriggerEnabled) : nameof(EnableTriggerState.TriggerDisabled));
                 // Dates are written with the current culture, and the loader reads them back with
                 // DateTime.TryParse using the culture current at load time.
                 writer.WriteElementString("CreationDate", triggerRule.CreationDate.ToString());
@@ -150,14 +150,14 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 foreach (TriggerCondition condition in triggerRule.TriggerConditions)
                 {
                     writer.WriteStartElement("Condition");
-                    writer.WriteElementString("ConditionType", condition.ConditionType.ToString());
+                    writer.WriteElementString("ConditionType", condition.ConditionType == ConditionType.Signal ? nameof(ConditionType.Signal) : nameof(ConditionType.TimeInterval));
                     // Numbers use the current culture, which matters because the loader reads them
                     // back with Double.TryParse.
                     writer.WriteElementString("TimeValue", condition.TimeLimit.ToString());
                     writer.WriteElementString("SignalValue", condition.SignalValue.ToString());
                     writer.WriteElementString("DelayValue", condition.DelayValue.ToString());
 
-                    writer.WriteElementString("TriggerOperandItem", condition.TriggerOperandItem.TriggerTerm.ToString());
+                    writer.WriteElementString("TriggerOperandItem", condition.TriggerOperandItem.TriggerTerm == TriggerOperand.PositiveEdge ? nameof(TriggerOperand.PositiveEdge) : nameof(TriggerOperand.NegativeEdge));
 
                     // A missing signal is replaced on the condition with a placeholder named after
                     // the start or stop signal, so the saved file always has a signal name.
@@ -420,11 +420,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                             triggerRule.VersionOfDocument = xmlNodeElement.InnerText;
                             break;
                         case "TriggerType":
-                            if (xmlNodeElement.InnerText == TriggerType.StartTrigger.ToString())
+                            if (xmlNodeElement.InnerText == nameof(TriggerType.StartTrigger))
                             {
                                 triggerRule.Type = TriggerType.StartTrigger;
                             }
-                            else if (xmlNodeElement.InnerText == TriggerType.StopTrigger.ToString())
+                            else if (xmlNodeElement.InnerText == nameof(TriggerType.StopTrigger))
                             {
                                 triggerRule.Type = TriggerType.StopTrigger;
                             }
@@ -435,11 +435,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                             }
                             break;
                         case "TriggerState":
-                            if (xmlNodeElement.InnerText == EnableTriggerState.TriggerEnabled.ToString())
+                            if (xmlNodeElement.InnerText == nameof(EnableTriggerState.TriggerEnabled))
                             {
                                 triggerRule.IsTriggerEnabled = EnableTriggerState.TriggerEnabled;
                             }
-                            else if (xmlNodeElement.InnerText == EnableTriggerState.TriggerDisabled.ToString())
+                            else if (xmlNodeElement.InnerText == nameof(EnableTriggerState.TriggerDisabled))
                             {
                                 triggerRule.IsTriggerEnabled = EnableTriggerState.TriggerDisabled;
                             }
@@ -549,13 +549,13 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                         switch (xmlNodeElement.Name)
                         {
                             case "ConditionType":
-                                if (xmlNodeElement.InnerText == ConditionType.Start.ToString())
+                                if (xmlNodeElement.InnerText == nameof(ConditionType.TimeInterval))
                                 {
-                                    conditionType = ConditionType.Start;
+                                    conditionType = ConditionType.TimeInterval;
                                 }
-                                else if (xmlNodeElement.InnerText == ConditionType.Stop.ToString())
+                                else if (xmlNodeElement.InnerText == nameof(ConditionType.Signal))
                                 {
-                                    conditionType = ConditionType.Stop;
+                                    conditionType = ConditionType.Signal;
                                 }
                                 else
                                 {
@@ -609,11 +609,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                 }
                                 break;
                             case "TriggerOperandItem":
-                                if (xmlNodeElement.InnerText == blockPresentations[0].TriggerTerm.ToString())
+                                if (xmlNodeElement.InnerText == nameof(TriggerOperand.NegativeEdge))
                                 {
                                     triggerOpearandOperation = blockPresentations[0];
                                 }
-                                else if (xmlNodeElement.InnerText == blockPresentations[1].TriggerTerm.ToString())
+                                else if (xmlNodeElement.InnerText == nameof(TriggerOperand.PositiveEdge))
                                 {
                                     triggerOpearandOperation = blockPresentations[1];
                                 }
