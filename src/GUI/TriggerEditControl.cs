@@ -886,7 +886,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         {
             var data = e.Data.GetData(ClipboardDataFormats.VariableDescription) as System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<Guid, string>>;
 
-            // Copy is offered only for exactly one signal of a time-series measurement. In other
+            // Copy is offered only for exactly one signal of a simulation measurement. In other
             // cases inside this branch the effect is left as it was.
             if ((data != null) && (data.Count == 1))
             {
@@ -894,9 +894,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                 {
                     var measurement = measurementManager.GetMeasurementByID(data[0].Key);
 
-                    if (measurement != null && measurement.MeasurementType == MeasurementType.TIME_SERIES)
+                    if (measurement != null && measurement.MeasurementType == MeasurementType.Simulation)
                     {
-                        if (measurement.FindSignal(data[0].Value, SignalType.SIGNAL) != null)
+                        if (measurement.FindSignal(data[0].Value, SignalType.ModelNamespace) != null)
                         {
                             e.Effect = DragDropEffects.Copy;
                         }

@@ -541,18 +541,18 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
         /// </summary>
         public void ShowPropertiesDialog()
         {
-            // Every type other than StopTrigger opens the dialog as a start trigger file.
-            VMPropertiesDialog properties = new VMPropertiesDialog(serializationHelper, projectManagerAdapter, messageWrapper, PropertiesDialogUsageType.ShowProperties,
-                                        triggerType != TriggerType.StopTrigger ? FileTypes.StartTrigger : FileTypes.StopTrigger);
-            properties.Name = Name;
-            properties.Author = Author;
-            properties.Comment = Comment;
-            
-            // Name is not copied back, so this dialog cannot rename the rule.
-            if (BaseDialogViewer.ShowDialog(new PropertiesDialog(properties)))
+            // The dialog does not use the serialization helper when it shows properties.
+            using (DescriptionDialog properties = new DescriptionDialog(serializationHelper, projectManagerAdapter, messageWrapper, DescriptionDialogUsageType.ShowProperties))
             {
-                Author = properties.Author;
-                Comment = properties.Comment;
+                properties.SetContent(Name, Author, Comment);
+
+                // Name is not copied back, so this dialog cannot rename the rule. Every type other
+                // than StopTrigger opens the dialog as a start trigger file.
+                if (properties.OpenDialog(triggerType != TriggerType.StopTrigger ? FileTypes.StartTrigger : FileTypes.StopTrigger) == System.Windows.Forms.DialogResult.OK)
+                {
+                    Author = properties.Author;
+                    Comment = properties.Description;
+                }
             }
         }
 
