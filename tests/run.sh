@@ -5,6 +5,8 @@ cd "$(dirname "$0")/.."
 dotnet build PlotManager.sln -c Release -nologo -v q || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_ENV_OPTIONS=--debug
+# The plug-in builds Windows paths; Mono maps their backslashes.
+export MONO_IOMAP=all
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$runner" tests/bin/Release/net48/PlotManager.Tests.dll -noappdomain -xml result.xml
 code=$?
 python3 - <<'PY'

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
+
+namespace torneTec.ModelDesk.PlotManager.Tests
+{
+  /// <summary>
+  /// An object of an interface whose members answer by name (properties as get_X / set_X); any
+  /// other member throws. For the plug-in's own interfaces whose host-backed side a test does not need.
+  /// </summary>
+  internal class Fake<T> : RealProxy
+  {
+    private readonly Dictionary<string, Func<object[], object>> answers;
+
+    private Fake(Dictionary<string, Func<object[], object>> answers) : base(typeof(T))
+    {
+      this.answers = answers;
+    }
+
+    public static T Of(params (string member, Func<object[], object> answer)[] answers)
+    {
+      return (T)new Fake<T>(answers.ToDictionary(a => a.member, a => a.answer)).GetTransparentProxy();
+    }
+
+    public override IMessage Invoke(IMessage message)
+    {
+      var call = (IMethodCallMessage)message;
+      Func<object[], object> answer;
+      if (!answers.TryGetValue(call.MethodName, out answer))
+      {
+        throw new NotImplementedException(typeof(T).Name + "." + call.MethodName);
+      }
+      return new ReturnMessage(answer(call.Args), null, 0, call.LogicalCallContext, call);
+    }
+  }
+}
