@@ -2,7 +2,7 @@
 # Builds everything and runs the tests under Mono; ends with "N passed, N failed".
 set -u
 cd "$(dirname "$0")/.."
-dotnet build PlotManager.sln -c Release -nologo -v q || exit 1
+dotnet build PlotManager.sln -c Release -nologo -v q -clp:ErrorsOnly || exit 1
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 export MONO_ENV_OPTIONS=--debug
 # The plug-in builds Windows paths; Mono maps their backslashes.

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using torneTec.Common.FrameComponent;
+using torneTec.Common.MessageHandler;
+using torneTec.ProjectExperimentInternalLib5;
+using Xunit;
+
+namespace torneTec.ModelDesk.PlotManager.Tests
+{
+  /// <summary>
+  /// Does the host's part once for the whole run: the component binds its commands in a process-wide registry, so
+  /// the host loads it once per process. It is torn down (RemoveComponentConnections) when the run ends.
+  /// </summary>
+  public sealed class HostFixture : IDisposable
+  {
+    public HostFixture()
+    {
+      MessageHandler.Interactive = false;
+      ProjectFolder = Path.Combine(Path.GetTempPath(), "PlotManagerTests-" + Guid.NewGuid().ToString("N"));
+      Project = new ProjectManager(ProjectFolder);
+      Site = Host.Load(Project);
+      Facade = new PlotManagerFacade();
+      Facade.SetSite(Site);
+      Site.RaiseConnectToOtherComponents();
+      Site.RaiseCreateUserInterface();
+      Project.OpenExperiment();
+    }
+
+    public string ProjectFolder { get; }
+    public ProjectManager Project { get; }
+    public FrameComponentSite Site { get; }
+    public PlotManagerFacade Facade { get; }
+
+    /// <summary>Runs a bound command as the frame does.</summary>
+    public void Execute(string commandID)
+    {
+      Site.Commands.Find(commandID).Execute();
+    }
+
+    public bool IsEnabled(string commandID)
+    {
+      return Site.Commands.Find(commandID).QueryEnabled();
+    }
+
+    public void Dispose()
+    {
+      Site.RaiseRemoveComponentConnections();
+      Directory.Delete(ProjectFolder, true);
+    }
+  }
+
+  [CollectionDefinition("Host")]
+  public class HostCollection : ICollectionFixture<HostFixture>
+  {
+  }
+}
