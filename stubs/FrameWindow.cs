@@ -80,7 +80,7 @@ namespace torneTec.Common.FrameComponent
       commandMenu.DropDownItems.Clear();
       foreach (var binding in site.Commands)
       {
-        var command = binding.Command as FrameCommand;
+        var command = (FrameCommand)site.GetCommand(binding.CommandID);
         var item = new ToolStripMenuItem(command?.Caption ?? binding.CommandID, command?.Icon) { ToolTipText = command?.Tooltip, Tag = binding };
         item.Click += (s, e) => binding.Execute();
         commandMenu.DropDownItems.Add(item);

@@ -21,13 +21,17 @@ namespace MDLDParameterizationInternalLib
     MDLDParameterizationInternalLib.IDSParameterization Parameterization { get; }
   }
 
+  /// <summary>The platform of the active model configuration.</summary>
   public enum PlatformConstants
   {
-    pcHardware,
-    pcPlatformAccess,
-    pcSimulink,
-    pcUndefinedPlatform,
-    pcVEOS
+    pcUndefinedPlatform = 0,
+    /// <summary>Simulink on the PC, through MATLAB.</summary>
+    pcSimulink = 1,
+    /// <summary>PHS hardware.</summary>
+    pcHardware = 2,
+    /// <summary>SCALEXIO, through the platform access.</summary>
+    pcPlatformAccess = 3,
+    pcVEOS = 4
   }
 
   public class ModelConfigurationInfo
@@ -46,10 +50,11 @@ namespace MDLDParameterizationInternalLib
     public string SDFPathVEOS { get; set; }
   }
 
+  /// <summary>The processor topology of the active model configuration.</summary>
   public enum ModelTopology
   {
-    mtoMultiProcessor,
-    mtoSinlgeProcessor,
-    mtoUndefined
+    mtoUndefined = 0,
+    mtoSinlgeProcessor = 1,
+    mtoMultiProcessor = 2
   }
 }

@@ -82,22 +82,33 @@ namespace PlatformAccessLib
     IUnknowns GetValues();
   }
 
+  /// <summary>Which trigger a capture result of the real-time platform reports.</summary>
   public enum DsECaptureState
   {
-    StartTriggerOccured,
-    StopTriggerOccured
+    /// <summary>Neither trigger occurred in this result.</summary>
+    NoTriggerOccured = 0,
+    StartTriggerOccured = 1,
+    StopTriggerOccured = 2
   }
 
+  /// <summary>The edge of a trigger variable on the real-time platform (the plug-in casts 1 and 2).</summary>
   public enum DsETriggerConditionType
   {
-
+    /// <summary>The variable falls below the trigger value.</summary>
+    FallingEdge = 1,
+    /// <summary>The variable rises above the trigger value.</summary>
+    RisingEdge = 2
   }
 
+  /// <summary>The kind of real-time platform.</summary>
   public enum DsEPlatformKind
   {
-    pfkPrototyping,
-    pfkSMART,
-    pfkUndefined,
-    pfkVEOS
+    pfkUndefined = 0,
+    /// <summary>A prototyping system (PHS hardware).</summary>
+    pfkPrototyping = 1,
+    /// <summary>SCALEXIO.</summary>
+    pfkSMART = 2,
+    /// <summary>VEOS (PC-based).</summary>
+    pfkVEOS = 3
   }
 }

@@ -44,13 +44,16 @@ namespace torneTec.ValueStoreKernelLib3
     }
   }
 
+  /// <summary>The format of a value store's values (passed as int to Configure and Append8ByteArray).</summary>
   public enum DSDataFormat
   {
-    DSBinFloat64Format
+    /// <summary>Binary 64-bit floating point.</summary>
+    DSBinFloat64Format = 0
   }
 
+  /// <summary>The data type of values read from a value store (passed as int to Fill8ByteArray).</summary>
   public enum DataObjectTypes
   {
-    Double
+    Double = 0
   }
 }

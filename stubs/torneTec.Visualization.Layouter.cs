@@ -130,15 +130,20 @@ namespace torneTec.Visualization.Layouter
 
   public delegate void DocumentEventHandler(ILayoutDocument document);
 
+  /// <summary>Which region of an instrument a point hits.</summary>
   public enum InstrRegionType
   {
-    Unknown
+    /// <summary>The point misses the instrument.</summary>
+    Unknown = 0,
+    /// <summary>The point lies on the instrument.</summary>
+    Instrument = 1
   }
 
+  /// <summary>The kind of a layouter instrument that the plug-in creates.</summary>
   public enum InstrumentTypes
   {
-    TimePlotter,
-    XYPlotter
+    TimePlotter = 0,
+    XYPlotter = 1
   }
 
   public class LibraryManager

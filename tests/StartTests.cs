@@ -17,7 +17,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     public void LoadedComponentGivesTheFrameItsCommandsToolWindowAndNavigatorRoot()
     {
       Assert.Equal(49, host.Site.Commands.Count);
-      var save = (torneTec.Common.FrameComponent.FrameCommand)host.Site.Commands.Find("PlotManager.Command.StartPlotting").Command;
+      var save = (torneTec.Common.FrameComponent.FrameCommand)host.Site.GetCommand("PlotManager.Command.StartPlotting");
       Assert.False(string.IsNullOrEmpty(save.Caption));
       Assert.NotNull(save.Icon);
       Assert.Contains("TriggerEditControl", host.Site.ToolWindows.Keys);
