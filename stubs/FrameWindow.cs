@@ -4,10 +4,13 @@
 // services for a project.
 using System;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using torneTec.Common.DataTypes;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
+using torneTec.ModelDesk.BaseLibraries.ProjectAccess;
+using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 using torneTec.ProjectExperimentInternalLib5;
 
 namespace torneTec.Common.FrameComponent
@@ -25,6 +28,10 @@ namespace torneTec.Common.FrameComponent
       ComponentsCollectionAdapter.Instance.Components.RemoveAll(c => c is ProjectManager);
       ComponentsCollectionAdapter.Instance.Components.Add(project);
       ServiceProviderAdapter.ProjectExperiment = project;
+      ProjectPoolAdapter.StoragePath = project.ProjectFolder;
+      ProjectPoolAdapter.PoolFolders[ExperimentContentType.LayoutConfiguration] = new[] { "Layout Configurations" };
+      ProjectPoolAdapter.PoolFolders[ExperimentContentType.Trigger] = new[] { Path.Combine("Triggers", "Start Triggers") };
+      ProjectPoolAdapter.PoolFolders[ExperimentContentType.Event] = new[] { Path.Combine("Triggers", "Stop Triggers") };
       return new FrameComponentSite();
     }
   }

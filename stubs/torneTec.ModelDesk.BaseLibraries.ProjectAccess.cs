@@ -27,7 +27,29 @@ namespace torneTec.ModelDesk.BaseLibraries.ProjectAccess
 
   public class ProjectPoolAdapterHolder : IProjectPoolAdapterHolder
   {
-    public torneTec.ModelDesk.BaseLibraries.ProjectAccess.IProjectPoolAdapter Instance { get; set; }
+    public IProjectPoolAdapter Instance { get; } = new ProjectPool();
+  }
+
+  /// <summary>The pool of the open project: files below its storage folder.</summary>
+  internal class ProjectPool : IProjectPoolAdapter
+  {
+    public string GetStoragePath(string componentName, string relPath)
+    {
+      return System.IO.Path.Combine(ProjectPoolAdapter.StoragePath, relPath.Replace('\\', System.IO.Path.DirectorySeparatorChar));
+    }
+
+    public bool BelongsToProject(string componentName, string relPath, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType)
+    {
+      return System.IO.File.Exists(GetStoragePath(componentName, relPath));
+    }
+
+    public void AddFileToProject(string componentName, string relPath, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType)
+    {
+      if (!BelongsToProject(componentName, relPath, contentType))
+      {
+        throw new System.IO.FileNotFoundException("The file is not in the project's storage folder.", relPath);
+      }
+    }
   }
 
   /// <summary>
