@@ -1,4 +1,6 @@
-// Stand-in for the host program's MDLDParameterizationInternalLib (declarations the plug-in uses).
+// Stand-in for the host program's parametrization (MDLDParameterizationInternalLib): its component holds the active
+// model configuration (platform, model or application file, model-structure file, MATLAB settings) and the MATLAB
+// installation to connect to, as the host sets them; the example and the tests do the host's part.
 using System;
 using System.Collections.Generic;
 using torneTec.Common.DataTypes;
@@ -21,6 +23,30 @@ namespace MDLDParameterizationInternalLib
     MDLDParameterizationInternalLib.IDSParameterization Parameterization { get; }
   }
 
+  /// <summary>
+  /// The host's parametrization component (reached through <c>ComponentsCollectionAdapter.GetInterface</c>).
+  /// </summary>
+  public class MDLDParameterization : _MDLDParameterization, IDSParameterization, IDSMatlabAccess
+  {
+    /// <summary>The active model's configuration; null while no model is active.</summary>
+    public ModelConfigurationInfo ActiveModelConfiguration { get; set; }
+
+    /// <summary>The root folder of the MATLAB installation to connect to.</summary>
+    public string MatlabInstallationRoot { get; set; } = string.Empty;
+
+    public IDSParameterization Parameterization { get { return this; } }
+
+    public IDSMatlabAccess MatlabAccess { get { return this; } }
+
+    public ModelConfigurationInfo GetActiveModelConfigurationInfo() { return ActiveModelConfiguration; }
+
+    public void GetMatlabToConnectTo(out string matlabInstallationRoot, out int processIdOfMatlab)
+    {
+      matlabInstallationRoot = MatlabInstallationRoot;
+      processIdOfMatlab = 0;
+    }
+  }
+
   public enum PlatformConstants
   {
     pcHardware,
@@ -37,7 +63,7 @@ namespace MDLDParameterizationInternalLib
     public string MATLABWorkingDirectory { get; set; }
     public string ModelInitializationCommand { get; set; }
     public string ModelPath { get; set; }
-    public ModelTopology ModelTopology { get; }
+    public ModelTopology ModelTopology { get; set; }
     public PlatformAccessLib.PlatformInfo PlatformInfoPHS { get; set; }
     public PlatformAccessLib.PlatformInfo PlatformInfoSCALEXIO { get; set; }
     public PlatformAccessLib.PlatformInfo PlatformInfoVEOS { get; set; }

@@ -1,4 +1,5 @@
-// Stand-in for the host program's torneTec.ValueStoreKernelLib3 (declarations the plug-in uses).
+// Stand-in for the host program's value store (torneTec.ValueStoreKernelLib3): a store of measured 8-byte values
+// with a fixed capacity, as the plug-in's measurements, the MAT-file writer, the real-time reader and the plotters use it.
 using System;
 using System.Collections.Generic;
 using torneTec.Common.DataTypes;
@@ -21,26 +22,92 @@ namespace torneTec.ValueStoreKernelLib3
     void Fill8ByteArray(int count, double[] buffer, int dataType, int startIndex);
   }
 
-  /// <summary>A store of measured values: a ring of the last MaximumNumberOfMeasuredItems values.</summary>
+  /// <summary>
+  /// A store of measured values. It keeps the last <see cref="MaximumNumberOfMeasuredItems"/> values appended since
+  /// <see cref="Configure"/>. <see cref="NumberOfMeasuredItems"/> counts every value appended since then (it can exceed
+  /// the capacity); <see cref="IndexOfFirstItem"/> is the number of the oldest value still kept. <see cref="TimeAxis"/>
+  /// is the store of the values' time stamps. The store may be written and read from different threads.
+  /// </summary>
   public class ValueStoreClass : IValueStore, IValueStoreFast
   {
     private readonly List<double> values = new List<double>();
-    private int maximum = int.MaxValue;
-    public void Configure(int dataFormat, int dimension, int numberOfValues) { maximum = numberOfValues > 0 ? numberOfValues : int.MaxValue; values.Clear(); }
-    public int IndexOfFirstItem { get; private set; }
-    public int NumberOfMeasuredItems { get { return values.Count; } }
-    public int MaximumNumberOfMeasuredItems { get { return maximum; } }
+    private int capacity = int.MaxValue;
+    private int oldest;
+    private int measured;
+
+    /// <summary>Empties the store and sets its capacity (a capacity of 0 or less: unbounded).</summary>
+    public void Configure(int dataFormat, int dimension, int numberOfValues)
+    {
+      lock (values)
+      {
+        capacity = numberOfValues > 0 ? numberOfValues : int.MaxValue;
+        values.Clear();
+        oldest = 0;
+        measured = 0;
+      }
+    }
+
+    public int IndexOfFirstItem { get { lock (values) { return measured - values.Count; } } }
+
+    public int NumberOfMeasuredItems { get { lock (values) { return measured; } } }
+
+    public int MaximumNumberOfMeasuredItems { get { return capacity; } }
+
     public object TimeAxis { get; set; }
-    public object Value { get { return values.ToArray(); } }
+
+    /// <summary>The kept values, oldest first, as an array of boxed doubles.</summary>
+    public object Value
+    {
+      get
+      {
+        double[] kept = Kept();
+        object[] result = new object[kept.Length];
+        for (int i = 0; i < kept.Length; i++)
+        {
+          result[i] = kept[i];
+        }
+        return result;
+      }
+    }
+
     public void Append8ByteArray(int count, double[] data, int dataFormat)
     {
-      for (int i = 0; i < count; i++) values.Add(data[i]);
-      int surplus = values.Count - maximum;
-      if (surplus > 0) { values.RemoveRange(0, surplus); IndexOfFirstItem += surplus; }
+      lock (values)
+      {
+        for (int i = 0; i < count; i++)
+        {
+          if (values.Count < capacity)
+          {
+            values.Add(data[i]);
+          }
+          else
+          {
+            values[oldest] = data[i];
+            oldest = (oldest + 1) % capacity;
+          }
+          measured++;
+        }
+      }
     }
+
+    /// <summary>Copies up to <paramref name="count"/> kept values, from the <paramref name="startIndex"/>-th kept value on.</summary>
     public void Fill8ByteArray(int count, double[] buffer, int dataType, int startIndex)
     {
-      values.CopyTo(startIndex, buffer, 0, count);
+      double[] kept = Kept();
+      Array.Copy(kept, startIndex, buffer, 0, Math.Min(count, kept.Length - startIndex));
+    }
+
+    private double[] Kept()
+    {
+      lock (values)
+      {
+        double[] kept = new double[values.Count];
+        for (int i = 0; i < kept.Length; i++)
+        {
+          kept[i] = values[(oldest + i) % values.Count];
+        }
+        return kept;
+      }
     }
   }
 

@@ -7,7 +7,7 @@ namespace torneTec.Visualization.Layouter
 {
   public class Configuration
   {
-    public static Configuration Instance { get; }
+    public static Configuration Instance { get; } = new Configuration();
     public object DataAcquisition { get; set; }
     public object LayoutManager { get; set; }
     public object SerializationHelper { get; set; }
