@@ -23,17 +23,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 var configInfo = this.ConfigInfo;
                 if (configInfo != null)
                 {
-                    var modelStructureFilePath = configInfo.ActualModelStructureFile;
-                    // A path without the .xml ending has its last character dropped, e.g. a
-                    // 12-character path comes back as 11 characters.
-                    if (modelStructureFilePath.EndsWith(".xml"))
-                    {
-                        return modelStructureFilePath;
-                    }
-                    else
-                    {
-                        return modelStructureFilePath.Substring(0, modelStructureFilePath.Length - 1);
-                    }
+                    return configInfo.ActualModelStructureFile;
                 }
 
                 return string.Empty;

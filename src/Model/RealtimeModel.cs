@@ -10,7 +10,7 @@ using PlotManagerInterfaces;
 /// <summary>
 /// Realtime model to observe and control super sim at runtime via <see cref="TimeLineVisualization"/>.
 /// </summary>
-public class RealtimeModel : DefaultModel, ISimulationModel, ISimulationController, IDisposable, IDataAcquisition
+public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulationController, IDisposable, IDataAcquisition
 {
     /// <summary>
     /// Contains da specific info.
