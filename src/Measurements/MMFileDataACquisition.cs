@@ -118,20 +118,18 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         }
 
         /// <summary>
-        /// Numbers each measurement's signals from 0 in dictionary order and marks them readable;
-        /// this method always returns true.
+        /// Marks each measurement's signals readable at their index in the model structure, which
+        /// is their position in the collector's rows; this method always returns true.
         /// </summary>
         private bool InitializeSignals()
         {
             bool ret = true;
             foreach (IMeasurement measurement in measurementManager.SimulationMeasurements)
             {
-                int daqIndex = 0;
                 foreach (ISignal signal in measurement.MeasurementSignalList.Values)
                 {
                     signal.IsAvailableForDAQ = true;
-                    signal.DataAcquisitionIndex = daqIndex;
-                    daqIndex++;
+                    signal.DataAcquisitionIndex = signal.InitialArrayPosition;
                 }
             }
 
