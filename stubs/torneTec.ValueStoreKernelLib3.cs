@@ -55,12 +55,16 @@ namespace torneTec.ValueStoreKernelLib3
 
     public object TimeAxis { get; set; }
 
-    /// <summary>The kept values, oldest first, as an array of boxed doubles.</summary>
+    /// <summary>The kept values, oldest first, as an array of boxed doubles; null while the store is empty.</summary>
     public object Value
     {
       get
       {
         double[] kept = Kept();
+        if (kept.Length == 0)
+        {
+          return null;
+        }
         object[] result = new object[kept.Length];
         for (int i = 0; i < kept.Length; i++)
         {
