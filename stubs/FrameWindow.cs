@@ -26,7 +26,7 @@ namespace torneTec.Common.FrameComponent
         ServiceProviderAdapter.EnvironmentAccessor = new torneTec.Common.Configuration.EnvironmentAccessor();
       }
       ComponentsCollectionAdapter.Instance.Components.RemoveAll(c => c is ProjectManager);
-      ComponentsCollectionAdapter.Instance.Components.Add(project);
+      ComponentsCollectionAdapter.Instance.AddComponent(project);
       ServiceProviderAdapter.ProjectExperiment = project;
       ProjectPoolAdapter.StoragePath = project.ProjectFolder;
       ProjectPoolAdapter.PoolFolders[ExperimentContentType.LayoutConfiguration] = new[] { "Layout Configurations" };

@@ -28,7 +28,7 @@ namespace torneTec.ModelDesk.BaseLibraries.FrameSupport
     public static IXGrid XGrid { get; set; } = new XGrid();
   }
 
-  /// <summary>The host's components; GetInterface finds the one that offers an interface.</summary>
+  /// <summary>The host's components, asked for by the interface they implement.</summary>
   public class ComponentsCollectionAdapter
   {
     public static ComponentsCollectionAdapter Instance { get; } = new ComponentsCollectionAdapter();
@@ -36,6 +36,12 @@ namespace torneTec.ModelDesk.BaseLibraries.FrameSupport
     /// <summary>The host's components (the project manager, the parametrization, other components' data supplies).</summary>
     public List<object> Components { get; } = new List<object>();
 
+    /// <summary>Adds a component of the host; it is found before the ones added earlier.</summary>
+    public void AddComponent(object component) { Components.Insert(0, component); }
+
+    public void RemoveComponent(object component) { Components.Remove(component); }
+
+    /// <summary>The first component that implements <typeparamref name="T"/>, or null.</summary>
     public T GetInterface<T>() { return Components.OfType<T>().FirstOrDefault(); }
 
     public torneTec.ProjectExperimentInternalLib5.IDSProjectDataSupply ProjectDataSupply
@@ -57,17 +63,16 @@ namespace torneTec.ModelDesk.BaseLibraries.FrameSupport
     void Step(int steps);
   }
 
-  /// <summary>The host's progress bar: it keeps its title, description and position (no window here).</summary>
+  /// <summary>The host's global progress display: its title, step description and percentage while open.</summary>
   public class ProgressBarProvider : IProgressBarProvider
   {
     public string Title { get; private set; }
     public string Description { get; private set; }
-    public int Position { get; private set; }
+    public int Percent { get; private set; }
     public bool IsOpen { get; private set; }
-
-    public void StartNewGlobalProgress(string title) { Title = title; Position = 0; IsOpen = true; }
+    public void StartNewGlobalProgress(string title) { Title = title; Description = string.Empty; Percent = 0; IsOpen = true; }
     public void ChangeDescription(string description) { Description = description; }
-    public void Step(int steps) { Position += steps; }
+    public void Step(int percent) { Percent = percent; }
     public void CloseProgressbar() { IsOpen = false; }
   }
 }
