@@ -14,7 +14,8 @@ namespace torneTec.ModelDesk.BaseLibraries.FrameSupport
   {
     public static torneTec.Common.Configuration.IEnvironmentAccessor EnvironmentAccessor { get; set; }
     public static torneTec.ProjectExperimentInternalLib5.IDSComponentSupport ProjectExperiment { get; set; }
-    public static torneTec.Visualization.Layouter.IXDeskLayouter XDeskLayouter { get; set; }
+    /// <summary>The one layouter of the host.</summary>
+    public static torneTec.Visualization.Layouter.IXDeskLayouter XDeskLayouter { get; set; } = new torneTec.Visualization.Layouter.XDeskLayouter();
     public static torneTec.Common.HelpAccess.IHelpManager HelpManager { get; }
     public static IXGrid XGrid { get; }
   }
