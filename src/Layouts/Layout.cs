@@ -806,8 +806,8 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                     // turned off.
                     e.PromptDialog = false;
                     
-                    // in case of a call from frequent measurement dialog in offline mode, do not check for this
-                    if (this.dataAcquisition.DataAcquisitionState != DataAcquisitionState.AcquisitionAndDownload && !this.layoutDocument.IsLayoutDisposed)
+                    // The document stays open while the acquisition runs, unless the layouter has been disposed.
+                    if (this.dataAcquisition.DataAcquisitionState == DataAcquisitionState.AcquisitionAndDownload && !this.layoutDocument.IsLayoutDisposed)
                     {
                         e.Cancel = true; // don't close document if measurement is running
                         this.messageWrapper.Submit(new IDS_CLOSE_LAYOUT_FAILED_DUE_TO_SIMULATION(this.FileName), DialogResultCode.Ok);

@@ -87,8 +87,9 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
 
             try
             {
-                //First remove the duplicate layout
-                if (RemoveLayoutReference(fileName))
+                //First remove the duplicate layout; a new name has no reference to remove
+                RemoveLayoutReference(fileName);
+                if (!LayoutAlreadyReferenced(fileName))
                 {
                     try
                     {
@@ -278,17 +279,16 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
         {
             bool isAdded = false;
 
-            //Create the properties Dialog
-            VMPropertiesDialog propertiesDialog = new VMPropertiesDialog(serializationHelper, projectManagerAdapter,
-            messageWrapper, PropertiesDialogUsageType.CreateNew, FileTypes.PlotManager_Layout);
+            //Create the description Dialog
+            DescriptionDialog descriptionDialog = new DescriptionDialog(serializationHelper, projectManagerAdapter,
+            messageWrapper, DescriptionDialogUsageType.CreateNew);
 
-            if (torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager.FactoryManager.Instance.
-                GetFactory<DialogsInterfaces.IBaseDialogViewerFactory>().Create().ShowDialog(new PropertiesDialog(propertiesDialog)) == true)
+            if (descriptionDialog.OpenDialog(FileTypes.Layout) == System.Windows.Forms.DialogResult.OK)
             {
                 // The dialog returns the name without its extension.
-                string fileName = propertiesDialog.Name + ".lay"; //extension not visible in propertiesDialog but missing in wrapper
-                string authorName = propertiesDialog.Author;
-                string commentName = propertiesDialog.Comment;
+                string fileName = descriptionDialog.FileName + ".lay";
+                string authorName = descriptionDialog.Author;
+                string commentName = descriptionDialog.Description;
 
                 isAdded = CreateAndInitializeLayout(layoutType, fileName, commentName, authorName);
 
