@@ -32,7 +32,51 @@ namespace torneTec.Common.FrameComponent
       ProjectPoolAdapter.PoolFolders[ExperimentContentType.LayoutConfiguration] = new[] { "Layout Configurations" };
       ProjectPoolAdapter.PoolFolders[ExperimentContentType.Trigger] = new[] { Path.Combine("Triggers", "Start Triggers") };
       ProjectPoolAdapter.PoolFolders[ExperimentContentType.Event] = new[] { Path.Combine("Triggers", "Stop Triggers") };
+      if (ComponentsCollectionAdapter.Instance.GetInterface<ProjectMigrationInterfacesLib.IDsProductInfo>() == null)
+      {
+        ComponentsCollectionAdapter.Instance.AddComponent(new ProjectMigrationSupportLib.ProductInfo { ProductVersionHistory = VersionHistory });
+      }
+      torneTec.Common.ServiceProvider.ServiceProviderClass.AddService(typeof(PlatformAccessLib.IDsPlatformProvider).GUID, new PlatformAccessLib.PlatformProvider());
+      ActivateModel(project);
       return new FrameComponentSite();
+    }
+
+    /// <summary>The product's versions, oldest first.</summary>
+    public static readonly ProjectMigrationSupportLib.VersionSteps VersionHistory = new ProjectMigrationSupportLib.VersionSteps
+    {
+      new ProjectMigrationSupportLib.VersionStep("4.4", "4.5"), new ProjectMigrationSupportLib.VersionStep("4.5", "4.6"),
+      new ProjectMigrationSupportLib.VersionStep("4.6", "5.3"), new ProjectMigrationSupportLib.VersionStep("5.3", "5.4"),
+    };
+
+    /// <summary>
+    /// The parametrization's active model is the project's model: a Simulink model (Models/Simulink/*.mdl) or a
+    /// real-time application (Models/VEOS/*.sdf), each with its model-structure file beside it.
+    /// </summary>
+    private static void ActivateModel(ProjectManager project)
+    {
+      var old = ComponentsCollectionAdapter.Instance.GetInterface<MDLDParameterizationInternalLib.MDLDParameterization>();
+      if (old != null)
+      {
+        ComponentsCollectionAdapter.Instance.RemoveComponent(old);
+      }
+      var parametrization = new MDLDParameterizationInternalLib.MDLDParameterization { MatlabInstallationRoot = Path.GetTempPath() };
+      string simulink = Path.Combine(project.ProjectFolder, "Models", "Simulink");
+      string veos = Path.Combine(project.ProjectFolder, "Models", "VEOS");
+      string model = Directory.Exists(simulink) ? Directory.GetFiles(simulink, "*.mdl").FirstOrDefault() : null;
+      string application = Directory.Exists(veos) ? Directory.GetFiles(veos, "*.sdf").FirstOrDefault() : null;
+      if (model != null || application != null)
+      {
+        parametrization.ActiveModelConfiguration = new MDLDParameterizationInternalLib.ModelConfigurationInfo
+        {
+          ActivePlatform = model != null ? MDLDParameterizationInternalLib.PlatformConstants.pcSimulink : MDLDParameterizationInternalLib.PlatformConstants.pcVEOS,
+          ModelPath = model,
+          MATLABWorkingDirectory = simulink,
+          SDFPathVEOS = application,
+          PlatformInfoVEOS = new PlatformAccessLib.PlatformInfo(PlatformAccessLib.DsEPlatformKind.pfkVEOS),
+          ActualModelStructureFile = Path.ChangeExtension(model ?? application, ".xml"),
+        };
+      }
+      ComponentsCollectionAdapter.Instance.AddComponent(parametrization);
     }
   }
 
@@ -74,6 +118,11 @@ namespace torneTec.Common.FrameComponent
 
       navigator.NodeMouseClick += (s, e) => { if (e.Button == MouseButtons.Right) ShowContextMenu(e.Node, e.Location); };
       project.TreeChanged += (s, e) => RefreshNavigator();
+      var documents = ServiceProviderAdapter.XDeskLayouter?.DocumentManager;
+      if (documents != null)
+      {
+        documents.DocumentsChanged += (s, e) => RefreshDocuments(documents);
+      }
       outputTimer.Tick += (s, e) => RefreshOutput();
       outputTimer.Start();
     }
@@ -165,6 +214,23 @@ namespace torneTec.Common.FrameComponent
         menu.Items.Add(menuItem);
       }
       menu.Show(navigator, location);
+    }
+
+    /// <summary>Shows the layouter's documents, one tab each, the active one selected.</summary>
+    private void RefreshDocuments(torneTec.Visualization.Layouter.LayoutDocumentManager documents)
+    {
+      DocumentArea.TabPages.Clear();
+      foreach (var document in documents.Documents)
+      {
+        var page = new TabPage(document.Text);
+        document.Dock = DockStyle.Fill;
+        page.Controls.Add(document);
+        DocumentArea.TabPages.Add(page);
+        if (document == documents.ActiveDocument)
+        {
+          DocumentArea.SelectedTab = page;
+        }
+      }
     }
 
     private void RefreshOutput()

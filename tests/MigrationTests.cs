@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Linq;
@@ -20,7 +21,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
   /// J52, J53: a project's files and an imported file of version 4.5 are migrated to the current
   /// format; the migration stylesheets and schemas are installed in the output folder (the product root).
   /// </summary>
-  public class MigrationTests
+  public class MigrationTests : IDisposable
   {
     private class Environment : IEnvironmentAccessor
     {
@@ -36,6 +37,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     };
 
     private readonly string project = NewFolder();
+    private readonly IEnvironmentAccessor hostEnvironment = ServiceProviderAdapter.EnvironmentAccessor;
+    private readonly string hostStoragePath = ProjectPoolAdapter.StoragePath;
+    private readonly Dictionary<ExperimentContentType, string[]> hostPoolFolders = new Dictionary<ExperimentContentType, string[]>(ProjectPoolAdapter.PoolFolders);
 
     public MigrationTests()
     {
@@ -48,6 +52,17 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       ProjectPoolAdapter.StoragePath = project;
       ProjectPoolAdapter.PoolFolders[ExperimentContentType.LayoutConfiguration] = new[] { "Layout Configurations" };
       ProjectPoolAdapter.PoolFolders[ExperimentContentType.Trigger] = new[] { Path.Combine("Triggers", "Start Triggers"), Path.Combine("Triggers", "Stop Triggers") };
+    }
+
+    public void Dispose()
+    {
+      ServiceProviderAdapter.EnvironmentAccessor = hostEnvironment;
+      ProjectPoolAdapter.StoragePath = hostStoragePath;
+      ProjectPoolAdapter.PoolFolders.Clear();
+      foreach (var pair in hostPoolFolders)
+      {
+        ProjectPoolAdapter.PoolFolders.Add(pair.Key, pair.Value);
+      }
     }
 
     private static string NewFolder()
