@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Reflection;
+using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.FrameComponent;
 using torneTec.Common.MessageHandler;
 using torneTec.ProjectExperimentInternalLib5;
@@ -30,6 +32,33 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     public ProjectManager Project { get; }
     public FrameComponentSite Site { get; }
     public PlotManagerFacade Facade { get; }
+
+    /// <summary>The component's configuration manager (as the facade holds it).</summary>
+    public ILayoutConfigurationManager Configurations
+    {
+      get
+      {
+        return (ILayoutConfigurationManager)typeof(PlotManagerFacade)
+          .GetField("layoutConfigurationManager", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Facade);
+      }
+    }
+
+    /// <summary>
+    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
+    /// must leave it for the next.
+    /// </summary>
+    public void Reset()
+    {
+      if (Configurations.ActiveLayoutConfiguration != null)
+      {
+        Configurations.CloseConfiguration(CloseOptions.Discard);
+        Configurations.RemoveConfigurationReference();
+      }
+      foreach (string folder in Directory.GetDirectories(ProjectFolder))
+      {
+        Directory.Delete(folder, true);
+      }
+    }
 
     /// <summary>Runs a bound command as the frame does.</summary>
     public void Execute(string commandID)
