@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.FrameComponent;
@@ -19,6 +20,14 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       MessageHandler.Interactive = false;
       ProjectFolder = Path.Combine(Path.GetTempPath(), "PlotManagerTests-" + Guid.NewGuid().ToString("N"));
+      // The project's models (a Simulink model and a real-time application), there before the host loads the project.
+      string data = Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Data", "Model", "VehicleModel");
+      foreach (string[] model in new[] { new[] { "Simulink", ".mdl" }, new[] { "VEOS", ".sdf" } })
+      {
+        string folder = Directory.CreateDirectory(Path.Combine(ProjectFolder, "Models", model[0])).FullName;
+        File.Copy(data + model[1], Path.Combine(folder, "VehicleModel" + model[1]));
+        File.Copy(data + ".xml", Path.Combine(folder, "VehicleModel.xml"));
+      }
       Project = new ProjectManager(ProjectFolder);
       Site = Host.Load(Project);
       Facade = new PlotManagerFacade();
@@ -44,8 +53,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>
-    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
-    /// must leave it for the next.
+    /// Leaves the experiment without a configuration and the project without files but its models, as a test that
+    /// changed them must leave it for the next.
     /// </summary>
     public void Reset()
     {
@@ -54,7 +63,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
-      foreach (string folder in Directory.GetDirectories(ProjectFolder))
+      foreach (string folder in Directory.GetDirectories(ProjectFolder).Where(f => Path.GetFileName(f) != "Models"))
       {
         Directory.Delete(folder, true);
       }
