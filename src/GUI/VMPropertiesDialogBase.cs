@@ -202,7 +202,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         /// <summary>
         /// Gets the Save command.
         /// </summary>
-        public ICommand SaveCommand
+        public ICommand OkCommand
         {
             get { return this.saveCommand; }
         }

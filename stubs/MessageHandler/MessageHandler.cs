@@ -88,13 +88,17 @@ namespace torneTec.Common.MessageHandler
 
     /// <summary>
     /// Whether messages may be shown in a message box. Tests and runs without a user turn it off;
-    /// messages are then answered with the caller's default. (Environment.UserInteractive can't
+    /// messages are then answered with the caller's default
+    /// (a question: with the next of <see cref="Answers"/>, if any). (Environment.UserInteractive can't
     /// tell: Mono always reports false.)
     /// </summary>
     public static bool Interactive { get; set; } = true;
 
     /// <summary>The output window: every line written and every message shown or answered.</summary>
     public static List<string> Lines { get; } = new List<string>();
+
+    /// <summary>The user's next answers to questions while not <see cref="Interactive"/> (a test queues them).</summary>
+    public static Queue<DialogResultCode> Answers { get; } = new Queue<DialogResultCode>();
 
     /// <summary>
     /// Writes a line to the output window.
@@ -117,8 +121,9 @@ namespace torneTec.Common.MessageHandler
     {
       if (automated || options == MessageOptions.NoQuestion || !Interactive)
       {
-        Write(message.Type + ": " + message.Text + " -> " + AnswerName(defaultResult));
-        return defaultResult;
+        DialogResultCode queued = !automated && options != MessageOptions.NoQuestion && message.Type == MessageType.Question && Answers.Count > 0 ? Answers.Dequeue() : defaultResult;
+        Write(message.Type + ": " + message.Text + " -> " + AnswerName(queued));
+        return queued;
       }
 
       MessageBoxButtons buttons = message.Type == MessageType.Question
