@@ -138,7 +138,7 @@ namespace torneTec.Common.FrameComponent
       {
         var command = (FrameCommand)site.GetCommand(binding.CommandID);
         var item = new ToolStripMenuItem(command?.Caption ?? binding.CommandID, command?.Icon) { ToolTipText = command?.Tooltip, Tag = binding };
-        item.Click += (s, e) => binding.Execute();
+        item.Click += (s, e) => Run(binding.Execute);
         commandMenu.DropDownItems.Add(item);
       }
       UpdateCommandStates();
@@ -210,7 +210,7 @@ namespace torneTec.Common.FrameComponent
       {
         string id = ids[i];
         var menuItem = new ToolStripMenuItem(captions[i]) { Font = id == defaultId ? new Font(Font, FontStyle.Bold) : Font };
-        menuItem.Click += (s, e) => component.Command(item, id);
+        menuItem.Click += (s, e) => Run(() => component.Command(item, id));
         menu.Items.Add(menuItem);
       }
       menu.Show(navigator, location);
@@ -230,6 +230,19 @@ namespace torneTec.Common.FrameComponent
         {
           DocumentArea.SelectedTab = page;
         }
+      }
+    }
+
+    /// <summary>Runs a component's command; what it throws is reported in the output (the frame goes on).</summary>
+    private static void Run(Action command)
+    {
+      try
+      {
+        command();
+      }
+      catch (Exception e)
+      {
+        torneTec.Common.MessageHandler.MessageHandler.Write("Error: the command failed: " + e.GetType().Name + ": " + e.Message);
       }
     }
 
