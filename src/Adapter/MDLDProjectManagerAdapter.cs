@@ -372,11 +372,11 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 else if (FileTypes.StartTrigFile == fileType)
                 {
-                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_POOL_START_TRIGGER;
+                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_EXP_START_TRIGGER;
                 }
                 else if (FileTypes.StopTrigFile == fileType)
                 {
-                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_POOL_STOP_TRIGGER;
+                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_EXP_STOP_TRIGGER;
                 }
                 else
                 {
