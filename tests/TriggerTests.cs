@@ -3,189 +3,242 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using torneTec.Common.Configuration;
-using torneTec.Common.MessageHandler;
+using System.Xml;
+using System.Xml.Linq;
+using MDLDParameterizationInternalLib;
+using torneTec.Common;
+using torneTec.Common.DataTypes;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
-using torneTec.ModelDesk.PlotManager.Adapter;
 using torneTec.ModelDesk.PlotManager.GUI;
-using torneTec.ModelDesk.PlotManager.Measurements;
-using torneTec.ModelDesk.PlotManager.Model;
-using torneTec.ModelDesk.PlotManager.Serialization;
-using torneTec.ModelDesk.PlotManager.Trigger;
 using torneTec.ModelDesk.PlotManagerInterfaces;
-using torneTec.ModelDesk.PlotManagerMessages;
-using torneTec.Scenario.Algorithms.FactoryManager.Interfaces;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
+using torneTec.ProjectExperimentInternalLib5;
 using torneTec.Visualization.Layouter;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
 {
   /// <summary>
-  /// Start and stop trigger rules: their file, the Trigger editor and the properties dialog. The
-  /// project's pool is a temporary folder; the schema comes from the plug-in's output folder.
+  /// Start and stop trigger rules (J25-J30) as the host runs them: menu commands, the navigator's context menus and
+  /// drops, the Trigger editor tool window and the description dialog, in an open configuration of the model of
+  /// tests/Data/Model that the parametrization has active.
   /// </summary>
-  public class TriggerTests : IDisposable
+  [Collection("Host")]
+  public sealed class TriggerTests : IDisposable
   {
-    private readonly string storage = Path.Combine(Path.GetTempPath(), "TriggerTests-" + Guid.NewGuid());
-    private readonly List<string> links = new List<string>();
-    private readonly MessageManager messages = new MessageManager();
-    private readonly IMDLDProjectManagerAdapter project;
-    private readonly SerializationHelper serializationHelper;
-    private readonly MeasurementManager measurements;
-    private readonly ISignal speed;
+    private const string StartNode = "Config1.xml/Start_Triggers", StopNode = "Config1.xml/Stop_Triggers";
+    private static readonly string Output = Path.GetDirectoryName(typeof(TriggerTests).Assembly.Location);
+    private readonly HostFixture host;
+    private readonly MDLDParameterization parametrization = ComponentsCollectionAdapter.Instance.GetInterface<MDLDParameterization>();
+    private readonly ModelConfigurationInfo previousModel;
     private readonly TriggerEditControl editor;
-    private readonly TriggerSerializer serializer;
     private Exception dialogFailure;
 
-    public TriggerTests()
+    public TriggerTests(HostFixture host)
     {
-      MessageHandler.Interactive = false;
-      Directory.CreateDirectory(storage);
-
-      // The schemas folder is set as the host's profile gives it: appended to the installation folder.
-      string installation = Path.GetDirectoryName(typeof(TriggerRule).Assembly.Location);
-      IReadSettings settings = Fake<IReadSettings>.Of(("IsSet", a => true), ("ReadString", a => "/Schemas"));
-      ServiceProviderAdapter.EnvironmentAccessor = Fake<IEnvironmentAccessor>.Of(
-        ("get_InstallationSetPath", a => installation), ("get_ReadSettings", a => settings));
-      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory(Fake<IApplicationWrapperHolder>.Of(), true);
-
-      project = Fake<IMDLDProjectManagerAdapter>.Of(
-        ("GetStoragePath", a => storage),
-        ("SetItemDirtyFlag", a => true),
-        ("IsFileInPoolMissing", a => false),
-        ("AddFile", a => true),
-        ("AddSubLink", a => { links.Add((string)a[0] + ":" + a[1]); return true; }),
-        ("RemoveSubLink", a => links.RemoveAll(l => l.EndsWith((string)a[1])) == 1));
-      serializationHelper = new SerializationHelper(project, new ProfileAdapter());
-
-      // The model's signals come from its model-structure file, as when a configuration opens.
-      var model = new ModelStructure(Path.Combine(installation, "Data", "TriggerModelStructure.xml"), default(ModelTopologyType), messages, serializationHelper);
-      Assert.True(model.Open());
-      measurements = new MeasurementManager(project, null, serializationHelper, messages, null, null);
-      measurements.MeasurementDocuments.AddRange(model.GetSimulationMeasurements());
-      speed = measurements.GetSignal("Model/Vehicle", "Vehicle/v");
-      Assert.NotNull(speed);
-
-      editor = new TriggerEditControl(messages) { MeasurementManager = measurements };
-      serializer = new TriggerSerializer(serializationHelper, editor, messages, project) { MeasurementManager = measurements };
+      this.host = host;
+      host.Reset();
+      previousModel = parametrization.ActiveModelConfiguration;
+      string model = Path.Combine(Output, "Data", "Model");
+      parametrization.ActiveModelConfiguration = new ModelConfigurationInfo
+      {
+        ActivePlatform = PlatformConstants.pcSimulink,
+        ModelPath = Path.Combine(model, "VehicleModel.mdl"),
+        MATLABWorkingDirectory = model,
+        ActualModelStructureFile = Path.Combine(model, "VehicleModel.xml")
+      };
+      // A configuration written as the configuration manager writes a new one, activated from the pool and opened.
+      ILayoutConfigurationManager configurations = host.Configurations;
+      Assert.True(configurations.CreateLayoutConfigurationInstance("Config1.xml").Save(configurations.CreateLayoutConfigurationSerializerInstance()));
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Config1.xml");
+      host.Execute("PlotManager.Command.Activate");
+      host.Execute("PlotManager.Command.OpenActive");
+      Assert.True(configurations.ActiveLayoutConfiguration.IsOpen);
+      editor = (TriggerEditControl)host.Site.ToolWindows["TriggerEditControl"].WindowContent;
     }
+
+    private ITriggerManager Triggers => host.Configurations.TriggerManager;
 
     public void Dispose()
     {
-      editor.Dispose();
-      Directory.Delete(storage, true);
+      host.Reset();
+      parametrization.ActiveModelConfiguration = previousModel;
     }
 
     [Fact]
-    public void SavedRulesReadBackAsTheSameRules()
+    public void J25_NewStartRuleFromTheMenuAndStopRuleFromTheNavigator()
     {
-      var start = new TriggerRule(TriggerType.StartTrigger, "Ann", "after 7.5 s", "Start1.xml", EnableTriggerState.Enabled, editor, messages, measurements, project);
-      start.TriggerConditions[0].TimeLimit = 7.5;
-      var stop = new TriggerRule(TriggerType.StopTrigger, "Bob", "v falls below 2.5", "Stop1.xml", EnableTriggerState.Enabled, editor, messages, measurements, project);
-      ITriggerCondition condition = stop.TriggerConditions[0];
-      condition.ConditionType = ConditionType.Signal;
-      condition.TriggerSignal = speed;
-      condition.SignalValue = 2.5;
-      condition.DelayValue = 0.25;
-      condition.TriggerOperandItem = new TriggerOperandItem(TriggerOperand.NegativeEdge, "falling edge");
+      NewRule("PlotManager.Command.NewStartTrigger", null, "Start1", "Ann");
+      NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
 
-      foreach (TriggerRule saved in new[] { start, stop })
-      {
-        Assert.True(saved.Save(serializer));
-        // Reading checks the file against the shipped Trigger.xsd first.
-        var read = new TriggerRule(saved.Type, editor, messages, measurements, project) { Name = saved.Name };
-        Assert.True(read.Load(serializer));
-
-        Assert.Equal(saved.Type, read.Type);
-        Assert.Equal(EnableTriggerState.Enabled, read.IsTriggerEnabled);
-        Assert.Equal((saved.Author, saved.Comment), (read.Author, read.Comment));
-        ITriggerCondition expected = saved.TriggerConditions.Single(), actual = read.TriggerConditions.Single();
-        Assert.Equal(expected.ConditionType, actual.ConditionType);
-        Assert.Equal((expected.TimeLimit, expected.SignalValue, expected.DelayValue), (actual.TimeLimit, actual.SignalValue, actual.DelayValue));
-        Assert.Equal(expected.TriggerOperandItem.TriggerTerm, actual.TriggerOperandItem.TriggerTerm);
-        Assert.Equal(expected.TriggerSignal.FullPath, actual.TriggerSignal.FullPath);
-      }
-      Assert.Same(speed, measurements.GetSignal("Model/Vehicle", stop.TriggerConditions[0].TriggerSignal.FullPath));
+      Assert.Equal(new[] { "Start1.xml" }, host.Project.Find(StartNode).Children.Select(c => c.Name));
+      Assert.Equal(new[] { "Stop1.xml" }, host.Project.Find(StopNode).Children.Select(c => c.Name));
+      Assert.Equal(("Ann", "Bob"), (Triggers.ActiveStartTriggerRule.Author, Triggers.ActiveStopTriggerRule.Author));
+      Assert.True(Triggers.ActiveStopTriggerRule.IsOpen);
+      Validate(RuleFile("Start", "Start1.xml"));
+      Validate(RuleFile("Stop", "Stop1.xml"));
+      // The editor shows the new rules: disabled, with the default time limit.
+      Assert.True(Control<CheckBox>("cbEnableStartCondition").Enabled);
+      Assert.False(Control<CheckBox>("cbEnableStopCondition").Checked);
+      Assert.Equal("10", Control<TextBox>("txtStopTimeLimit").Text);
     }
 
     [Fact]
-    public void NewStartRuleEditedSavedRemovedAndAddedAgainKeepsItsConditions()
+    public void J26_J30_RemovedStopRuleComesBackByANavigatorDrop()
     {
-      ILayoutConfiguration configuration = Fake<ILayoutConfiguration>.Of(
-        ("get_Name", a => "Config1.xml"), ("get_IsOpen", a => true), ("set_IsDirty", a => null));
-      var triggerManager = new TriggerManager(messages, measurements, serializer, project, serializationHelper, editor, null, null,
-        Fake<ILayoutConfigurationManager>.Of(("get_ActiveLayoutConfiguration", a => configuration)));
-      editor.TriggerManager = triggerManager;
+      NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
+      Control<TextBox>("txtStopTimeLimit").Text = "7.5";
+      Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.SaveStopTrigger");
 
-      // New rule: the user names it in the description dialog.
-      WhenShown<DescriptionDialog>(dialog =>
-      {
-        Control<TextBox>(dialog, "txtName").Text = "Start1";
-        Control<TextBox>(dialog, "txtAuthor").Text = "Ann";
-        Control<Button>(dialog, "btnOK").PerformClick();
-      });
-      triggerManager.NewTriggerRuleFromRestictedFileDialog(TriggerType.Start);
-      Assert.Null(dialogFailure);
-      Assert.Equal(new[] { "Config1.xml/Start_Triggers:Triggers\\Start Triggers\\Start1.xml" }, links);
-      ITriggerRule rule = triggerManager.ActiveStartTriggerRule;
+      Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.RemoveStopTrigger");
+      Assert.Null(Triggers.ActiveStopTriggerRule);
+      Assert.Empty(host.Project.Find(StopNode).Children);
+      Assert.True(File.Exists(RuleFile("Stop", "Stop1.xml")));
+
+      // The pool's item of the rule, dragged onto the configuration's nodes.
+      var poolItem = new NavigatorItem("Stop1.xml", (int)MdldProjectItemType.mdiSTOP_TRIGGER, host.Project.Find(StopNode).Component, null);
+      var navigator = (IDSNavigatorItemDragDropSupport)host.Project.DragDropSupports.Values.Single();
+      Assert.Equal((int)DsEReturnCodes.rFALSE, navigator.CanDropItem(poolItem, host.Project.Find(StartNode)));
+      Assert.Equal((int)DsEReturnCodes.rTRUE, navigator.CanDropItem(poolItem, host.Project.Find(StopNode)));
+      navigator.ItemDropped(poolItem, host.Project.Find(StopNode), 0);
+
+      Assert.Equal(new[] { "Stop1.xml" }, host.Project.Find(StopNode).Children.Select(c => c.Name));
+      ITriggerRule rule = Triggers.ActiveStopTriggerRule;
       Assert.True(rule.IsOpen);
+      Assert.Equal(("Bob", 7.5), (rule.Author, rule.TriggerConditions[0].TimeLimit));
+      Assert.Equal("7.5", Control<TextBox>("txtStopTimeLimit").Text);
+    }
 
-      // The user enables it, chooses the signal condition, drops a signal and sets value, delay and edge.
-      Control<CheckBox>(editor, "cbEnableStartCondition").Checked = true;
-      Control<RadioButton>(editor, "rbtnStartTrigger").Checked = true;
-      TextBox signalName = Control<TextBox>(editor, "txtStartSignalName");
+    [Fact]
+    public void J27_StartRuleEditedSavedRemovedAndAddedAgainFromThePoolKeepsItsConditions()
+    {
+      NewRule("PlotManager.Command.NewStartTrigger", null, "Start1", "Ann");
+      IMeasurement vehicle = host.Configurations.MeasurementManager.SimulationMeasurements.Single(m => m.Name == "Vehicle");
+
+      // The user enables the rule, chooses the signal condition, drops a signal from the Signal Selector and sets
+      // value, delay and edge.
+      Control<CheckBox>("cbEnableStartCondition").Checked = true;
+      Control<RadioButton>("rbtnStartTrigger").Checked = true;
+      TextBox signalName = Control<TextBox>("txtStartSignalName");
       var drop = new DragEventArgs(new DataObject(ClipboardDataFormats.VariableDescription,
-        new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(speed.MeasurementID, speed.FullPath) }), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+        new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(vehicle.MeasurementID, "Chassis.v_x") }), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
       editor.DragEnterEventHandler(signalName, drop);
       Assert.Equal(DragDropEffects.Copy, drop.Effect);
       editor.DropEventHandler(signalName, drop);
-      Control<TextBox>(editor, "txtStartSignalValue").Text = "2.5";
-      Control<TextBox>(editor, "txtStartDelay").Text = "0.5";
-      Control<ComboBox>(editor, "cmbStartTriggerTerm").SelectedIndex = 0;
+      Control<TextBox>("txtStartSignalValue").Text = "2.5";
+      Control<TextBox>("txtStartDelay").Text = "0.5";
+      Control<ComboBox>("cmbStartTriggerTerm").SelectedIndex = 0;
+      Assert.EndsWith("*", Control<TabControl>("tcTrigger").TabPages[0].Text);
 
+      Navigate(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTrigger");
+      Validate(RuleFile("Start", "Start1.xml"));
+      Navigate(StartNode + "/Start1.xml", "PlotManager.Command.RemoveStartTrigger");
+      Assert.Null(Triggers.ActiveStartTriggerRule);
+      Assert.Equal("", signalName.Text);
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Start1.xml");
+      Navigate(StartNode, "PlotManager.Command.AddStartTriggerFromPool");
+
+      ITriggerRule rule = Triggers.ActiveStartTriggerRule;
+      ITriggerCondition condition = rule.TriggerConditions.Single();
       Assert.Equal(EnableTriggerState.Enabled, rule.IsTriggerEnabled);
-      ITriggerCondition condition = rule.TriggerConditions[0];
       Assert.Equal((ConditionType.Signal, 2.5, 0.5, TriggerOperand.NegativeEdge), (condition.ConditionType, condition.SignalValue, condition.DelayValue, condition.TriggerOperandItem.TriggerTerm));
-      Assert.Same(speed, condition.TriggerSignal);
-      Assert.EndsWith("*", Control<TabControl>(editor, "tcTrigger").TabPages[0].Text);
-
-      triggerManager.SaveTrigger("Start1.xml", TriggerType.Start);
-      triggerManager.RemoveTriggerReference("Start1.xml", TriggerType.Start);
-      Assert.Null(triggerManager.ActiveStartTriggerRule);
-      Assert.Empty(links);
-
-      Assert.True(triggerManager.ActivateTrigger("Start1.xml", TriggerType.Start));
-      triggerManager.OpenTrigger("Start1.xml", TriggerType.Start);
-      condition = triggerManager.ActiveStartTriggerRule.TriggerConditions[0];
-      Assert.Equal(EnableTriggerState.Enabled, triggerManager.ActiveStartTriggerRule.IsTriggerEnabled);
-      Assert.Equal((ConditionType.Signal, 2.5, 0.5, TriggerOperand.NegativeEdge), (condition.ConditionType, condition.SignalValue, condition.DelayValue, condition.TriggerOperandItem.TriggerTerm));
-      Assert.Same(speed, condition.TriggerSignal);
-      Assert.Equal("Vehicle : Vehicle/v", signalName.Text);
-      Assert.True(Control<RadioButton>(editor, "rbtnStartTrigger").Checked);
+      Assert.Same(vehicle.FindSignal("Chassis.v_x", SignalType.ModelNamespace), condition.TriggerSignal);
+      Assert.Equal("Vehicle : Chassis.v_x", signalName.Text);
+      Assert.True(Control<RadioButton>("rbtnStartTrigger").Checked);
+      Assert.False(rule.IsTriggerRuleDirty);
     }
 
     [Fact]
-    public void PropertiesDialogStoresAuthorAndComment()
+    public void J28_PropertiesOfTheActiveRuleStoreAuthorAndComment()
     {
-      var rule = new TriggerRule(TriggerType.StopTrigger, "Ann", "old", "Stop1.xml", EnableTriggerState.Disabled, editor, messages, measurements, project);
-      rule.IsTriggerRuleDirty = false;
+      NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
       string shownAuthor = null;
 
       WhenShown<DescriptionDialog>(dialog =>
       {
         shownAuthor = Control<TextBox>(dialog, "txtAuthor").Text;
-        Control<TextBox>(dialog, "txtAuthor").Text = "Bob";
+        Control<TextBox>(dialog, "txtAuthor").Text = "Eve";
         Control<TextBox>(dialog, "txtDescriptionText").Text = "stops at the end of the track";
         Control<Button>(dialog, "btnOK").PerformClick();
       });
-      rule.ShowPropertiesDialog();
-
+      Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.ShowStopProperties");
       Assert.Null(dialogFailure);
-      Assert.Equal("Ann", shownAuthor);
-      Assert.Equal(("Bob", "stops at the end of the track"), (rule.Author, rule.Comment));
+
+      ITriggerRule rule = Triggers.ActiveStopTriggerRule;
+      Assert.Equal("Bob", shownAuthor);
+      Assert.Equal(("Eve", "stops at the end of the track"), (rule.Author, rule.Comment));
       Assert.True(rule.IsTriggerRuleDirty);
+    }
+
+    [Fact]
+    public void J29_SaveAsWritesTheRuleToANewFileThatReplacesTheReference()
+    {
+      NewRule("PlotManager.Command.NewStartTrigger", null, "Start1", "Ann");
+      Control<TextBox>("txtStartTimeLimit").Text = "2.5";
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Start2.xml");
+      Navigate(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTriggerAs");
+
+      Assert.Equal(new[] { "Start2.xml" }, host.Project.Find(StartNode).Children.Select(c => c.Name));
+      ITriggerRule rule = Triggers.ActiveStartTriggerRule;
+      Assert.Equal(("Start2.xml", "Ann", 2.5), (rule.Name, rule.Author, rule.TriggerConditions[0].TimeLimit));
+      Assert.True(rule.IsOpen);
+      Validate(RuleFile("Start", "Start2.xml"));
+      // The first file stays as it was saved.
+      Assert.Equal("10", XDocument.Load(RuleFile("Start", "Start1.xml")).Descendants("TimeValue").Single().Value);
+    }
+
+    private string RuleFile(string kind, string name)
+    {
+      return Path.Combine(host.ProjectFolder, "Triggers", kind + " Triggers", name);
+    }
+
+    /// <summary>Runs a command of the navigator item's context menu, as the frame does.</summary>
+    private void Navigate(string itemPath, string commandID)
+    {
+      NavigatorItem item = host.Project.Find(itemPath);
+      var component = (IDSProjectExperimentSupport)host.Project.ComponentOf(item);
+      component.ProvideCommands(item, out IStrings captions, out IStrings ids, out ILongs keys, out string defaultID);
+      Assert.Contains(commandID, Enumerable.Range(0, ids.Count).Select(i => ids[i]));
+      component.Command(item, commandID);
+    }
+
+    /// <summary>Creates a rule from the menu (itemPath null) or the navigator item's context menu; the user names it.</summary>
+    private void NewRule(string commandID, string itemPath, string name, string author)
+    {
+      WhenShown<DescriptionDialog>(dialog =>
+      {
+        Control<TextBox>(dialog, "txtName").Text = name;
+        Control<TextBox>(dialog, "txtAuthor").Text = author;
+        Control<Button>(dialog, "btnOK").PerformClick();
+      });
+      if (itemPath == null)
+      {
+        host.Execute(commandID);
+      }
+      else
+      {
+        Navigate(itemPath, commandID);
+      }
+      Assert.Null(dialogFailure);
+    }
+
+    /// <summary>Checks the file against the shipped schema.</summary>
+    private static void Validate(string file)
+    {
+      var settings = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+      settings.Schemas.Add(null, Path.Combine(Output, "Schemas", "Trigger.xsd"));
+      using (XmlReader reader = XmlReader.Create(file, settings))
+      {
+        while (reader.Read())
+        {
+        }
+      }
+    }
+
+    private T Control<T>(string name) where T : Control
+    {
+      return Control<T>(editor, name);
     }
 
     private static T Control<T>(Control parent, string name) where T : Control
