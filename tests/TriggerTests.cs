@@ -62,6 +62,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       host.Reset();
       parametrization.ActiveModelConfiguration = previousModel;
+      DSCRestrictedFileDialogWrapper.Answers.Clear();
     }
 
     [Fact]
