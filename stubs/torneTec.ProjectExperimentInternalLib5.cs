@@ -564,7 +564,11 @@ namespace torneTec.ProjectExperimentInternalLib5
         LinkedFile = relativeFileName,
         StoragePath = Path.GetDirectoryName(Absolute(relativeFileName)),
       };
-      link.Flags = node.Flags & DSConstants.NIF_ACCESSIBLE;
+      if ((node.Flags & DSConstants.NIF_ROOT) == 0)
+      {
+        // A link in a folder node is as accessible as the folder; a link under a component's root is accessible.
+        link.Flags = node.Flags & DSConstants.NIF_ACCESSIBLE;
+      }
       node.Children.Add(link);
       (ComponentOf(node) as IDSProjectExperimentSupport)?.InsertItem(link, node, 0);
       OnTreeChanged();
