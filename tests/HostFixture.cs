@@ -20,13 +20,11 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       MessageHandler.Interactive = false;
       ProjectFolder = Path.Combine(Path.GetTempPath(), "PlotManagerTests-" + Guid.NewGuid().ToString("N"));
-      // The project's models (a Simulink model and a real-time application), there before the host loads the project.
-      string data = Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Data", "Model", "VehicleModel");
-      foreach (string[] model in new[] { new[] { "Simulink", ".mdl" }, new[] { "VEOS", ".sdf" } })
+      // The project's model (Models/Simulink) is the parametrization's active model.
+      string models = Directory.CreateDirectory(Path.Combine(ProjectFolder, "Models", "Simulink")).FullName;
+      foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Data", "Model")))
       {
-        string folder = Directory.CreateDirectory(Path.Combine(ProjectFolder, "Models", model[0])).FullName;
-        File.Copy(data + model[1], Path.Combine(folder, "VehicleModel" + model[1]));
-        File.Copy(data + ".xml", Path.Combine(folder, "VehicleModel.xml"));
+        File.Copy(file, Path.Combine(models, Path.GetFileName(file)));
       }
       Project = new ProjectManager(ProjectFolder);
       Site = Host.Load(Project);
@@ -53,8 +51,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>
-    /// Leaves the experiment without a configuration and the project without files but its models, as a test that
-    /// changed them must leave it for the next.
+    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
+    /// must leave it for the next.
     /// </summary>
     public void Reset()
     {

@@ -5,8 +5,9 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MDLDParameterizationInternalLib;
+using PlatformAccessLib;
+using torneTec.Common;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
-using torneTec.ModelDesk.PlotManager.Configuration;
 using torneTec.ModelDesk.PlotManager.DSVarAccess;
 using torneTec.ModelDesk.PlotManager.Trigger;
 using torneTec.ModelDesk.PlotManagerInterfaces;
@@ -16,8 +17,8 @@ using Xunit;
 namespace torneTec.ModelDesk.PlotManager.Tests
 {
   /// <summary>
-  /// J31-J33 through the loaded component: a configuration of the fixture's project active and opened from the menu,
-  /// the project's Simulink model active (run by the MATLAB stand-in) or, switched as the host does, its real-time
+  /// J31-J33 through the loaded component: a configuration of the fixture's project activated and opened from the
+  /// menu, the project's Simulink model active (run by the MATLAB stand-in) or, switched as the host does, its real-time
   /// application (on the platform stand-in).
   /// </summary>
   [Collection("Host")]
@@ -34,11 +35,11 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       this.host = host;
       host.Reset();
       simulink = parametrization.ActiveModelConfiguration;
-      // The configuration becomes the active one as LayoutConfigurationManager.ActivateLayoutConfiguration makes it
-      // (J8); the facade joins its managers on that change.
-      var configurations = (LayoutConfigurationManager)host.Configurations;
-      typeof(LayoutConfigurationManager).GetProperty("ActiveLayoutConfiguration")
-        .SetValue(configurations, configurations.CreateLayoutConfigurationInstance("Plotting.xml"));
+      // A configuration written as the configuration manager writes a new one, activated from the pool and opened.
+      ILayoutConfigurationManager configurations = host.Configurations;
+      Assert.True(configurations.CreateLayoutConfigurationInstance("Plotting.xml").Save(configurations.CreateLayoutConfigurationSerializerInstance()));
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Plotting.xml");
+      host.Execute("PlotManager.Command.Activate");
       host.Execute("PlotManager.Command.OpenActive");
     }
 
@@ -62,9 +63,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       parametrization.ActiveModelConfiguration = new ModelConfigurationInfo
       {
         ActivePlatform = PlatformConstants.pcVEOS,
-        SDFPathVEOS = simulink.SDFPathVEOS,
-        PlatformInfoVEOS = simulink.PlatformInfoVEOS,
-        ActualModelStructureFile = Path.ChangeExtension(simulink.SDFPathVEOS, ".xml")
+        SDFPathVEOS = Path.ChangeExtension(simulink.ModelPath, ".sdf"),
+        PlatformInfoVEOS = new PlatformInfo(DsEPlatformKind.pfkVEOS),
+        ActualModelStructureFile = simulink.ActualModelStructureFile
       };
       host.Facade.ActiveModelChanged();
     }
