@@ -11,6 +11,7 @@ using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.PlotManager.DSVarAccess;
 using torneTec.ModelDesk.PlotManager.Trigger;
 using torneTec.ModelDesk.PlotManagerInterfaces;
+using torneTec.ModelDesk.PlotManagerInterfaces.DataSupply;
 using torneTec.ValueStoreKernelLib3;
 using Xunit;
 
@@ -200,6 +201,21 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.True(vehicle.StopTimeStamp > vehicle.StartTimeStamp);
       int count = v_x.NumberOfMeasuredItems;
       Assert.False(WaitFor(() => v_x.NumberOfMeasuredItems > count, 0.5));
+    }
+
+    [Fact]
+    public void J33_AnotherComponentStopsThePlottingItStarted()
+    {
+      IDSPlotting plotting = host.Facade.PreparePlotting("Plotting.xml");
+      int stopped = 0;
+      plotting.PlottingStopped += (sender, e) => stopped++;
+      Assert.True(plotting.StartPlotting());
+      Assert.True(Plotting);
+
+      Assert.True(plotting.StopPlotting());
+
+      Assert.Equal(1, stopped);
+      Assert.True(host.IsEnabled(Start) && !host.IsEnabled(Stop));
     }
   }
 }
