@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.FrameComponent;
@@ -19,6 +20,12 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       MessageHandler.Interactive = false;
       ProjectFolder = Path.Combine(Path.GetTempPath(), "PlotManagerTests-" + Guid.NewGuid().ToString("N"));
+      // The project's model (Models/Simulink) is the parametrization's active model.
+      string models = Directory.CreateDirectory(Path.Combine(ProjectFolder, "Models", "Simulink")).FullName;
+      foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Data", "Model")))
+      {
+        File.Copy(file, Path.Combine(models, Path.GetFileName(file)));
+      }
       Project = new ProjectManager(ProjectFolder);
       Site = Host.Load(Project);
       Facade = new PlotManagerFacade();
@@ -54,7 +61,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
-      foreach (string folder in Directory.GetDirectories(ProjectFolder))
+      foreach (string folder in Directory.GetDirectories(ProjectFolder).Where(f => Path.GetFileName(f) != "Models"))
       {
         Directory.Delete(folder, true);
       }
