@@ -58,6 +58,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       if (Configurations.ActiveLayoutConfiguration != null)
       {
+        // Its changes are dropped: the close asks about a dirty configuration whatever the option.
+        Configurations.ActiveLayoutConfiguration.IsDirty = false;
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }

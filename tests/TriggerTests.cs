@@ -38,6 +38,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private readonly TriggerEditControl editor;
     private readonly TriggerSerializer serializer;
     private Exception dialogFailure;
+    private readonly IApplicationWrapperHolder application = FactoryManager.Instance.GetFactory<IApplicationWrapperHolder>();
 
     public TriggerTests()
     {
@@ -74,6 +75,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
     public void Dispose()
     {
+      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory(application, true);
       editor.Dispose();
       Directory.Delete(storage, true);
     }

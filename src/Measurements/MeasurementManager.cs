@@ -723,11 +723,9 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         {
             bool overwriteExisting = false;
 
-            SignalSelectionWindow signalSelectionWindow = new SignalSelectionWindow(null, this);
+            ChooseSignalDialog chooseSignalDialog = new ChooseSignalDialog(null, this);
 
-            bool? result = signalSelectionWindow.ShowDialog();
-
-            if (result.HasValue && (bool)result)
+            if (chooseSignalDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 string absolutFileName = restrictedFileDialogProvider.SaveRestrictedFileDialog(FileTypes.Measurement);
                 // Computed before the null check, which Path.GetFileName tolerates for null input.
@@ -758,13 +756,13 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                     {
                         try
                         {
-                            // Exceptions from the save are swallowed here. That includes the name
-                            // and existence checks, which submit their own message first where
+                            // The name and existence checks submit their own message first where
                             // they have one.
-                            SaveRecordedMeasurement(relativeFileName, overwriteExisting, signalSelectionWindow.SelectedSignals);
+                            SaveRecordedMeasurement(relativeFileName, overwriteExisting, chooseSignalDialog.CheckedSignals);
                         }
-                        catch (Exception)
+                        catch (Exception e)
                         {
+                            messageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(e.GetType().ToString(), e.TargetSite.ToString(), e.Message));
                         }
                     }
                 }
