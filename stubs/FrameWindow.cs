@@ -36,6 +36,11 @@ namespace torneTec.Common.FrameComponent
       {
         ComponentsCollectionAdapter.Instance.AddComponent(new ProjectMigrationSupportLib.ProductInfo { ProductVersionHistory = VersionHistory });
       }
+      if (ComponentsCollectionAdapter.Instance.GetInterface<torneTec.ModelDesk.RoadGenerator.IDSRoadDataSupply>() == null)
+      {
+        ComponentsCollectionAdapter.Instance.AddComponent(new torneTec.ModelDesk.RoadGenerator.RoadDataSupply());
+        ComponentsCollectionAdapter.Instance.AddComponent(new torneTec.ModelDesk.TrafficEditor.TrafficDataSupply());
+      }
       torneTec.Common.ServiceProvider.ServiceProviderClass.AddService(typeof(PlatformAccessLib.IDsPlatformProvider).GUID, new PlatformAccessLib.PlatformProvider());
       ActivateModel(project);
       return new FrameComponentSite();

@@ -226,7 +226,7 @@ namespace torneTec.ProjectExperimentInternalLib5
   /// The host's project manager with one project on a folder and its active experiment. The experiment's links to
   /// configurations are kept in the file Experiment.links of the project folder.
   /// </summary>
-  public class ProjectManager : IDSProjectManager3, IDSProject3, IDSExperiment, IDSComponentSupport, IDSProjectDataSupply,
+  public partial class ProjectManager : IDSProjectManager3, IDSProject3, IDSExperiment, IDSComponentSupport, IDSProjectDataSupply,
     MDLDProjectManagerInternalLib.IDSExperimentConfiguration, MDLDProjectManagerInternalLib.IDSExperimentModification,
     MDLDProjectManagerInternalLib.IDSExperimentContentSupport, IConnectionPointContainer, IConnectionPoint
   {
@@ -247,6 +247,14 @@ namespace torneTec.ProjectExperimentInternalLib5
       { ExperimentContentType.SCEnterRoadEnv, "Roads" },
       { ExperimentContentType.SCEnterTrafficEnv, "Scenarios" },
       { ExperimentContentType.SCEnterParameterSet, "Parameter Sets" },
+    };
+
+    /// <summary>The other components whose storage folder is the pool folder of their content.</summary>
+    private static readonly Dictionary<string, ExperimentContentType> ComponentContents = new Dictionary<string, ExperimentContentType>
+    {
+      { "roadgenerator", ExperimentContentType.SCEnterRoadEnv },
+      { "trafficeditor", ExperimentContentType.SCEnterTrafficEnv },
+      { "mdldparameterization", ExperimentContentType.SCEnterParameterSet },
     };
 
     /// <summary>The type of the items linked under a node of the given type.</summary>
@@ -389,18 +397,27 @@ namespace torneTec.ProjectExperimentInternalLib5
     #endregion
 
     #region Project data supply
-    public string GetStoragePath(string componentName, ScopeType scope, string extension) { return ProjectFolder; }
+    /// <summary>
+    /// A component's storage folder: the project's folder; for the road generator, the traffic editor and the
+    /// parametrization the pool folder of their content.
+    /// </summary>
+    public string GetStoragePath(string componentName, ScopeType scope, string extension)
+    {
+      ExperimentContentType content;
+      return ComponentContents.TryGetValue(componentName ?? string.Empty, out content) ? Path.Combine(ProjectFolder, PoolFolders[content]) : ProjectFolder;
+    }
 
-    /// <summary>The files of the pool folder of the content type, relative to the storage folder.</summary>
+    /// <summary>The files of the pool folder of the content type, relative to the component's storage folder.</summary>
     public IStrings GetAvailableObjects(string componentName, ScopeType scope, ExperimentContentType contentType, int visible, object reserved)
     {
       var result = new StringsClass();
       string folder;
       if (PoolFolders.TryGetValue(contentType, out folder) && Directory.Exists(Path.Combine(ProjectFolder, folder)))
       {
+        string storage = GetStoragePath(componentName, scope, null);
         foreach (var file in Directory.GetFiles(Path.Combine(ProjectFolder, folder)).OrderBy(f => f))
         {
-          result.Add(folder.Replace(Path.DirectorySeparatorChar, '\\') + "\\" + Path.GetFileName(file));
+          result.Add(file.Substring(storage.Length + 1).Replace(Path.DirectorySeparatorChar, '\\'));
         }
       }
       return result;

@@ -3,67 +3,238 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using DevExpress.XtraTreeList;
-using MDLDParameterizationInternalLib;
+using DevExpress.XtraTreeList.Nodes;
 using torneTec.Common;
+using torneTec.Common.MessageHandler;
 using torneTec.CSMatIO.Io;
 using torneTec.CSMatIO.Types;
-using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.PlotManager.DSVarAccess;
 using torneTec.ModelDesk.PlotManager.GUI;
 using torneTec.ModelDesk.PlotManagerInterfaces;
+using torneTec.ProjectExperimentInternalLib5;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 using torneTec.ValueStoreKernelLib3;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
 {
+  /// <summary>
+  /// Captures (MAT files) of the active configuration "Captures.xml", opened in the host with the project's model; a
+  /// plotting run records Vehicle's Chassis.a_x (2 sin(t) in the MATLAB stand-in's simulation).
+  /// </summary>
   [Collection("Host")]
   public class CaptureTests : IDisposable
   {
+    private const string Captures = "Simulation Results/Captures.xml/Measurements";
     private readonly HostFixture host;
+    private double[] times, values;
 
     public CaptureTests(HostFixture host)
     {
       this.host = host;
       host.Reset();
-      bool created = host.Facade.CreateFile(ExperimentContentType.Measurement, "Captures", false);
-      Assert.True(created, string.Join("\n", torneTec.Common.MessageHandler.MessageHandler.Lines));
-      Assert.True(host.Configurations.ActivateLayoutConfiguration("Captures.xml", true), File.ReadAllText(Path.Combine(host.ProjectFolder, "Layout Configurations", "Captures.xml")) + string.Join("\n", torneTec.Common.MessageHandler.MessageHandler.Lines));
-      Assert.True(host.Configurations.OpenConfiguration(), string.Join("\n", torneTec.Common.MessageHandler.MessageHandler.Lines));
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.Measurement, "Captures", false));
+      Assert.True(host.Configurations.ActivateLayoutConfiguration("Captures.xml", true));
+      Assert.True(host.Configurations.OpenConfiguration());
     }
 
     public void Dispose()
     {
-      int n = torneTec.Common.MessageHandler.MessageHandler.Lines.Count;
       host.Reset();
-      Assert.True(host.Configurations.ActiveLayoutConfiguration == null, string.Join("\n", torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(n-40)));
     }
 
     private IMeasurementManager Measurements => host.Configurations.MeasurementManager;
 
+    private IMeasurement Capture(string name) => Measurements.MeasurementDocuments.SingleOrDefault(m => m.Name == name);
+
+    private string File(string name) => Path.Combine(host.ProjectFolder, "Measurements", name);
+
     [Fact]
-    public void J34_RecordedSignalsAreSavedAsACaptureOfTheConfiguration()
+    public void J34_TheChosenRecordedSignalsAreSavedAsACaptureOfTheConfiguration()
+    {
+      Record();
+
+      // The user checks the Vehicle collector (with its signal) and names the capture in the file dialog.
+      Answer<ChooseSignalDialog>(dialog =>
+      {
+        var tree = dialog.Controls.OfType<DsCTreeList>().Single();
+        TreeListNode vehicle = tree.Nodes.Cast<TreeListNode>().Single();
+        tree.PerformCellClick(vehicle, tree.Columns[0]);
+        Button(dialog, "OK").PerformClick();
+      });
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Run1.mat");
+      host.Execute("PlotManager.Command.SaveCapture");
+
+      Assert.Equal(@"Measurements\Run1.mat", host.Project.Find(Captures + "/Run1.mat").LinkedFile);
+      Assert.True(Capture("Run1.mat").IsOpen);
+      MLStructure run = (MLStructure)new MatFileReader(File("Run1.mat")).Data.Single();
+      Assert.Equal(new[] { "Info", "X", "Y", "Description" }, run._keys);
+      MLStructure x = (MLStructure)run["X"], y = (MLStructure)run["Y"];
+      Assert.Equal(times, ((MLDouble)x["Data", 0]).GetArray()[0]);
+      Assert.Equal("Chassis.a_x", new string(((MLChar)y["Name", 0]).ExportChar()));
+      Assert.Equal(values, ((MLDouble)y["Data", 0]).GetArray()[0]);
+      Assert.Equal(1, ((MLInt32)y["XIndex", 0]).GetArray()[0][0]);
+    }
+
+    [Fact]
+    public void AFileNameThatIsNoMatlabNameIsRefusedAndReported()
+    {
+      Record();
+      Answer<ChooseSignalDialog>(dialog => Button(dialog, "OK").PerformClick());
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("1st run.mat");
+      int shown = MessageHandler.Lines.Count;
+
+      host.Execute("PlotManager.Command.SaveCapture");
+
+      Assert.False(System.IO.File.Exists(File("1st run.mat")));
+      Assert.Contains(MessageHandler.Lines.Skip(shown), l => l.Contains("1st run.mat"));
+      Assert.Contains(MessageHandler.Lines.Skip(shown), l => l.Contains("NotSupportedException"));
+    }
+
+    [Fact]
+    public void J35_ACaptureIsAddedFromThePoolAndByDrop()
+    {
+      SaveCapture("Run1");
+      Assert.True(Measurements.RemoveRecordedMeasurementReference("Run1.mat", CloseOptions.Forced));
+      Assert.Null(host.Project.Find(Captures + "/Run1.mat"));
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Run1.mat");
+      host.Execute("PlotManager.Command.AddCaptureFromPool");
+
+      Assert.NotNull(host.Project.Find(Captures + "/Run1.mat"));
+      AssertRecorded(Capture("Run1.mat"));
+
+      Assert.True(Measurements.RemoveRecordedMeasurementReference("Run1.mat", CloseOptions.Forced));
+      var poolItem = new NavigatorItem("Run1.mat", (int)MdldProjectItemType.mdiRECMEASUREMENT, ProjectManager.RootNodeName, null);
+      var navigator = (IDSNavigatorItemDragDropSupport)host.Project.DragDropSupports.Values.Single();
+      Assert.Equal((int)DsEReturnCodes.rTRUE, navigator.CanDropItem(poolItem, host.Project.Find(Captures)));
+      navigator.ItemDropped(poolItem, host.Project.Find(Captures), 0);
+
+      Assert.NotNull(host.Project.Find(Captures + "/Run1.mat"));
+      AssertRecorded(Capture("Run1.mat"));
+    }
+
+    [Fact]
+    public void J36_ACaptureIsClosedAndOpenedFromItsNavigatorItem()
+    {
+      SaveCapture("Run1");
+      NavigatorItem item = host.Project.Find(Captures + "/Run1.mat");
+
+      Assert.Contains("PlotManager.Command.CloseMeasurement", Commands(item));
+      NavigatorCommand(item, "PlotManager.Command.CloseMeasurement");
+      Assert.False(Capture("Run1.mat").IsOpen);
+      Assert.Empty(Capture("Run1.mat").SignalCollection.Signals);
+
+      NavigatorCommand(item, "PlotManager.Command.OpenMeasurement");
+      AssertRecorded(Capture("Run1.mat"));
+    }
+
+    [Fact]
+    public void J37_RemovingACaptureReferenceKeepsItsFileInThePool()
+    {
+      SaveCapture("Run1");
+
+      NavigatorCommand(host.Project.Find(Captures + "/Run1.mat"), "PlotManager.Command.RemoveMeasurement");
+
+      Assert.Null(host.Project.Find(Captures + "/Run1.mat"));
+      Assert.Null(Capture("Run1.mat"));
+      Assert.True(host.Configurations.ActiveLayoutConfiguration.IsDirty);
+      Assert.True(System.IO.File.Exists(File("Run1.mat")));
+    }
+
+    [Fact]
+    public void J38_TheConditionsDialogComparesTheCaptureWithTheExperimentAndReactivatesItsContents()
+    {
+      var contents = new[] { ExperimentContentType.SCEnterRoadEnv, ExperimentContentType.SCEnterTrafficEnv, ExperimentContentType.SCEnterParameterSet };
+      string[][] pool = { Pool("Roads", "Hill.rd", "Track.rd"), Pool("Scenarios", "City.xml", "Highway.xml"), Pool("Parameter Sets", "Heavy.xml", "Light.xml") };
+      for (int i = 0; i < 3; i++)
+      {
+        host.Project.ActiveContents[contents[i]] = pool[i][0];
+      }
+      SaveCapture("Run1");
+      // The experiment has moved on since the recording.
+      for (int i = 0; i < 3; i++)
+      {
+        host.Project.ActiveContents[contents[i]] = pool[i][1];
+      }
+
+      string[] recorded = null, active = null;
+      Answer<MeasExpConfDialog>(dialog =>
+      {
+        Func<string, Control> control = name => dialog.Controls.Find(name, true).Single();
+        recorded = new[] { "Version", "SimulationModel", "Road", "TrafficScenario", "ParameterSet" }.Select(n => control("textBoxMeas" + n).Text).ToArray();
+        active = new[] { control("textBoxExpSimulationModel").Text }.Concat(new[] { "Roads", "Scenarios", "ParameterSets" }.Select(n => (string)((ComboBox)control("comboBox" + n)).SelectedItem)).ToArray();
+        // The user copies the recorded conditions over and activates road, scenario and parameter set.
+        ((Button)control("buttonTransferConfiguration")).PerformClick();
+        foreach (string content in new[] { "Road", "Scenario", "ParameterSet" })
+        {
+          ((Button)control("buttonActivate" + content)).PerformClick();
+        }
+        ((Button)control("buttonClose")).PerformClick();
+      });
+      NavigatorCommand(host.Project.Find(Captures + "/Run1.mat"), "PlotManager.Command.ShowMeasurementConfiguration");
+
+      Assert.Equal(new[] { "5.3", "VehicleModel", "Hill.rd", "City.xml", "Heavy.xml" }, recorded);
+      Assert.Equal(new[] { "VehicleModel", "Track.rd", "Highway.xml", "Light.xml" }, active);
+      Assert.Equal(pool.Select(p => p[0]), contents.Select(c => host.Project.ActiveContents[c]));
+    }
+
+    /// <summary>Puts the files into the project's pool folder; returns their paths.</summary>
+    private string[] Pool(string folder, params string[] files)
+    {
+      Directory.CreateDirectory(Path.Combine(host.ProjectFolder, folder));
+      string[] paths = files.Select(f => Path.Combine(host.ProjectFolder, folder, f)).ToArray();
+      foreach (string path in paths)
+      {
+        System.IO.File.WriteAllText(path, string.Empty);
+      }
+      return paths;
+    }
+
+    private void Record()
     {
       IMeasurement vehicle = Measurements.SimulationMeasurements.Single(m => m.Name == "Vehicle");
+      // Connected as a plotter connects a dropped signal.
       ValueStoreClass a_x = DsCVariableAccessManager.Instance.ConnectVariable(DsCVariableAccessManager.Instance.ResolveVariable(vehicle.MeasurementID, "Chassis.a_x"));
       host.Execute("PlotManager.Command.StartPlotting");
       Assert.True(Plotting.WaitFor(() => a_x.NumberOfMeasuredItems >= 50));
       host.Execute("PlotManager.Command.StopPlotting");
-      double[] times = Plotting.Values(a_x.TimeAxis);
+      times = Plotting.Values(a_x.TimeAxis);
+      values = Plotting.Values(a_x);
+    }
 
-      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Run1.mat");
-      Answer<ChooseSignalDialog>(dialog =>
-      {
-        var tree = dialog.Controls.OfType<DsCTreeList>().Single();
-        tree.PerformCellClick(tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().First(), tree.Columns[0]);
-        dialog.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick();
-      });
-      host.Execute("PlotManager.Command.SaveCapture");
+    /// <summary>Records and saves a capture without dialogs, as IDSPlotting.SaveResults does.</summary>
+    private void SaveCapture(string name)
+    {
+      Record();
+      Measurements.SaveRecordedMeasurement(name, false, Measurements.SimulationMeasurements.SelectMany(m => m.YAxisSignals).ToList());
+    }
 
-      string file = Path.Combine(host.ProjectFolder, "Measurements", "Run1.mat");
-      Assert.True(File.Exists(file), string.Join("\n", torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(10)));
-      Console.WriteLine(string.Join("\n", torneTec.Common.MessageHandler.MessageHandler.Lines));
+    /// <summary>The capture is open and holds the recorded signal on its time axis.</summary>
+    private void AssertRecorded(IMeasurement capture)
+    {
+      Assert.True(capture.IsOpen);
+      ISignal a_x = capture.SignalCollection.Signals.Single();
+      Assert.Equal("Run1.mat.Chassis.a_x", a_x.FullPath);
+      Assert.Equal(values, Plotting.Values(capture.GetValueStore(a_x)));
+      Assert.Equal(times, Plotting.Values(capture.GetTimeAxisValueStore(a_x.TimeAxisSignal)));
+    }
+
+    private List<string> Commands(NavigatorItem item)
+    {
+      ((IDSProjectExperimentSupport)host.Project.ComponentOf(item)).ProvideCommands(item, out var commands, out var ids, out var keys, out var @default);
+      return ids.Cast<string>().ToList();
+    }
+
+    private void NavigatorCommand(NavigatorItem item, string command)
+    {
+      Assert.Contains(command, Commands(item));
+      ((IDSProjectExperimentSupport)host.Project.ComponentOf(item)).Command(item, command);
+    }
+
+    private static Button Button(Form form, string text)
+    {
+      return form.Controls.OfType<Button>().Single(b => b.Text == text);
     }
 
     /// <summary>Has the next dialog of the given type answered as a user would, once it is shown.</summary>

@@ -63,6 +63,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
+      Project.ActiveContents.Clear();
       foreach (string folder in Directory.GetDirectories(ProjectFolder).Where(f => Path.GetFileName(f) != "Models"))
       {
         Directory.Delete(folder, true);

@@ -38,7 +38,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private readonly TriggerEditControl editor;
     private readonly TriggerSerializer serializer;
     private Exception dialogFailure;
-    private readonly IApplicationWrapperHolder application = FactoryManager.Instance.GetFactory<IApplicationWrapperHolder>();
 
     public TriggerTests()
     {
@@ -75,7 +74,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
     public void Dispose()
     {
-      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory(application, true);
+      // The host's application wrapper comes back for the tests that follow.
+      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory<IApplicationWrapperHolder>(new torneTec.ModelDesk.BaseLibraries.AbstractionProvider.Factories.ApplicationWrapperHolder(), true);
       editor.Dispose();
       Directory.Delete(storage, true);
     }
