@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using DevExpress.XtraTreeList.Nodes;
 using torneTec.Common;
 using torneTec.Common.MessageHandler;
+using torneTec.Common.VariableAccessLib;
 using torneTec.CSMatIO.Io;
 using torneTec.CSMatIO.Types;
 using torneTec.ModelDesk.PlotManager.DSVarAccess;
@@ -28,6 +29,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private const string Captures = "Simulation Results/Captures.xml/Measurements";
     private readonly HostFixture host;
     private double[] times, values;
+    private IMeasurement vehicle;
+    private ISignal connected;
 
     public CaptureTests(HostFixture host)
     {
@@ -40,6 +43,11 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
     public void Dispose()
     {
+      // The plotter's connection is deleted, so the configuration closes.
+      if (connected != null)
+      {
+        vehicle.RemoveMeasurementSignal(connected);
+      }
       host.Reset();
     }
 
@@ -47,7 +55,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
     private IMeasurement Capture(string name) => Measurements.MeasurementDocuments.SingleOrDefault(m => m.Name == name);
 
-    private string File(string name) => Path.Combine(host.ProjectFolder, "Measurements", name);
+    private string CaptureFile(string name) => Path.Combine(host.ProjectFolder, "Measurements", name);
 
     [Fact]
     public void J34_TheChosenRecordedSignalsAreSavedAsACaptureOfTheConfiguration()
@@ -67,7 +75,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal(@"Measurements\Run1.mat", host.Project.Find(Captures + "/Run1.mat").LinkedFile);
       Assert.True(Capture("Run1.mat").IsOpen);
-      MLStructure run = (MLStructure)new MatFileReader(File("Run1.mat")).Data.Single();
+      MLStructure run = (MLStructure)new MatFileReader(CaptureFile("Run1.mat")).Data.Single();
       Assert.Equal(new[] { "Info", "X", "Y", "Description" }, run._keys);
       MLStructure x = (MLStructure)run["X"], y = (MLStructure)run["Y"];
       Assert.Equal(times, ((MLDouble)x["Data", 0]).GetArray()[0]);
@@ -86,7 +94,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       host.Execute("PlotManager.Command.SaveCapture");
 
-      Assert.False(System.IO.File.Exists(File("1st run.mat")));
+      Assert.False(File.Exists(CaptureFile("1st run.mat")));
       Assert.Contains(MessageHandler.Lines.Skip(shown), l => l.Contains("1st run.mat"));
       Assert.Contains(MessageHandler.Lines.Skip(shown), l => l.Contains("NotSupportedException"));
     }
@@ -139,7 +147,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Null(host.Project.Find(Captures + "/Run1.mat"));
       Assert.Null(Capture("Run1.mat"));
       Assert.True(host.Configurations.ActiveLayoutConfiguration.IsDirty);
-      Assert.True(System.IO.File.Exists(File("Run1.mat")));
+      Assert.True(File.Exists(CaptureFile("Run1.mat")));
     }
 
     [Fact]
@@ -186,16 +194,18 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       string[] paths = files.Select(f => Path.Combine(host.ProjectFolder, folder, f)).ToArray();
       foreach (string path in paths)
       {
-        System.IO.File.WriteAllText(path, string.Empty);
+        File.WriteAllText(path, string.Empty);
       }
       return paths;
     }
 
     private void Record()
     {
-      IMeasurement vehicle = Measurements.SimulationMeasurements.Single(m => m.Name == "Vehicle");
+      vehicle = Measurements.SimulationMeasurements.Single(m => m.Name == "Vehicle");
       // Connected as a plotter connects a dropped signal.
-      ValueStoreClass a_x = DsCVariableAccessManager.Instance.ConnectVariable(DsCVariableAccessManager.Instance.ResolveVariable(vehicle.MeasurementID, "Chassis.a_x"));
+      IVaVariableInfo variable = DsCVariableAccessManager.Instance.ResolveVariable(vehicle.MeasurementID, "Chassis.a_x");
+      ValueStoreClass a_x = DsCVariableAccessManager.Instance.ConnectVariable(variable);
+      connected = DsCVariableAccessManager.Instance.GetSignal(variable);
       host.Execute("PlotManager.Command.StartPlotting");
       Assert.True(Plotting.WaitFor(() => a_x.NumberOfMeasuredItems >= 50));
       host.Execute("PlotManager.Command.StopPlotting");
