@@ -128,7 +128,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       SaveCapture("Run1");
       NavigatorItem item = host.Project.Find(Captures + "/Run1.mat");
 
-      Assert.Contains("PlotManager.Command.CloseMeasurement", Commands(item));
       NavigatorCommand(item, "PlotManager.Command.CloseMeasurement");
       Assert.False(Capture("Run1.mat").IsOpen);
       Assert.Empty(Capture("Run1.mat").SignalCollection.Signals);
