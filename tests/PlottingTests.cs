@@ -92,7 +92,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private bool Plotting => !host.IsEnabled(Start) && host.IsEnabled(Stop);
 
     /// <summary>Runs the UI thread's messages (the acquisition's calls) until the condition holds or the time is up.</summary>
-    private static bool WaitFor(Func<bool> condition, double seconds = 10)
+    internal static bool WaitFor(Func<bool> condition, double seconds = 10)
     {
       var clock = Stopwatch.StartNew();
       while (!condition() && clock.Elapsed.TotalSeconds < seconds)
@@ -103,7 +103,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       return condition();
     }
 
-    private static double[] Values(object store)
+    internal static double[] Values(object store)
     {
       return ((object[])((ValueStoreClass)store).Value).Cast<double>().ToArray();
     }
