@@ -224,13 +224,22 @@ namespace torneTec.Common.FrameComponent
     /// <summary>Shows the layouter's documents, one tab each, the active one selected.</summary>
     private void RefreshDocuments(torneTec.Visualization.Layouter.LayoutDocumentManager documents)
     {
-      DocumentArea.TabPages.Clear();
+      foreach (var page in DocumentArea.TabPages.Cast<TabPage>().Where(p => !documents.Documents.Contains(p.Tag)).ToList())
+      {
+        page.Controls.Clear();
+        DocumentArea.TabPages.Remove(page);
+      }
       foreach (var document in documents.Documents)
       {
-        var page = new TabPage(document.Text);
-        document.Dock = DockStyle.Fill;
-        page.Controls.Add(document);
-        DocumentArea.TabPages.Add(page);
+        var page = DocumentArea.TabPages.Cast<TabPage>().FirstOrDefault(p => p.Tag == document);
+        if (page == null)
+        {
+          page = new TabPage(document.Text) { Tag = document };
+          document.Dock = DockStyle.Fill;
+          page.Controls.Add(document);
+          DocumentArea.TabPages.Add(page);
+        }
+        page.Text = document.Text;
         if (document == documents.ActiveDocument)
         {
           DocumentArea.SelectedTab = page;
