@@ -450,13 +450,13 @@ namespace torneTec.ProjectExperimentInternalLib5
       }
     }
 
+    /// <summary>
+    /// Removes the sub-link of that name under the node; a link that is not there (or whose node went with its
+    /// configuration's link) is no error.
+    /// </summary>
     public void RemoveSubLink(string nodePath, string componentName, string linkNameWithExtension)
     {
-      var node = Find(nodePath) ?? throw new ArgumentException("No node " + nodePath);
-      if (node.Children.RemoveAll(c => c.Name == FileName(linkNameWithExtension)) == 0)
-      {
-        throw new ArgumentException("No link " + linkNameWithExtension + " under " + nodePath);
-      }
+      Find(nodePath)?.Children.RemoveAll(c => c.Name == FileName(linkNameWithExtension));
       OnTreeChanged();
     }
     #endregion

@@ -129,6 +129,7 @@ namespace torneTec.Visualization.Layouter
       {
         Name = NewDocumentPath();
       }
+      Directory.CreateDirectory(Path.GetDirectoryName(Name));
       LayoutFile.Write(Name, this);
       Dirty = false;
     }

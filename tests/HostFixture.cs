@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.FrameComponent;
@@ -19,6 +20,13 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       MessageHandler.Interactive = false;
       ProjectFolder = Path.Combine(Path.GetTempPath(), "PlotManagerTests-" + Guid.NewGuid().ToString("N"));
+      // The project's model (Models/Simulink): the parametrization has it active, so a configuration can open.
+      string model = Path.Combine(ProjectFolder, "Models", "Simulink");
+      Directory.CreateDirectory(model);
+      foreach (string file in new[] { "VehicleModel.mdl", "VehicleModel.xml" })
+      {
+        File.Copy(Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Data", "Model", file), Path.Combine(model, file));
+      }
       Project = new ProjectManager(ProjectFolder);
       Site = Host.Load(Project);
       Facade = new PlotManagerFacade();
@@ -44,17 +52,19 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>
-    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
-    /// must leave it for the next.
+    /// Leaves the experiment without a configuration and the project without files but its model, as a test that
+    /// changed them must leave it for the next.
     /// </summary>
     public void Reset()
     {
       if (Configurations.ActiveLayoutConfiguration != null)
       {
+        // Its changes are discarded without the question that a changed configuration asks.
+        Configurations.ActiveLayoutConfiguration.IsDirty = false;
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
-      foreach (string folder in Directory.GetDirectories(ProjectFolder))
+      foreach (string folder in Directory.GetDirectories(ProjectFolder).Where(f => Path.GetFileName(f) != "Models"))
       {
         Directory.Delete(folder, true);
       }

@@ -1,155 +1,337 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using System.Windows.Forms;
+using torneTec.Common;
+using torneTec.Common.DataTypes;
 using torneTec.Common.MessageHandler;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
-using torneTec.ModelDesk.PlotManager.DSVarAccess;
-using torneTec.ModelDesk.PlotManager.Factories;
+using torneTec.ModelDesk.PlotManager.GUI;
 using torneTec.ModelDesk.PlotManager.Instruments;
 using torneTec.ModelDesk.PlotManager.Layouts;
 using torneTec.ModelDesk.PlotManager.Measurements;
-using torneTec.ModelDesk.PlotManager.Model;
-using torneTec.ModelDesk.PlotManager.Serialization;
 using torneTec.ModelDesk.PlotManagerInterfaces;
-using torneTec.ModelDesk.PlotManagerMessages;
-using torneTec.Scenario.Algorithms.FactoryManager.Interfaces;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager;
+using torneTec.ProjectExperimentInternalLib5;
 using torneTec.Visualization.Instruments.Plotter;
+using torneTec.Visualization.Instruments.XYPlotter;
 using torneTec.Visualization.Layouter;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
 {
   /// <summary>
-  /// A 2x2 layout of the layouter stand-in, its plotters connected to the signals of a model structure file
-  /// (Data/model.xml) as the program joins them. The project manager and the parametrization are answered by
-  /// <see cref="Fake{T}"/> until their host stand-ins exist.
+  /// Layouts of the loaded component (J16-J24): the configuration C1.xml of the pool is active and open (J8, J9), the
+  /// user works through the frame's menu, the navigator and the layouter's documents.
   /// </summary>
+  [Collection("Host")]
   public sealed class LayoutTests : IDisposable
   {
-    private readonly string storage = Path.Combine(Path.GetTempPath(), "layouts-" + Guid.NewGuid().ToString("N"));
-    private readonly MessageManager messages = new MessageManager();
-    private readonly IMDLDProjectManagerAdapter project;
-    private readonly SerializationHelper helper;
-    private readonly MeasurementManager measurements;
-    private readonly DataAcquisitionManager acquisition;
-    private readonly Layout layout;
+    private const string Configuration = "<?xml version=\"1.0\" encoding=\"utf-8\"?><LayoutConfiguration><Header><Version>2.0</Version>"
+      + "<CreationDate /><ModifiedDate /><Author /><Comment /></Header><DataRecording><Downsampling>1</Downsampling>"
+      + "<SignalBufferSize>10000</SignalBufferSize></DataRecording><Measurements /><Layouts /><TriggerRules><StartTriggerRules />"
+      + "<StopTriggerRules /></TriggerRules></LayoutConfiguration>";
 
-    public LayoutTests()
+    private readonly HostFixture host;
+    private Exception dialogFailure;
+
+    public LayoutTests(HostFixture host)
     {
-      MessageHandler.Interactive = false;
-      Directory.CreateDirectory(Path.Combine(storage, "Layouts"));
-      project = Fake<IMDLDProjectManagerAdapter>.Create(new Dictionary<string, Func<object>> { ["GetStoragePath"] = () => storage, ["SetItemDirtyFlag"] = () => true });
-      var parametrization = Fake<IMDLDParametrizationAdapter>.Create(new Dictionary<string, Func<object>>
-      {
-        ["get_ModelStructureFilePath"] = () => Path.Combine(Path.GetDirectoryName(typeof(LayoutTests).Assembly.Location), "Data", "model.xml"),
-      });
-      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory<IModelStructureFactory>(new ModelStructureFactory(), true);
-      helper = new SerializationHelper(project, null);
-      measurements = new MeasurementManager(project, null, helper, messages, null, parametrization);
-      measurements.InitializeSimulationMeasurements();
-      acquisition = new DataAcquisitionManager(messages, new ModelManager(messages, parametrization), null);
-      DsCVariableAccessManager.Instance.SetMessageWrapper(messages);
-      DsCVariableAccessManager.Instance.SetMeasurementManager(measurements);
-      DsCVariableAccessManager.Instance.Advise();
-      Visualization.Layouter.Configuration.Instance.SerializationHelper = helper;
-
-      layout = new Layout("L1.lay", ServiceProviderAdapter.XDeskLayouter, measurements, acquisition, helper, project, messages);
-      Assert.True(layout.Initialize(LayoutType.FourInstruments, "", ""));
+      this.host = host;
+      host.Reset();
+      Directory.CreateDirectory(Path.Combine(host.ProjectFolder, "Layout Configurations"));
+      File.WriteAllText(Path.Combine(host.ProjectFolder, "Layout Configurations", "C1.xml"), Configuration);
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("C1.xml");
+      host.Execute("PlotManager.Command.Activate");
+      host.Execute("PlotManager.Command.OpenActive");
+      Assert.True(host.Configurations.ActiveLayoutConfiguration.IsOpen);
     }
 
-    private IMeasurement Measurement => measurements.SimulationMeasurements.Single();
+    private ILayoutManager Layouts => host.Configurations.LayoutManager;
+    private static LayoutDocumentManager Documents => ServiceProviderAdapter.XDeskLayouter.DocumentManager;
 
     public void Dispose()
     {
-      layout.Close(CloseOptions.NoUserMessageQuestion);
-      File.Delete(layout.FullPath);
-      Directory.Delete(storage, true);
-      DsCVariableAccessManager.Instance.Unadvise();
+      host.Reset();
+      Assert.Empty(Documents.Documents);
     }
 
     [Fact]
-    public void LayoutIsSavedAndLoadedWithItsPlottersConnectionsAndGrid()
+    public void J16_Add2x2LayoutFromTheMenuCreatesTheFileTheLinkAndADocumentWithFourTimePlotters()
     {
-      Drop(0, "Vehicle.Speed");
-      layout.GridVisible = true;
-      Assert.True(layout.Save());
-      Assert.True(layout.Close(CloseOptions.NoUserMessageQuestion));
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
 
-      // The layouter raises DocumentOpened; the layout manager hands the document to its layout.
-      Assert.True(layout.Open());
-      Assert.True(layout.Initialize(ServiceProviderAdapter.XDeskLayouter.DocumentManager.ActiveDocument));
+      Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay")));
+      Assert.Contains("Layouts\\L1.lay", host.Project.GetAvailableObjects("PlotManager", 0, ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType.VisualizationResource, 1, null).Cast<string>());
+      Assert.Equal("Layouts\\L1.lay", host.Project.Find("C1.xml/Layouts/L1.lay").LinkedFile);
+      LayoutDocument document = Documents.Documents.Single();
+      Assert.Same(document, Documents.ActiveDocument);
+      Assert.Equal("L1", document.Title);
+      List<PlotterInstrument> plotters = Plotters(document);
+      Assert.Equal(4, plotters.OfType<TimePlotterInstrument>().Count());
+      Assert.Equal(2, plotters.Select(p => p.Left).Distinct().Count());
+      Assert.Equal(2, plotters.Select(p => p.Top).Distinct().Count());
+      Assert.True(Layouts.FindLayout("L1.lay").IsOpen);
+      Assert.True(host.Configurations.ActiveLayoutConfiguration.IsDirty);
+      Assert.Contains("Information: Created new Layout 'L1.lay'.", MessageHandler.Lines);
+    }
 
+    [Theory]
+    [InlineData("Add1x1Layout", 1, 1, 1)]
+    [InlineData("Add1x2Layout", 2, 2, 1)]
+    [InlineData("Add2x1Layout", 2, 1, 2)]
+    public void J16_TheLayoutsNodeAddsLayoutsOfItsKinds(string command, int plotters, int columns, int rows)
+    {
+      NavigatorItem layoutsNode = host.Project.Find("C1.xml/Layouts");
+      WhenShown<DescriptionDialog>(dialog => Name(dialog, "L1"));
+      Navigator(layoutsNode, "PlotManager.Command.ContextMenu." + command);
+
+      Assert.Null(dialogFailure);
+      List<PlotterInstrument> created = Plotters(Documents.Documents.Single());
+      Assert.Equal(plotters, created.OfType<TimePlotterInstrument>().Count());
+      Assert.Equal(columns, created.Select(p => p.Left).Distinct().Count());
+      Assert.Equal(rows, created.Select(p => p.Top).Distinct().Count());
+      Assert.NotNull(layoutsNode.Child("L1.lay"));
+    }
+
+    [Fact]
+    public void J17_ALayoutOfThePoolIsReferencedAndOpenedFromTheMenuAndByADrop()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("L1.lay");
+      host.Execute("PlotManager.Command.AddReference");
+
+      Assert.NotNull(host.Project.Find("C1.xml/Layouts/L1.lay"));
+      Assert.True(Layouts.FindLayout("L1.lay").IsOpen);
+      Assert.Equal(4, Plotters(Documents.Documents.Single()).Count);
+
+      // The user drags the layout of the pool onto the Layouts node.
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
+      var dragDrop = (IDSNavigatorItemDragDropSupport)host.Project.DragDropSupports.Values.Single();
+      var poolItem = new NavigatorItem("L1.lay", (int)MdldProjectItemType.mdiLAY, "PlotManager", null);
+      NavigatorItem layoutsNode = host.Project.Find("C1.xml/Layouts");
+      Assert.Equal((int)DsEReturnCodes.rTRUE, dragDrop.CanDropItem(poolItem, layoutsNode));
+      dragDrop.ItemDropped(poolItem, layoutsNode, 0);
+
+      Assert.NotNull(layoutsNode.Child("L1.lay"));
+      Assert.True(Layouts.FindLayout("L1.lay").IsOpen);
+      Assert.Single(Documents.Documents);
+    }
+
+    [Fact]
+    public void J18_ALayoutIsClosedAndOpenedFromTheNavigatorWithItsConnections()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      Drop(0, "Chassis.v_x");
+      Layouts.FindLayout("L1.lay").Save();
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+
+      Assert.Empty(Documents.Documents);
+      Assert.False(Layouts.FindLayout("L1.lay").IsOpen);
+      Assert.NotNull(host.Project.Find("C1.xml/Layouts/L1.lay"));
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.OpenLayout");
+
+      var layout = (Layout)Layouts.FindLayout("L1.lay");
+      Assert.True(layout.IsOpen);
       Assert.Equal(4, layout.Instruments.OfType<TimePlotter>().Count());
-      Assert.True(layout.GridVisible);
-      Assert.Equal(new[] { "Vehicle.Speed" }, layout.Instruments[0].ConnectedSignals.Select(s => s.FullPath));
-      Assert.Equal(new[] { "Vehicle.Speed" }, LayoutSerializer.Deserialize(layout.FullPath, measurements, messages).Signals.Select(s => s.FullPath));
+      Assert.Equal(new[] { "Chassis.v_x" }, layout.Instruments[0].ConnectedSignals.Select(s => s.FullPath));
     }
 
     [Fact]
-    public void DroppedVariableIsRecordedUntilItsConnectionIsRemoved()
+    public void J19_ADocumentThatTheLayouterOpensIsAttachedToItsLayoutOrClosed()
     {
-      Drop(2, "Vehicle.Yaw");
+      AddLayout("PlotManager.Command.Add1x2Layout", "L1");
+      var layout = (Layout)Layouts.FindLayout("L1.lay");
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
 
-      Assert.Equal(new[] { "Vehicle.Yaw" }, layout.ConnectedSignals.Select(s => s.FullPath));
-      Assert.Equal(new[] { "Vehicle.Yaw" }, Measurement.YAxisSignals.Select(s => s.FullPath));
+      // The user opens the layout's file in the layouter itself.
+      Documents.LoadDocument(layout.FullPath);
 
-      Plotter(2).RemoveConnections();
+      Assert.True(layout.IsOpen);
+      Assert.Equal(layout.UniqueID, Documents.Documents.Single().UniqueID);
+      Assert.Equal(2, layout.Instruments.OfType<TimePlotter>().Count());
+
+      // A file that no layout of the configuration names is not kept open.
+      string copy = Path.Combine(host.ProjectFolder, "Layouts", "Other.lay");
+      File.Copy(layout.FullPath, copy);
+      Documents.LoadDocument(copy);
+      Assert.Single(Documents.Documents);
+    }
+
+    [Fact]
+    public void J20_TheNavigatorShowsALayoutAndShowsOrHidesItsGrid()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      AddLayout("PlotManager.Command.Add1x1Layout", "L2");
+      LayoutDocument first = Documents.Documents[0];
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayout");
+      Assert.Same(first, Documents.ActiveDocument);
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayoutGrid");
+      Assert.All(Plotters(first).Cast<TimePlotterInstrument>(), p => Assert.True(p.ActivePlot.Grid.Enabled));
+      Assert.True(first.Dirty);
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.HideLayoutGrid");
+      Assert.All(Plotters(first).Cast<TimePlotterInstrument>(), p => Assert.False(p.ActivePlot.Grid.Enabled));
+    }
+
+    [Fact]
+    public void J21_SaveWritesTheLayoutAndSaveAsMovesItToANewNameThatTheLinkFollows()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayoutGrid");
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayout");
+
+      LayoutDocument document = Documents.Documents.Single();
+      Assert.False(document.Dirty);
+      var saved = new LayoutDocumentManager();
+      saved.LoadDocument(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay"));
+      Assert.All(Plotters(saved.Documents.Single()).Cast<TimePlotterInstrument>(), p => Assert.True(p.ActivePlot.Grid.Enabled));
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("L2.lay");
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayoutAs");
+
+      Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L2.lay")));
+      Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay")));
+      NavigatorItem layoutsNode = host.Project.Find("C1.xml/Layouts");
+      Assert.Equal(new[] { "L2.lay" }, layoutsNode.Children.Select(c => c.Name));
+      Assert.Equal(new[] { "L2.lay" }, Layouts.LayoutDocuments.Select(l => l.FileName));
+      Assert.True(Layouts.LayoutDocuments[0].IsOpen);
+      Assert.Equal("L2", Documents.Documents.Single().Title);
+    }
+
+    [Fact]
+    public void J22_RemovingTheReferenceClosesTheLayoutAndRemovesItsLinkButNotItsFile()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
+
+      Assert.Empty(Documents.Documents);
+      Assert.Empty(Layouts.LayoutDocuments);
+      Assert.Empty(host.Project.Find("C1.xml/Layouts").Children);
+      Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay")));
+      Assert.Contains("Information: Reference to the Layout 'L1.lay' removed.", MessageHandler.Lines);
+    }
+
+    [Fact]
+    public void J23_ASignalDroppedOnAPlotterIsRecordedUntilItsConnectionIsRemoved()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      var layout = (Layout)Layouts.FindLayout("L1.lay");
+      var vehicle = (Measurement)host.Configurations.MeasurementManager.SimulationMeasurements.Single(m => m.Name == "Vehicle");
+
+      Drop(2, "Chassis.a_x");
+
+      Assert.Equal(new[] { "Chassis.a_x" }, layout.Instruments[2].ConnectedSignals.Select(s => s.FullPath));
+      Assert.Equal(new[] { "Chassis.a_x" }, vehicle.YAxisSignals.Select(s => s.FullPath));
+
+      Click(Plotters(Documents.Documents.Single())[2], "Remove signals");
 
       Assert.Empty(layout.ConnectedSignals);
-      Assert.Empty(Measurement.YAxisSignals);
+      Assert.Empty(vehicle.YAxisSignals);
     }
 
     [Fact]
-    public void PlotterContextMenuSwitchesBetweenTimeAndXYPlotter()
+    public void J24_ThePlotterContextMenuSwitchesBetweenTimeAndXYPlotter()
     {
-      var layoutManager = new LayoutManager(project, helper, null, messages, measurements, acquisition, null);
-      layoutManager.LayoutDocuments.Add(layout);
-      Visualization.Layouter.Configuration.Instance.LayoutManager = layoutManager;
-      var position = Plotter(1).Position;
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      var layout = (Layout)Layouts.FindLayout("L1.lay");
+      Rectangle position = Plotter(layout, 1).Bounds;
 
-      Click(Plotter(1), "Change to XY plotter");
+      Click(Plotter(layout, 1), "Change to XY plotter");
+
       Assert.IsType<XYPlotter>(layout.Instruments[1]);
-      Assert.Equal(position, Plotter(1).Position);
+      Assert.IsType<XYPlotterInstrument>(Plotter(layout, 1));
+      Assert.Equal(position, Plotter(layout, 1).Bounds);
 
-      Click(Plotter(1), "Change to time plotter");
+      Click(Plotter(layout, 1), "Change to time plotter");
       Assert.Equal(4, layout.Instruments.OfType<TimePlotter>().Count());
     }
 
-    [Fact]
-    public void ClosingALayoutClosesItsDocument()
+    /// <summary>Adds a layout by a menu command, naming it in the description dialog.</summary>
+    private void AddLayout(string command, string name)
     {
-      var document = ServiceProviderAdapter.XDeskLayouter.DocumentManager.ActiveDocument;
-      ILayout closed = null;
-      layout.LayoutClosed += l => closed = l;
-
-      Assert.True(layout.Close(CloseOptions.NoUserMessageQuestion));
-
-      Assert.Same(layout, closed);
-      Assert.False(layout.IsOpen);
-      Assert.DoesNotContain(document, ServiceProviderAdapter.XDeskLayouter.DocumentManager.Documents);
+      WhenShown<DescriptionDialog>(dialog => Name(dialog, name));
+      host.Execute(command);
+      Assert.Null(dialogFailure);
     }
 
-    /// <summary>Drops a signal on a plotter as the Signal Selector's drag does.</summary>
+    private static void Name(DescriptionDialog dialog, string name)
+    {
+      dialog.Controls.Find("txtName", true).Single().Text = name;
+      ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+    }
+
+    /// <summary>Runs a command of the item's context menu as the frame does; the item must offer it.</summary>
+    private void Navigator(string path, string command)
+    {
+      Navigator(host.Project.Find(path), command);
+    }
+
+    private void Navigator(NavigatorItem item, string command)
+    {
+      var component = (IDSProjectExperimentSupport)host.Project.ComponentOf(item);
+      component.ProvideCommands(item, out IStrings captions, out IStrings ids, out ILongs keys, out string defaultId);
+      Assert.Contains(command, ids.Cast<string>());
+      component.Command(item, command);
+    }
+
+    /// <summary>Drops a signal of the Vehicle measurement on a plotter of the active document, as the Signal Selector's drag does.</summary>
     private void Drop(int plotter, string signalPath)
     {
-      var signals = new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(Measurement.MeasurementID, signalPath) };
-      Plotter(plotter).DropData(new DataObject(ClipboardDataFormats.VariableDescription, signals));
+      Guid vehicle = host.Configurations.MeasurementManager.SimulationMeasurements.Single(m => m.Name == "Vehicle").MeasurementID;
+      var signals = new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(vehicle, signalPath) };
+      Plotters((LayoutDocument)Documents.ActiveDocument)[plotter].DropData(new DataObject(ClipboardDataFormats.VariableDescription, signals));
     }
 
-    private PlotterInstrument Plotter(int index)
+    /// <summary>The plotters of a document, in the order of its group.</summary>
+    private static List<PlotterInstrument> Plotters(LayoutDocument document)
     {
-      return layout.InstrumentManager.ToplevelInstruments.GetItem(0).Childs.Cast<PlotterInstrument>().Single(p => p.UniqueID == layout.Instruments[index].UniqueID);
+      return document.InstrumentContainer.ToplevelInstruments.GetItem(0).Childs.Cast<PlotterInstrument>().ToList();
+    }
+
+    /// <summary>The plotter of the layout's document that the layout's instrument at the index wraps.</summary>
+    private static PlotterInstrument Plotter(Layout layout, int index)
+    {
+      return Plotters((LayoutDocument)Documents.ActiveDocument).Single(p => p.UniqueID == layout.Instruments[index].UniqueID);
     }
 
     private static void Click(PlotterInstrument plotter, string item)
     {
       plotter.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item).PerformClick();
+    }
+
+    /// <summary>Acts as the user on the next shown dialog of a kind, from inside its modal loop.</summary>
+    private void WhenShown<TForm>(Action<TForm> user) where TForm : Form
+    {
+      EventHandler idle = null;
+      idle = (sender, e) =>
+      {
+        TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+        if (form == null)
+        {
+          return;
+        }
+        Application.Idle -= idle;
+        try
+        {
+          user(form);
+        }
+        catch (Exception exception)
+        {
+          dialogFailure = exception;
+          form.Close();
+        }
+      };
+      Application.Idle += idle;
     }
   }
 }

@@ -87,9 +87,8 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
 
             try
             {
-                //First remove the duplicate layout; a new name has no reference to remove
-                RemoveLayoutReference(fileName);
-                if (!LayoutAlreadyReferenced(fileName))
+                //First remove the duplicate layout
+                if (RemoveLayoutReference(fileName))
                 {
                     try
                     {
@@ -379,13 +378,13 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                         //instantiate the layout in PlotManager and save it
                         layoutList.Add(new Layout(fileName, xdeskLayouter, measurementManager,
                             dataAcquisitionManager, serializationHelper, projectManagerAdapter, messageWrapper));
-                        messageWrapper.Submit(new IDS_REFERENCE_SUCCESSFUL(FileTypes.PlotManager_Layout.ToString(), fileName));
+                        messageWrapper.Submit(new IDS_REFERENCE_SUCCESSFUL(Resources.IDS_USER_TYPE_LAYOUT, fileName));
                         layoutConfigurationManager.ActiveLayoutConfiguration.IsDirty = true;
                         return true;
                     }
                     else
                     {
-                        messageWrapper.Submit(new IDS_REFERENCE_FAILED(FileTypes.PlotManager_Layout.ToString(), fileName));
+                        messageWrapper.Submit(new IDS_REFERENCE_FAILED(Resources.IDS_USER_TYPE_LAYOUT, fileName));
                     }
                 }
                 else
@@ -463,11 +462,11 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
 
                 if (result)
                 {
-                    messageWrapper.Submit(new IDS_REMOVED_REFERENCE_SUCCESSFUL(FileTypes.PlotManager_Layout.ToString(), fileName));
+                    messageWrapper.Submit(new IDS_REMOVED_REFERENCE_SUCCESSFUL(Resources.IDS_USER_TYPE_LAYOUT, fileName));
                 }
                 else
                 {
-                    messageWrapper.Submit(new IDS_REMOVED_REFERENCE_FAILED(FileTypes.PlotManager_Layout.ToString(), fileName));
+                    messageWrapper.Submit(new IDS_REMOVED_REFERENCE_FAILED(Resources.IDS_USER_TYPE_LAYOUT, fileName));
                 }
             }
             //else the layout could not be closed -> the references will not removed
