@@ -256,6 +256,49 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(4, layout.Instruments.OfType<TimePlotter>().Count());
     }
 
+    [Fact]
+    public void WhileTheAcquisitionRunsADroppedSignalIsRecordedAndTheLayoutNeitherClosesNorSwitchesAPlotter()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      var layout = (Layout)Layouts.FindLayout("L1.lay");
+      Drop(0, "Chassis.v_x");
+      ISignal signal = layout.Instruments[0].ConnectedSignals.Single();
+      var vehicle = (Measurement)host.Configurations.MeasurementManager.GetMeasurementByID(signal.MeasurementID);
+      host.Execute("PlotManager.Command.StartPlotting");
+      try
+      {
+        Assert.True(Plotting.WaitFor(() => vehicle.GetValueStore(signal).NumberOfMeasuredItems > 0));
+        Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+        Click(Plotter(layout, 1), "Change to XY plotter");
+
+        Assert.True(layout.IsOpen);
+        Assert.Single(Documents.Documents);
+        Assert.Equal(4, layout.Instruments.OfType<TimePlotter>().Count());
+        Assert.Contains("Warning: The layout 'L1.lay' cannot be closed while data acquisition is running. -> OK", MessageHandler.Lines);
+      }
+      finally
+      {
+        host.Execute("PlotManager.Command.StopPlotting");
+      }
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+      Assert.False(layout.IsOpen);
+    }
+
+    [Fact]
+    public void SaveAsRefusesANameThatThePoolHolds()
+    {
+      AddLayout("PlotManager.Command.Add2x2Layout", "L1");
+      AddLayout("PlotManager.Command.Add1x1Layout", "L2");
+      long size = new FileInfo(Path.Combine(host.ProjectFolder, "Layouts", "L2.lay")).Length;
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("L2.lay");
+      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayoutAs");
+
+      Assert.Equal(new[] { "L1.lay", "L2.lay" }, Layouts.LayoutDocuments.Select(l => l.FileName));
+      Assert.Equal(size, new FileInfo(Path.Combine(host.ProjectFolder, "Layouts", "L2.lay")).Length);
+      Assert.Contains("Error: The layout could not be saved: a layout with this name already exists in the pool. -> OK", MessageHandler.Lines);
+    }
+
     /// <summary>Adds a layout by a menu command, naming it in the description dialog.</summary>
     private void AddLayout(string command, string name)
     {
