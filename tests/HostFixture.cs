@@ -51,8 +51,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>
-    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
-    /// must leave it for the next.
+    /// Leaves the experiment without a configuration and the project without files but its model, as a test that
+    /// changed them must leave it for the next.
     /// </summary>
     public void Reset()
     {
