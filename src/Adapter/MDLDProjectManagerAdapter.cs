@@ -361,22 +361,22 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
                 if (FileTypes.LayoutFile == fileType)
                 {
-                    // The sub-link is removed from the pool folder of the active layout
-                    // configuration that matches the file type; other file types return false
-                    // without calling the project.
-                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_POOL_LAYOUTS;
+                    // The sub-link is removed from the node of the active layout configuration
+                    // that matches the file type; other file types return false without calling
+                    // the project.
+                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_EXP_LAOYUTS;
                 }
                 else if (FileTypes.MeasFile == fileType)
                 {
-                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_POOL_MEASUREMENT;
+                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_EXP_MEASUREMENTS;
                 }
                 else if (FileTypes.StartTrigFile == fileType)
                 {
-                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_POOL_START_TRIGGER;
+                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_EXP_START_TRIGGER;
                 }
                 else if (FileTypes.StopTrigFile == fileType)
                 {
-                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_POOL_STOP_TRIGGER;
+                    nodePath = activeLayoutConfiguration + "/" + Resources.IDS_DIR_EXP_STOP_TRIGGER;
                 }
                 else
                 {
@@ -578,14 +578,14 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     }
                     else if (fileTypes == FileTypes.StartTrigFile)
                     {
-                        if (this.AddSubLink(dropTarget.Parent.Name + "/" + dropTarget.Name, Resources.IDS_DIR_EXP_START_TRIGGER + "\\" + dragSource.Name))
+                        if (this.AddSubLink(dropTarget.Parent.Name + "/" + dropTarget.Name, Resources.IDS_DIR_POOL_TRIGGER + "\\" + Resources.IDS_DIR_POOL_START_TRIGGER + "\\" + dragSource.Name))
                         {
                             return true;
                         }
                     }
                     else if (fileTypes == FileTypes.StopTrigFile)
                     {
-                        if (this.AddSubLink(dropTarget.Parent.Name + "/" + dropTarget.Name, Resources.IDS_DIR_EXP_STOP_TRIGGER + "\\" + dragSource.Name))
+                        if (this.AddSubLink(dropTarget.Parent.Name + "/" + dropTarget.Name, Resources.IDS_DIR_POOL_TRIGGER + "\\" + Resources.IDS_DIR_POOL_STOP_TRIGGER + "\\" + dragSource.Name))
                         {
                             return true;
                         }
@@ -669,7 +669,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
             FileInfo sourceFile = new FileInfo(filePath);
 
-            if (sourceFile.Exists && typeFilter.Equals(DataFileType.AllFiles) || typeFilter.Equals(DataFileType.None))
+            if (sourceFile.Exists && (typeFilter.Equals(DataFileType.AllFiles) || typeFilter.Equals(DataFileType.None) || typeFilter.Equals(DataFileType.Dscfx_pd)))
             {
                 ExperimentContentType contentType = ExperimentContentType.Unknown;
 
@@ -901,11 +901,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                                     {
                                         //Yes_to_all selected
                                         case DialogResultCode.Yes_To_All:
-                                            OverwriteOnImport = ImportState.OverwriteNone;
+                                            copyFile = true;
+                                            OverwriteOnImport = ImportState.OverwriteAll;
                                             break;
                                         //No_to_all selected
                                         case DialogResultCode.No_To_All:
-                                            OverwriteOnImport = ImportState.PerFile;
+                                            OverwriteOnImport = ImportState.OverwriteNone;
                                             break;
                                         case DialogResultCode.Yes:
                                             copyFile = true;

@@ -186,6 +186,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             {
                 case FileTypes.Layout:
                 case FileTypes.LayoutNew:
+                case FileTypes.PlotManager_Connection:
                     stringBuilder.Append(Properties.Resources.IDS_DIR_POOL_LAYOUTS);
                     break;
                 case FileTypes.Configuration:
