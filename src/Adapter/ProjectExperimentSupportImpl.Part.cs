@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using torneTec.Common.ComBase;
 using torneTec.Common.DataTypes;
 using torneTec.ModelDesk.PlotManager.Properties;
@@ -71,7 +72,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
             if (configuration.MeasurementManager != null)
             {
-                foreach (IMeasurement measurement in configuration.MeasurementManager.MeasurementDocuments)
+                foreach (IMeasurement measurement in configuration.MeasurementManager.MeasurementDocuments.Where(m => m.MeasurementType == MeasurementType.MeasurementType_MAT))
                 {
                     reportStream.AddLine(measurement.Name);
                 }
