@@ -1,7 +1,8 @@
 // Stand-in for the host program's frame window: a menu of the components' bound commands (caption, icon, enabled
 // state asked before the menu opens), the project navigator with the context menus that the components provide, the
-// tool windows, the layouter's documents and the output lines of the message handler. Host.Load sets up the host's
-// services for a project.
+// project's pool files (dragged onto the navigator's items, deleted), the experiment's save/close/open, the import of
+// files and the report, the tool windows, the layouter's documents and the output lines of the message handler.
+// Host.Load sets up the host's services for a project.
 using System;
 using System.Drawing;
 using System.IO;
@@ -86,7 +87,9 @@ namespace torneTec.Common.FrameComponent
     private readonly FrameComponentSite site;
     private readonly ProjectManager project;
     private readonly ToolStripMenuItem commandMenu = new ToolStripMenuItem("Plot Manager");
-    private readonly TreeView navigator = new TreeView { Dock = DockStyle.Fill };
+    private readonly ToolStripMenuItem projectMenu = new ToolStripMenuItem("Project");
+    private readonly TreeView navigator = new TreeView { Dock = DockStyle.Fill, AllowDrop = true };
+    private readonly TreeView pool = new TreeView { Dock = DockStyle.Top, Height = 170 };
     private readonly TabControl toolWindows = new TabControl { Dock = DockStyle.Fill };
     private readonly ListBox output = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
     private readonly Timer outputTimer = new Timer { Interval = 500 };
@@ -101,12 +104,19 @@ namespace torneTec.Common.FrameComponent
       var menu = new MenuStrip();
       menu.Items.Add(commandMenu);
       commandMenu.DropDownOpening += (s, e) => UpdateCommandStates();
+      menu.Items.Add(projectMenu);
+      projectMenu.DropDownItems.Add("Import files...", null, (s, e) => ImportFiles());
+      projectMenu.DropDownItems.Add("Save experiment", null, (s, e) => project.SaveExperiment());
+      projectMenu.DropDownItems.Add("Close experiment", null, (s, e) => project.CloseExperiment());
+      projectMenu.DropDownItems.Add("Open experiment", null, (s, e) => project.OpenExperiment());
+      projectMenu.DropDownItems.Add("Report", null, (s, e) => Report());
 
       var left = new Panel { Dock = DockStyle.Left, Width = 460 };
       toolWindows.Dock = DockStyle.Bottom;
       toolWindows.Height = 330;
       left.Controls.Add(navigator);
       left.Controls.Add(toolWindows);
+      left.Controls.Add(pool);
       DocumentArea = new TabControl { Dock = DockStyle.Fill };
       output.Dock = DockStyle.Bottom;
       output.Height = 160;
@@ -117,6 +127,10 @@ namespace torneTec.Common.FrameComponent
       MainMenuStrip = menu;
 
       navigator.NodeMouseClick += (s, e) => { if (e.Button == MouseButtons.Right) ShowContextMenu(e.Node, e.Location); };
+      pool.NodeMouseClick += (s, e) => { if (e.Button == MouseButtons.Right) ShowPoolMenu(e.Node, e.Location); };
+      pool.ItemDrag += (s, e) => pool.DoDragDrop(e.Item, DragDropEffects.Link);
+      navigator.DragOver += (s, e) => e.Effect = DropTarget(e) != null ? DragDropEffects.Link : DragDropEffects.None;
+      navigator.DragDrop += (s, e) => DragDropSupport?.ItemDropped(DragSource(e), DropTarget(e), 0);
       project.TreeChanged += (s, e) => RefreshNavigator();
       var documents = ServiceProviderAdapter.XDeskLayouter?.DocumentManager;
       if (documents != null)
@@ -177,6 +191,81 @@ namespace torneTec.Common.FrameComponent
       }
       navigator.ExpandAll();
       navigator.EndUpdate();
+      pool.Nodes.Clear();
+      foreach (string file in project.PoolFiles())
+      {
+        pool.Nodes.Add(new TreeNode(file) { Tag = project.PoolItem(file) });
+      }
+    }
+
+    private IDSNavigatorItemDragDropSupport DragDropSupport
+    {
+      get { return project.DragDropSupports.Values.OfType<IDSNavigatorItemDragDropSupport>().FirstOrDefault(); }
+    }
+
+    private static NavigatorItem DragSource(DragEventArgs e)
+    {
+      return (e.Data.GetData(typeof(TreeNode)) as TreeNode)?.Tag as NavigatorItem;
+    }
+
+    /// <summary>The navigator's item under the mouse if the dragged pool file may be dropped on it.</summary>
+    private NavigatorItem DropTarget(DragEventArgs e)
+    {
+      var target = navigator.GetNodeAt(navigator.PointToClient(new Point(e.X, e.Y)))?.Tag as NavigatorItem;
+      var source = DragSource(e);
+      bool accepted = source != null && target != null && DragDropSupport?.CanDropItem(source, target) == (int)DsEReturnCodes.rTRUE;
+      return accepted ? target : null;
+    }
+
+    private void ShowPoolMenu(TreeNode node, Point location)
+    {
+      var item = (NavigatorItem)node.Tag;
+      var menu = new ContextMenuStrip();
+      menu.Items.Add("Delete", null, (s, e) =>
+      {
+        (project.ComponentOf(item) as IDSProjectExperimentSupport)?.RemoveItem(item);
+        RefreshNavigator();
+      });
+      menu.Show(pool, location);
+    }
+
+    /// <summary>Imports files into the experiment through the components that can handle them.</summary>
+    private void ImportFiles()
+    {
+      using (var dialog = new OpenFileDialog { Multiselect = true, Title = "Import files into the experiment" })
+      {
+        if (dialog.ShowDialog(this) != DialogResult.OK)
+        {
+          return;
+        }
+        foreach (var component in project.Components.Values)
+        {
+          var data = component as torneTec.ModelDesk.ProjectAccessInterfaces.Interfaces.IDSProjectDataSupport;
+          var files = dialog.FileNames.Where(f => (component as IDSProjectExperimentSupport)?.CanHandleFile(f, null) == (int)DsEReturnCodes.rTRUE).ToList();
+          if (data != null && files.Count > 0)
+          {
+            data.StartSupport();
+            files.ForEach(f => data.AddFile(f, torneTec.ModelDesk.ProjectAccessInterfaces.Enums.DataFileType.AllFiles));
+            data.EndSupport();
+          }
+        }
+      }
+      RefreshNavigator();
+    }
+
+    /// <summary>Writes the components' report contributions to the output window.</summary>
+    private void Report()
+    {
+      foreach (var component in project.Components.Values.OfType<IDSProjectExperimentSupport>())
+      {
+        component.GetReportContentProviders(out IStrings names, out IStrings settings);
+        foreach (string name in names)
+        {
+          var report = new ReportCollector();
+          component.CreateReport(name, report);
+          report.Lines.ForEach(torneTec.Common.MessageHandler.MessageHandler.Write);
+        }
+      }
     }
 
     private static TreeNode CreateNode(NavigatorItem item)

@@ -106,6 +106,16 @@ namespace torneTec.ProjectExperimentInternalLib5
     void AddLine(string text);
   }
 
+  /// <summary>A report: the headings and lines that the components contribute, in order.</summary>
+  public class ReportCollector : IDSReportCollector
+  {
+    public List<string> Lines { get; } = new List<string>();
+
+    public void AddHeading(string text) { Lines.Add(text); }
+
+    public void AddLine(string text) { Lines.Add(text); }
+  }
+
   /// <summary>The project's files of the components: storage, pool, links of the experiment.</summary>
   public interface IDSProjectDataSupply
   {
@@ -223,8 +233,8 @@ namespace torneTec.ProjectExperimentInternalLib5
   }
 
   /// <summary>
-  /// The host's project manager with one project on a folder and its active experiment. The experiment's links to
-  /// configurations are kept in the file Experiment.links of the project folder.
+  /// The host's project manager with one project on a folder and its active experiment. The experiment's items below
+  /// the components' roots (nodes, links and sub-links) are kept in the file Experiment.links of the project folder.
   /// </summary>
   public class ProjectManager : IDSProjectManager3, IDSProject3, IDSExperiment, IDSComponentSupport, IDSProjectDataSupply,
     MDLDProjectManagerInternalLib.IDSExperimentConfiguration, MDLDProjectManagerInternalLib.IDSExperimentModification,
@@ -247,6 +257,16 @@ namespace torneTec.ProjectExperimentInternalLib5
       { ExperimentContentType.SCEnterRoadEnv, "Roads" },
       { ExperimentContentType.SCEnterTrafficEnv, "Scenarios" },
       { ExperimentContentType.SCEnterParameterSet, "Parameter Sets" },
+    };
+
+    /// <summary>The type of the items of the files of a pool folder.</summary>
+    private static readonly Dictionary<ExperimentContentType, int> FileItemTypes = new Dictionary<ExperimentContentType, int>
+    {
+      { ExperimentContentType.SCEnterParameterization, (int)MdldProjectItemType.mdiLAYOUT },
+      { ExperimentContentType.SCEnterMeasurementSetupLayout, (int)MdldProjectItemType.mdiLAY },
+      { ExperimentContentType.SCEnterMeasurementSetup, (int)MdldProjectItemType.mdiRECMEASUREMENT },
+      { ExperimentContentType.SCEnterTriggerStart, (int)MdldProjectItemType.mdiSTART_TRIGGER },
+      { ExperimentContentType.SCEnterTriggerStop, (int)MdldProjectItemType.mdiSTOP_TRIGGER },
     };
 
     /// <summary>The type of the items linked under a node of the given type.</summary>
@@ -291,22 +311,58 @@ namespace torneTec.ProjectExperimentInternalLib5
 
     public IDSExperiment GetActiveExperiment() { return this; }
 
-    /// <summary>The index-th child of the item.</summary>
+    /// <summary>The experiment's item that links the file of the given item (a file of the project), or null.</summary>
     public IDSNavigatorItem GetItem(IDSNavigatorItem item, int index, int flags)
     {
-      var parent = item as NavigatorItem ?? Root;
-      return index < parent.Children.Count ? parent.Children[index] : null;
+      string file = Path.GetFullPath(Path.Combine(item.StoragePath, item.Name));
+      return Items(Root).FirstOrDefault(i => i.LinkedFile != null && Path.GetFullPath(Absolute(i.LinkedFile)) == file);
     }
 
-    /// <summary>Opens the experiment: its links are restored and the components are told.</summary>
+    /// <summary>The project's item of a file of a pool folder (as the project tree shows it), of the type of its links.</summary>
+    public NavigatorItem PoolItem(string relativeFileName)
+    {
+      string folder = Path.GetDirectoryName(relativeFileName.Replace('\\', Path.DirectorySeparatorChar));
+      var contentType = PoolFolders.FirstOrDefault(p => p.Value == folder).Key;
+      int itemType;
+      FileItemTypes.TryGetValue(contentType, out itemType);
+      return new NavigatorItem(FileName(relativeFileName), itemType, RootOf(null)?.Component, null)
+      {
+        StoragePath = Path.GetDirectoryName(Absolute(relativeFileName)),
+      };
+    }
+
+    /// <summary>The files of the pool folders whose files the components link, relative to the storage folder.</summary>
+    public IEnumerable<string> PoolFiles()
+    {
+      return FileItemTypes.Keys.SelectMany(t => GetAvailableObjects(null, ScopeType.Experiment, t, 1, null).Cast<string>());
+    }
+
+    private static IEnumerable<NavigatorItem> Items(NavigatorItem node)
+    {
+      return node.Children.SelectMany(c => new[] { c }.Concat(Items(c)));
+    }
+
+    /// <summary>Opens the experiment: its items are restored and the components are told.</summary>
     public void OpenExperiment()
     {
       if (File.Exists(LinksFile))
       {
-        foreach (var line in File.ReadAllLines(LinksFile).Where(l => l.Contains("|")))
+        foreach (var parts in File.ReadAllLines(LinksFile).Select(l => l.Split('|')).Where(p => p.Length == 5))
         {
-          var parts = line.Split('|');
-          SetLink(parts[0], parts[1], parts[2]);
+          var parent = Find(parts[0]);
+          if (parent == null || parent.Child(parts[1]) != null)
+          {
+            continue;
+          }
+          if (parts[3].Length > 0)
+          {
+            AddLinkItem(parent, parts[3]);
+          }
+          else
+          {
+            AddNode(parts[0], parts[1], parent.Component, int.Parse(parts[2]));
+          }
+          parent.Child(parts[1]).Flags = int.Parse(parts[4]);
         }
       }
       FireProject(UpdateReason.Opened);
@@ -314,7 +370,7 @@ namespace torneTec.ProjectExperimentInternalLib5
       ForEachSink<IDSProjectManagerEvents2>(s => s.ExperimentActionFinished(this, UpdateReason.URE_OPEN_EXPERIMENT, 1));
     }
 
-    /// <summary>Saves the experiment: the components save their data, and its links are written.</summary>
+    /// <summary>Saves the experiment: the components save their data, and its items are written.</summary>
     public void SaveExperiment()
     {
       foreach (var component in Components.Values.OfType<IDSProjectExperimentSupport>())
@@ -324,9 +380,19 @@ namespace torneTec.ProjectExperimentInternalLib5
       var lines = new List<string>();
       foreach (var node in Root.Children)
       {
-        lines.AddRange(node.Children.Where(c => c.LinkedFile != null).Select(c => node.Name + "|" + node.Component + "|" + c.LinkedFile));
+        Describe(node, node.Name, lines);
       }
       File.WriteAllLines(LinksFile, lines);
+    }
+
+    /// <summary>One line per item below the node: its parent's path, name, type, linked file and flags.</summary>
+    private static void Describe(NavigatorItem node, string path, List<string> lines)
+    {
+      foreach (var child in node.Children)
+      {
+        lines.Add(path + "|" + child.Name + "|" + child.ItemType + "|" + child.LinkedFile + "|" + child.Flags);
+        Describe(child, path + "/" + child.Name, lines);
+      }
     }
 
     /// <summary>Closes the experiment: the components are told, and its tree is emptied.</summary>
@@ -389,7 +455,15 @@ namespace torneTec.ProjectExperimentInternalLib5
     #endregion
 
     #region Project data supply
-    public string GetStoragePath(string componentName, ScopeType scope, string extension) { return ProjectFolder; }
+    /// <summary>The project's storage folder, with the pool folders that a project has.</summary>
+    public string GetStoragePath(string componentName, ScopeType scope, string extension)
+    {
+      foreach (string folder in PoolFolders.Values)
+      {
+        Directory.CreateDirectory(Path.Combine(ProjectFolder, folder));
+      }
+      return ProjectFolder;
+    }
 
     /// <summary>The files of the pool folder of the content type, relative to the storage folder.</summary>
     public IStrings GetAvailableObjects(string componentName, ScopeType scope, ExperimentContentType contentType, int visible, object reserved)
@@ -450,13 +524,10 @@ namespace torneTec.ProjectExperimentInternalLib5
       }
     }
 
+    /// <summary>Removes the link of the file under the node, if there is one (a removed node has none).</summary>
     public void RemoveSubLink(string nodePath, string componentName, string linkNameWithExtension)
     {
-      var node = Find(nodePath) ?? throw new ArgumentException("No node " + nodePath);
-      if (node.Children.RemoveAll(c => c.Name == FileName(linkNameWithExtension)) == 0)
-      {
-        throw new ArgumentException("No link " + linkNameWithExtension + " under " + nodePath);
-      }
+      Find(nodePath)?.Children.RemoveAll(c => c.Name == FileName(linkNameWithExtension));
       OnTreeChanged();
     }
     #endregion
@@ -564,7 +635,6 @@ namespace torneTec.ProjectExperimentInternalLib5
         LinkedFile = relativeFileName,
         StoragePath = Path.GetDirectoryName(Absolute(relativeFileName)),
       };
-      link.Flags = node.Flags & DSConstants.NIF_ACCESSIBLE;
       node.Children.Add(link);
       (ComponentOf(node) as IDSProjectExperimentSupport)?.InsertItem(link, node, 0);
       OnTreeChanged();

@@ -93,6 +93,9 @@ namespace torneTec.Common.MessageHandler
     /// </summary>
     public static bool Interactive { get; set; } = true;
 
+    /// <summary>The answers of the next questions asked while not <see cref="Interactive"/>, in order (instead of a user).</summary>
+    public static Queue<DialogResultCode> Answers { get; } = new Queue<DialogResultCode>();
+
     /// <summary>The output window: every line written and every message shown or answered.</summary>
     public static List<string> Lines { get; } = new List<string>();
 
@@ -117,6 +120,10 @@ namespace torneTec.Common.MessageHandler
     {
       if (automated || options == MessageOptions.NoQuestion || !Interactive)
       {
+        if (!automated && message.Type == MessageType.Question && Answers.Count > 0)
+        {
+          defaultResult = Answers.Dequeue();
+        }
         Write(message.Type + ": " + message.Text + " -> " + AnswerName(defaultResult));
         return defaultResult;
       }
