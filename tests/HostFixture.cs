@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.FrameComponent;
@@ -19,6 +20,12 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       MessageHandler.Interactive = false;
       ProjectFolder = Path.Combine(Path.GetTempPath(), "PlotManagerTests-" + Guid.NewGuid().ToString("N"));
+      // The project's Simulink model is the parametrization's active model, so a configuration can be opened.
+      string models = Directory.CreateDirectory(Path.Combine(ProjectFolder, "Models", "Simulink")).FullName;
+      foreach (string file in Directory.GetFiles(Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "Data", "Model"), "VehicleModel.*"))
+      {
+        File.Copy(file, Path.Combine(models, Path.GetFileName(file)));
+      }
       Project = new ProjectManager(ProjectFolder);
       Site = Host.Load(Project);
       Facade = new PlotManagerFacade();
@@ -44,20 +51,24 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>
-    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
-    /// must leave it for the next.
+    /// Leaves the experiment without a configuration and the project without files (but its model), as a test that
+    /// changed them must leave it for the next.
     /// </summary>
     public void Reset()
     {
       if (Configurations.ActiveLayoutConfiguration != null)
       {
+        // Its changes are dropped: closing a changed configuration asks, and a test host has no answer.
+        Configurations.ActiveLayoutConfiguration.IsDirty = false;
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
-      foreach (string folder in Directory.GetDirectories(ProjectFolder))
+      foreach (string folder in Directory.GetDirectories(ProjectFolder).Where(f => Path.GetFileName(f) != "Models"))
       {
         Directory.Delete(folder, true);
       }
+      File.Delete(Path.Combine(ProjectFolder, "Experiment.links"));
+      MessageHandler.Answers.Clear();
     }
 
     /// <summary>Runs a bound command as the frame does.</summary>

@@ -38,6 +38,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private readonly TriggerEditControl editor;
     private readonly TriggerSerializer serializer;
     private Exception dialogFailure;
+    private readonly IEnvironmentAccessor hostEnvironment = ServiceProviderAdapter.EnvironmentAccessor;
 
     public TriggerTests()
     {
@@ -76,6 +77,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       editor.Dispose();
       Directory.Delete(storage, true);
+      ServiceProviderAdapter.EnvironmentAccessor = hostEnvironment;
     }
 
     [Fact]
