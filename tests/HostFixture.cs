@@ -68,6 +68,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       {
         Directory.Delete(folder, true);
       }
+      File.Delete(Path.Combine(ProjectFolder, "Experiment.links"));
+      MessageHandler.Answers.Clear();
     }
 
     /// <summary>Runs a bound command as the frame does.</summary>

@@ -94,11 +94,11 @@ namespace torneTec.Common.MessageHandler
     /// </summary>
     public static bool Interactive { get; set; } = true;
 
+    /// <summary>The answers of the next questions asked while not <see cref="Interactive"/>, in order (instead of a user).</summary>
+    public static Queue<DialogResultCode> Answers { get; } = new Queue<DialogResultCode>();
+
     /// <summary>The output window: every line written and every message shown or answered.</summary>
     public static List<string> Lines { get; } = new List<string>();
-
-    /// <summary>The user's next answers to questions while not <see cref="Interactive"/> (a test queues them).</summary>
-    public static Queue<DialogResultCode> Answers { get; } = new Queue<DialogResultCode>();
 
     /// <summary>
     /// Writes a line to the output window.
