@@ -1,138 +1,143 @@
-using System.Collections.Generic;
-using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using System.Xml.Schema;
 using ProjectMigrationInterfacesLib;
 using ProjectMigrationSupportLib;
-using torneTec.Common.Configuration;
+using torneTec.Common;
+using torneTec.Common.DataTypes;
+using torneTec.Common.FrameComponent;
 using torneTec.Common.MessageHandler;
-using torneTec.ModelDesk.BaseLibraries.FrameSupport;
-using torneTec.ModelDesk.BaseLibraries.ProjectAccess;
-using torneTec.ModelDesk.PlotManager.Adapter;
-using torneTec.ModelDesk.PlotManagerMessages;
+using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.ModelDesk.ProjectAccessInterfaces.Enums;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
 {
   /// <summary>
-  /// J52, J53: a project's files and an imported file of version 4.5 are migrated to the current
-  /// format; the migration stylesheets and schemas are installed in the output folder (the product root).
+  /// J52, J53: a project's files and imported files of version 4.5 are migrated to the current format through the
+  /// loaded component; the migration stylesheets and schemas are installed under the product root (the output folder).
   /// </summary>
-  public class MigrationTests : IDisposable
+  [Collection("Host")]
+  public class MigrationTests
   {
-    private class Environment : IEnvironmentAccessor
+    private static readonly string Output = Path.GetDirectoryName(typeof(MigrationTests).Assembly.Location);
+    private readonly HostFixture host;
+
+    public MigrationTests(HostFixture host)
     {
-      public string InstallationSetPath => ProductRoot;
-      public string ProductRoot => Path.GetDirectoryName(typeof(MigrationManager).Assembly.Location);
-      public IReadSettings ReadSettings => null;
-      public string TempPath { get; } = NewFolder();
+      this.host = host;
     }
 
-    private static readonly VersionSteps History = new VersionSteps
+    /// <summary>The steps from a 4.5 project to the current version.</summary>
+    private static VersionSteps From45
     {
-      new VersionStep("4.4", "4.5"), new VersionStep("4.5", "4.6"), new VersionStep("4.6", "5.3"), new VersionStep("5.3", "5.4"),
-    };
-
-    private readonly string project = NewFolder();
-    private readonly IEnvironmentAccessor hostEnvironment = ServiceProviderAdapter.EnvironmentAccessor;
-    private readonly string hostStoragePath = ProjectPoolAdapter.StoragePath;
-    private readonly Dictionary<ExperimentContentType, string[]> hostPoolFolders = new Dictionary<ExperimentContentType, string[]>(ProjectPoolAdapter.PoolFolders);
-
-    public MigrationTests()
-    {
-      MessageHandler.Interactive = false;
-      ServiceProviderAdapter.EnvironmentAccessor = new Environment();
-      if (ComponentsCollectionAdapter.Instance.GetInterface<IDsProductInfo>() == null)
+      get
       {
-        ComponentsCollectionAdapter.Instance.Components.Add(new ProductInfo { ProductVersionHistory = History });
-      }
-      ProjectPoolAdapter.StoragePath = project;
-      ProjectPoolAdapter.PoolFolders[ExperimentContentType.LayoutConfiguration] = new[] { "Layout Configurations" };
-      ProjectPoolAdapter.PoolFolders[ExperimentContentType.Trigger] = new[] { Path.Combine("Triggers", "Start Triggers"), Path.Combine("Triggers", "Stop Triggers") };
-    }
-
-    public void Dispose()
-    {
-      ServiceProviderAdapter.EnvironmentAccessor = hostEnvironment;
-      ProjectPoolAdapter.StoragePath = hostStoragePath;
-      ProjectPoolAdapter.PoolFolders.Clear();
-      foreach (var pair in hostPoolFolders)
-      {
-        ProjectPoolAdapter.PoolFolders.Add(pair.Key, pair.Value);
+        var steps = new VersionSteps();
+        steps.AddRange(Host.VersionHistory.SkipWhile(step => step.SourceVersion.VersionString != "4.5"));
+        return steps;
       }
     }
 
-    private static string NewFolder()
+    /// <summary>Copies a test file of version 4.5 into a folder of the project.</summary>
+    private string Old(string dataName, string folder, string name)
     {
-      return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "PlotManagerTests", Guid.NewGuid().ToString("N"))).FullName;
-    }
-
-    private string CopyData(string dataName, string folder, string name)
-    {
-      string path = Path.Combine(project, folder, name);
-      Directory.CreateDirectory(Path.GetDirectoryName(path));
-      File.Copy(Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "Data", "Migration", dataName), path);
+      string path = Path.Combine(Directory.CreateDirectory(Path.Combine(host.ProjectFolder, folder)).FullName, name);
+      File.Copy(Path.Combine(Output, "Data", "Migration", dataName), path);
       return path;
     }
 
-    [Fact]
-    public void J52_MigrateAllTurnsA45ProjectIntoCurrentFilesAndLogsIt()
+    /// <summary>Checks the file against the current schema of src/Schemas.</summary>
+    private static void Validate(string file, string schema)
     {
-      string configuration = CopyData("Configuration-4.5.xml", "Layout Configurations", "Config.xml");
-      string trigger = CopyData("Trigger-4.5.xml", Path.Combine("Triggers", "Start Triggers"), "Start.xml");
-      string log = Path.Combine(project, "migration.log");
-      var support = new ProjectMigrationSupportImpl(new MigrationManager(new MessageManager()));
-      var steps = new VersionSteps();
-      steps.AddRange(History.Skip(1));
+      var schemas = new XmlSchemaSet();
+      schemas.Add(null, Path.Combine(Output, "Schemas", schema));
+      XDocument.Load(file).Validate(schemas, (sender, e) => throw e.Exception);
+    }
 
-      Assert.True(support.GetStatusInfo(steps).MigrationRequired);
+    [Fact]
+    public void J52_A45ProjectIsMigratedStepByStepAndItsConfigurationOpens()
+    {
+      host.Reset();
+      string configuration = Old("Configuration-4.5.xml", "Layout Configurations", "Old.xml");
+      string start = Old("StartTrigger-4.5.xml", Path.Combine("Triggers", "Start Triggers"), "Start.xml");
+      string stop = Old("StopTrigger-4.5.xml", Path.Combine("Triggers", "Stop Triggers"), "Stop.xml");
+      string log = Path.Combine(Directory.CreateDirectory(Path.Combine(host.ProjectFolder, "Migration")).FullName, "Migration.log");
+      VersionSteps steps = From45;
+
+      // As the host's migration framework runs it.
+      Assert.True(host.Facade.GetStatusInfo(steps).MigrationRequired);
+      host.Facade.BeginMigration(steps);
       foreach (IDsVersionStep step in steps)
       {
-        Assert.True(support.MigrateAll(new MigrationSupportInfo { VersionStep = step, LogFilePath = log }));
+        host.Facade.BeginMigrationStep(step);
+        Assert.NotNull(host.Facade.GetStepInfo(step));
+        Assert.True(host.Facade.MigrateAll(new MigrationSupportInfo { VersionStep = step, LogFilePath = log }));
+        host.Facade.EndMigrationStep();
       }
+      host.Facade.EndMigration();
 
-      XElement header = XDocument.Load(configuration).Root.Element("Header");
-      Assert.Equal("2.0", header.Element("Version").Value);
-      Assert.Equal("1000000", header.Parent.Element("DataRecording").Element("SignalBufferSize").Value);
-      Assert.Equal("Speed.lay", header.Parent.Element("Layouts").Element("Layout").Value);
-      XElement rule = XDocument.Load(trigger).Root;
-      Assert.Equal("2.0", rule.Element("Header").Element("Version").Value);
-      Assert.Equal(7, rule.Element("TriggerConditions").Element("Condition").Elements().Count());
+      Validate(configuration, "LayoutConfiguration.xsd");
+      Validate(start, "Trigger.xsd");
+      Validate(stop, "Trigger.xsd");
       string[] lines = File.ReadAllLines(log);
-      Assert.Equal(4, lines.Count(line => line == Properties.Resources.Project_Migration_Info));
-      Assert.Contains(string.Format(Properties.Resources.Project_Migration_Success, project, "5.4"), lines);
+      // The configuration once (4.5), each rule three times (4.5, 4.6, 5.3); each step ends with the project's success line.
+      Assert.Equal(7, lines.Count(line => line == Properties.Resources.Project_Migration_Info));
+      Assert.Equal(3, lines.Count(line => line == string.Format(Properties.Resources.Project_Migration_Success, host.ProjectFolder)));
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Old.xml");
+      host.Execute("PlotManager.Command.Activate");
+      host.Execute("PlotManager.Command.OpenActive");
+      ILayoutConfiguration active = host.Configurations.ActiveLayoutConfiguration;
+      Assert.True(active.IsOpen);
+      Assert.Equal(("tester", 1000000L), (active.Author, active.SignalBufferSize));
+      ITriggerCondition startCondition = host.Configurations.TriggerManager.ActiveStartTriggerRule.TriggerConditions.Single();
+      ITriggerCondition stopCondition = host.Configurations.TriggerManager.ActiveStopTriggerRule.TriggerConditions.Single();
+      Assert.Equal((ConditionType.Signal, "Chassis.v_x", 10.0), (startCondition.ConditionType, startCondition.TriggerSignal.FullPath, startCondition.SignalValue));
+      Assert.Equal((ConditionType.TimeLimit, 5.0), (stopCondition.ConditionType, stopCondition.TimeLimit));
+      host.Reset();
     }
 
     [Fact]
     public void J52_AConfigurationThe45SchemaRejectsStopsTheRunBeforeTheTriggers()
     {
-      string configuration = CopyData("Configuration-4.5.xml", "Layout Configurations", "Config.xml");
-      File.WriteAllText(configuration, File.ReadAllText(configuration).Replace("<Layouts>", "<Layouts><Unknown/>"));
-      string trigger = CopyData("Trigger-4.5.xml", Path.Combine("Triggers", "Start Triggers"), "Start.xml");
-      string log = Path.Combine(project, "migration.log");
-      var support = new ProjectMigrationSupportImpl(new MigrationManager(new MessageManager()));
+      host.Reset();
+      string configuration = Old("Configuration-4.5.xml", "Layout Configurations", "Old.xml");
+      File.WriteAllText(configuration, File.ReadAllText(configuration).Replace("<Layouts />", "<Layouts><Unknown/></Layouts>"));
+      string start = Old("StartTrigger-4.5.xml", Path.Combine("Triggers", "Start Triggers"), "Start.xml");
+      string log = Path.Combine(Directory.CreateDirectory(Path.Combine(host.ProjectFolder, "Migration")).FullName, "Migration.log");
 
-      Assert.False(support.MigrateAll(new MigrationSupportInfo { VersionStep = History[1], LogFilePath = log }));
+      Assert.False(host.Facade.MigrateAll(new MigrationSupportInfo { VersionStep = From45[0], LogFilePath = log }));
 
-      Assert.Contains(string.Format(Properties.Resources.Project_Migration_Fail, "Config", "4.6"), File.ReadAllText(log));
-      Assert.Equal(File.ReadAllText(Path.Combine(Path.GetDirectoryName(GetType().Assembly.Location), "Data", "Migration", "Trigger-4.5.xml")), File.ReadAllText(trigger));
+      Assert.Contains(string.Format(Properties.Resources.Project_Migration_Fail, "Old", "4.6"), File.ReadAllText(log));
+      Assert.Equal(File.ReadAllText(Path.Combine(Output, "Data", "Migration", "StartTrigger-4.5.xml")), File.ReadAllText(start));
+      host.Reset();
     }
 
     [Fact]
-    public void J53_ImportingA45ConfigurationMigratesIt()
+    public void J53_OldFilesImportedAreMigratedFirstWhenTheUserAgrees()
     {
-      string source = CopyData("Configuration-4.5.xml", "outside", "Old.xml");
-      var messages = new MessageManager();
-      var adapter = new MDLDProjectManagerAdapter(messages, new MigrationManager(messages));
-      adapter.SetSerializationHelper = new Serialization.SerializationHelper(adapter, new ProfileAdapter());
+      host.Reset();
+      string configuration = Old("Configuration-4.5.xml", "Outside", "Old.xml");
+      string rule = Old("StartTrigger-4.5.xml", "Outside", "Start.xml");
+      string pooled = Path.Combine(host.ProjectFolder, "Layout Configurations", "Old.xml");
 
-      adapter.ImportFile(source, DataFileType.AllFiles, null);
+      host.Facade.StartSupport();
+      MessageHandler.Answers.Enqueue(DialogResultCode.No);
+      Assert.Equal(ProjectDataSupportResult.ProjectDataSupportFailed, host.Facade.AddFile(configuration, DataFileType.AllFiles));
+      Assert.False(File.Exists(pooled));
+      // Yes: this file and, without asking again, the rest of the import.
+      MessageHandler.Answers.Enqueue(DialogResultCode.Yes);
+      Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(configuration, DataFileType.AllFiles));
+      Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(rule, DataFileType.AllFiles));
+      host.Facade.EndSupport();
 
-      Assert.Contains(MessageHandler.Lines, line => line.Contains(new Messages.MIGRATION_FILE_MIGRATION_SUCCEEDED("Old.xml").Text));
-      Assert.Equal("1.0", XDocument.Load(source).Root.Element("Header").Element("Version").Value);
+      Validate(pooled, "LayoutConfiguration.xsd");
+      Validate(Path.Combine(host.ProjectFolder, "Triggers", "Start Triggers", "Start.xml"), "Trigger.xsd");
+      Assert.Contains(MessageHandler.Lines, line => line.Contains(new Messages.MIGRATION_FILE_MIGRATION_SUCCEEDED("Start.xml").Text));
+      Assert.Equal("1.0", XDocument.Load(configuration).Root.Element("Header").Element("Version").Value);
+      host.Reset();
     }
   }
 }

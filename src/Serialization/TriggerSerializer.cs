@@ -150,7 +150,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 foreach (TriggerCondition condition in triggerRule.TriggerConditions)
                 {
                     writer.WriteStartElement("Condition");
-                    writer.WriteElementString("ConditionType", condition.ConditionType == ConditionType.Signal ? nameof(ConditionType.Signal) : nameof(ConditionType.TimeInterval));
+                    writer.WriteElementString("ConditionType", condition.ConditionType == ConditionType.Signal ? nameof(ConditionType.Start) : nameof(ConditionType.Stop));
                     // Numbers use the current culture, which matters because the loader reads them
                     // back with Double.TryParse.
                     writer.WriteElementString("TimeValue", condition.TimeLimit.ToString());
@@ -549,11 +549,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                         switch (xmlNodeElement.Name)
                         {
                             case "ConditionType":
-                                if (xmlNodeElement.InnerText == nameof(ConditionType.TimeInterval))
+                                if (xmlNodeElement.InnerText == nameof(ConditionType.Stop))
                                 {
                                     conditionType = ConditionType.TimeInterval;
                                 }
-                                else if (xmlNodeElement.InnerText == nameof(ConditionType.Signal))
+                                else if (xmlNodeElement.InnerText == nameof(ConditionType.Start))
                                 {
                                     conditionType = ConditionType.Signal;
                                 }
