@@ -120,22 +120,23 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       host.Reset();
       string configuration = Old("Configuration-4.5.xml", "Outside", "Old.xml");
-      string rule = Old("StartTrigger-4.5.xml", "Outside", "Start.xml");
+      string rule = Old("StopTrigger-4.5.xml", "Outside", "Stop.xml");
       string pooled = Path.Combine(host.ProjectFolder, "Layout Configurations", "Old.xml");
 
       host.Facade.StartSupport();
       MessageHandler.Answers.Enqueue(DialogResultCode.No);
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportFailed, host.Facade.AddFile(configuration, DataFileType.AllFiles));
       Assert.False(File.Exists(pooled));
-      // Yes: this file and, without asking again, the rest of the import.
+      // Yes: this file and, without asking again (the No stays unused), the rest of the import.
       MessageHandler.Answers.Enqueue(DialogResultCode.Yes);
+      MessageHandler.Answers.Enqueue(DialogResultCode.No);
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(configuration, DataFileType.AllFiles));
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(rule, DataFileType.AllFiles));
       host.Facade.EndSupport();
 
       Validate(pooled, "LayoutConfiguration.xsd");
-      Validate(Path.Combine(host.ProjectFolder, "Triggers", "Start Triggers", "Start.xml"), "Trigger.xsd");
-      Assert.Contains(MessageHandler.Lines, line => line.Contains(new Messages.MIGRATION_FILE_MIGRATION_SUCCEEDED("Start.xml").Text));
+      Validate(Path.Combine(host.ProjectFolder, "Triggers", "Stop Triggers", "Stop.xml"), "Trigger.xsd");
+      Assert.Contains(MessageHandler.Lines, line => line.Contains(new Messages.MIGRATION_FILE_MIGRATION_SUCCEEDED("Stop.xml").Text));
       Assert.Equal("1.0", XDocument.Load(configuration).Root.Element("Header").Element("Version").Value);
       host.Reset();
     }

@@ -296,7 +296,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 // header cannot be read.
                 ITriggerRule triggerRule = new TriggerRule(TriggerType.StartTrigger, this.triggerEditControl, this.messageWrapper, measurementManager, projectManagerAdapter);
 
-                if (measurementManager != null && serializationHelper != null)
+                if (serializationHelper != null)
                 {
                     if (File.Exists(absolutePath))
                     {
