@@ -305,7 +305,12 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                             options2 = MessageOptions.OkCancelButton;
                         }
                         var result = DialogResultCode.IDYES;
-                        if (!messageManager.IsAutomated)
+                        if ((options & CloseOptions.Discard) == CloseOptions.Discard)
+                        {
+                            // closed without a question: the changes are discarded
+                            result = DialogResultCode.IDNO;
+                        }
+                        else if (!messageManager.IsAutomated)
                         {
                             result = (DialogResultCode)
                                      messageManager.Submit(
@@ -430,9 +435,11 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         messageManager.MessageDisplayType =
                             MessageDisplayType.WarningAndError |
                             MessageDisplayType.Written;
-                        RemoveConfigurationLink();
-
+                        // The references are removed first: their links lie below the configuration's nodes,
+                        // which go with the configuration's link.
                         RedeemInternalMembers();
+
+                        RemoveConfigurationLink();
                         // set State of this Configuration to UNLOADED
                         SetConfigurationState(ConfigurationState.Unloaded);
                         result = true;
@@ -662,7 +669,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
 
 
             if (projectManagerAdapter.IsFileInPoolMissing(fileName, FileTypes.LayoutConfiguration) &&
-                    projectManagerAdapter.ImportFile(filePath, DataFileType.Dscfx_pd, triggerSerializer) != ProjectDataSupportResult.OK)
+                    projectManagerAdapter.ImportFile(filePath, DataFileType.AllFiles, triggerSerializer) != ProjectDataSupportResult.OK)
             {
                 return false;
             }

@@ -250,15 +250,14 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
         // is dirty; all are checked without stopping at the first hit.
         isModified = layoutConfigurationManager.ActiveLayoutConfiguration.IsDirty;
 
-        // The null-conditional yields null when LayoutManager is missing, and foreach over null
-        // throws; the trigger loops behave the same.
-        foreach (ILayout layout in layoutConfigurationManager.ActiveLayoutConfiguration.LayoutManager?.LayoutDocuments)
+        // A missing manager or list counts as one without changes.
+        foreach (ILayout layout in layoutConfigurationManager.ActiveLayoutConfiguration.LayoutManager?.LayoutDocuments ?? new List<ILayout>())
           isModified |= layout.IsLayoutDirty;
 
-        foreach (ITriggerRule triggerRule in layoutConfigurationManager.ActiveLayoutConfiguration.TriggerManager?.StartTriggerRules)
+        foreach (ITriggerRule triggerRule in layoutConfigurationManager.ActiveLayoutConfiguration.TriggerManager?.StartTriggerRules ?? new List<ITriggerRule>())
           isModified |= triggerRule.IsTriggerRuleDirty;
 
-        foreach (ITriggerRule triggerRule in layoutConfigurationManager.ActiveLayoutConfiguration.TriggerManager?.StopTriggerRules)
+        foreach (ITriggerRule triggerRule in layoutConfigurationManager.ActiveLayoutConfiguration.TriggerManager?.StopTriggerRules ?? new List<ITriggerRule>())
           isModified |= triggerRule.IsTriggerRuleDirty;
       }
 

@@ -226,12 +226,14 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
 
             ITriggerManager triggerManager = layoutConfiguration.TriggerManager;
             // A temporary rule is created only when extra triggers exist and none is set yet, and
-            // its default conditions are cleared so only the conditions below apply.
+            // its default conditions are cleared so only the conditions below apply. It is enabled:
+            // the acquisition applies enabled rules only.
             if (additionalStartTrigger.Any() && triggerManager.TemporaryStartTriggerRule == null)
             {
                 triggerManager.TemporaryStartTriggerRule = new TriggerRule(TriggerType.StartTrigger, null, null, layoutConfiguration.MeasurementManager,
                     null);
                 triggerManager.TemporaryStartTriggerRule.TriggerConditions.Clear();
+                triggerManager.TemporaryStartTriggerRule.IsTriggerEnabled = EnableTriggerState.Enabled;
             }
 
             if (additionalStopTrigger.Any() && triggerManager.TemporaryStopTriggerRule == null)
@@ -239,6 +241,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 triggerManager.TemporaryStopTriggerRule = new TriggerRule(TriggerType.StopTrigger, null, null, layoutConfiguration.MeasurementManager,
                     null);
                 triggerManager.TemporaryStopTriggerRule.TriggerConditions.Clear();
+                triggerManager.TemporaryStopTriggerRule.IsTriggerEnabled = EnableTriggerState.Enabled;
             }
 
             // An unknown signal throws ArgumentException partway through, leaving the conditions
@@ -266,8 +269,9 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 else if (item is IDSTimeTriggerInfoInput time)
                 {
                     ITriggerOperandItem edge = new TriggerOperandItem(TriggerOperand.NoOperand, string.Empty);
+                    // The time of a time condition is its time limit, for a start rule as for a stop rule.
                     ITriggerCondition condition = new TriggerCondition(null,
-                        edge, time.Value, 0, 0,
+                        edge, 0, 0, time.Value,
                         ConditionType.NA, layoutConfiguration.MeasurementManager);
                     triggerManager.TemporaryStartTriggerRule.AddTriggerCondition(condition);
                 }

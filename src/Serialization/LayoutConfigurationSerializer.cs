@@ -85,9 +85,8 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                         {
                                             // The root's children are the sections (Header,
                                             // DataRecording, Measurements, Layouts, TriggerRules).
-                                            // Their children are the items handled below, so
-                                            // elements nested any deeper are reached only through
-                                            // InnerText.
+                                            // Their children are the items handled below; the
+                                            // trigger rule lists are walked one level deeper.
                                             foreach (XmlNode node in xmlRoot.ChildNodes)
                                             {
                                                 // iterate on root childs
@@ -155,21 +154,25 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                                                 }
                                                                 break;
 
-                                                            // StartTriggerRules sits inside TriggerRules, and
-                                                            // its InnerText joins the text of all nested
-                                                            // TriggerRule elements. For example, rules "A" and
-                                                            // "B" arrive as the single string "AB".
+                                                            // StartTriggerRules sits inside TriggerRules and
+                                                            // holds one TriggerRule element per rule.
                                                             case "StartTriggerRules":
                                                                 if (this.layoutConfigurationManager.TriggerManager != null)
                                                                 {
-                                                                    bErrorOccurred |= !this.layoutConfigurationManager.TriggerManager.ActivateTrigger(innerText, TriggerType.TriggerOnStart);
+                                                                    foreach (XmlNode ruleNode in childNode.ChildNodes)
+                                                                    {
+                                                                        bErrorOccurred |= !this.layoutConfigurationManager.TriggerManager.ActivateTrigger(ruleNode.InnerText, TriggerType.TriggerOnStart);
+                                                                    }
                                                                 }
                                                                 break;
 
                                                             case "StopTriggerRules":
                                                                 if (this.layoutConfigurationManager.TriggerManager != null)
                                                                 {
-                                                                    bErrorOccurred |= !this.layoutConfigurationManager.TriggerManager.ActivateTrigger(innerText, TriggerType.TriggerOnStop);
+                                                                    foreach (XmlNode ruleNode in childNode.ChildNodes)
+                                                                    {
+                                                                        bErrorOccurred |= !this.layoutConfigurationManager.TriggerManager.ActivateTrigger(ruleNode.InnerText, TriggerType.TriggerOnStop);
+                                                                    }
                                                                 }
                                                                 break;
 
@@ -527,16 +530,21 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                                         break;
 
                                                     case "StartTriggerRules":
-                                                        string startTriggerRulesFilename = serializationHelper.GenerateAbsoluteFilePath(FileTypes.FILE_TRIGGER_ON_START, innerText, null, ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.DataInput);
-                                                        // The joined text of all nested rules is resolved as
-                                                        // one file name. If several elements match, the last
-                                                        // one wins.
-                                                        result.StartTrigger = new ProjectSupport.TriggerInfoOutputImpl(startTriggerRulesFilename);
+                                                        // One TriggerRule element per rule; if there are
+                                                        // several, the last one wins.
+                                                        foreach (XmlNode ruleNode in childNode.ChildNodes)
+                                                        {
+                                                            string startTriggerRulesFilename = serializationHelper.GenerateAbsoluteFilePath(FileTypes.FILE_TRIGGER_ON_START, ruleNode.InnerText, null, ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.DataInput);
+                                                            result.StartTrigger = new ProjectSupport.TriggerInfoOutputImpl(startTriggerRulesFilename);
+                                                        }
                                                         break;
 
                                                     case "StopTriggerRules":
-                                                        string stopTriggerRulesFilename = serializationHelper.GenerateAbsoluteFilePath(FileTypes.FILE_TRIGGER_ON_STOP, innerText, null, ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.DataInput);
-                                                        result.StopTrigger = new ProjectSupport.TriggerInfoOutputImpl(stopTriggerRulesFilename);
+                                                        foreach (XmlNode ruleNode in childNode.ChildNodes)
+                                                        {
+                                                            string stopTriggerRulesFilename = serializationHelper.GenerateAbsoluteFilePath(FileTypes.FILE_TRIGGER_ON_STOP, ruleNode.InnerText, null, ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.DataInput);
+                                                            result.StopTrigger = new ProjectSupport.TriggerInfoOutputImpl(stopTriggerRulesFilename);
+                                                        }
                                                         break;
 
                                                     case "Downsampling":
