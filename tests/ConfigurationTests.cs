@@ -1,49 +1,398 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Linq;
 using torneTec.Common;
-using torneTec.Common.MessageHandler;
+using torneTec.CSMatIO.Types;
+using torneTec.ModelDesk.BaseLibraries.ProjectAccess;
+using torneTec.ModelDesk.PlotManager.Automation;
+using torneTec.ModelDesk.PlotManager.Layouts;
 using torneTec.ModelDesk.PlotManagerInterfaces;
+using torneTec.ModelDesk.PlotManagerInterfaces.DataSupply;
+using torneTec.ProjectExperimentInternalLib5;
 using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
+using torneTec.Visualization.Instruments.Plotter;
+using torneTec.Visualization.Layouter;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
 {
+  /// <summary>
+  /// J6-J15, J44-J51: layout configurations through the facade, its commands and its data-supply and automation
+  /// members, on the test host's project (its model: tests/Data/Model).
+  /// </summary>
   [Collection("Host")]
-  public class ConfigurationTests
+  public sealed class ConfigurationTests : IDisposable
   {
     private readonly HostFixture host;
 
     public ConfigurationTests(HostFixture host)
     {
       this.host = host;
+      host.Reset();
+      // The host's project has its pool folders.
+      Directory.CreateDirectory(Path.Combine(host.ProjectFolder, "Layouts"));
+    }
+
+    public void Dispose()
+    {
+      host.Reset();
+    }
+
+    private ILayoutConfiguration Active => host.Configurations.ActiveLayoutConfiguration;
+
+    private string ConfigurationFile(string name) => Path.Combine(host.ProjectFolder, "Layout Configurations", name);
+
+    private NavigatorItem Link(string name) => host.Project.Find(ProjectManager.RootNodeName + "/" + name);
+
+    /// <summary>J14, J8, J9: a new configuration file, activated from the pool and opened.</summary>
+    private void CreateActivateAndOpen(string name)
+    {
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, name, false));
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue(name + ".xml");
+      host.Execute("PlotManager.Command.Activate");
+      host.Execute("PlotManager.Command.OpenActive");
+    }
+
+    /// <summary>Adds a 1x1 layout (as automation does) and drops the signal on its plotter.</summary>
+    private void AddLayout(string name, string collector, string signal)
+    {
+      Assert.True(((LayoutManager)host.Configurations.LayoutManager).AddNewLayout(LayoutType.Layout1x1, name, false));
+      var layout = (Layout)host.Configurations.LayoutManager.FindLayout(name + ".lay");
+      IMeasurement measurement = host.Configurations.MeasurementManager.SimulationMeasurements.Single(m => m.Name == collector);
+      var plotter = layout.InstrumentManager.ToplevelInstruments.GetItem(0).Childs.Cast<PlotterInstrument>().Single();
+      var variables = new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(measurement.MeasurementID, signal) };
+      plotter.DropData(new DataObject(ClipboardDataFormats.VariableDescription, variables));
+    }
+
+    /// <summary>
+    /// Runs the UI thread's messages for a while after the acquisition stopped: its reader thread, not joined by
+    /// the stop, ends after its last call on the UI thread.
+    /// </summary>
+    private static void LetTheReaderEnd()
+    {
+      Plotting.WaitFor(() => false, 1);
+    }
+
+    private static void ValidateWithShippedSchema(string file)
+    {
+      var settings = new XmlReaderSettings { ValidationType = ValidationType.Schema };
+      settings.Schemas.Add(null, Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Schemas", "LayoutConfiguration.xsd"));
+      using (var reader = XmlReader.Create(file, settings))
+      {
+        while (reader.Read())
+        {
+        }
+      }
     }
 
     [Fact]
-    public void Explore()
+    public void J14_CreateFileWritesAnEmptyConfigurationThatTheSchemaAccepts()
     {
-      host.Reset();
-      MessageHandler.Lines.Clear();
-      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg1", false));
-      foreach (var f in Directory.GetFiles(host.ProjectFolder, "*", SearchOption.AllDirectories)) Console.WriteLine("FILE " + f);
-      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Cfg1.xml");
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, @"elsewhere\Cfg.xml", false));
+
+      ValidateWithShippedSchema(ConfigurationFile("Cfg.xml"));
+      Assert.False(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg", false));
+      Assert.Null(Active);
+    }
+
+    [Fact]
+    public void J7_ANewConfigurationAsTheDialogsOkCreatesItIsWrittenActivatedAndOpened()
+    {
+      // LayoutConfigurationManager.CreateNewLayoutConfiguration after the dialog's OK (NewLayoutConfiguration).
+      ILayoutConfiguration created = host.Configurations.CreateLayoutConfigurationInstance("New.xml");
+      created.Author = "me";
+      created.SignalBufferSize = 5000;
+      Assert.True(created.Save(host.Configurations.CreateLayoutConfigurationSerializerInstance()));
+      Assert.True(host.Configurations.ActivateLayoutConfiguration("New.xml", true));
+      Assert.True(host.Configurations.OpenConfiguration());
+
+      Assert.Equal("me", Active.Author);
+      Assert.Equal(5000, Active.SignalBufferSize);
+      ValidateWithShippedSchema(ConfigurationFile("New.xml"));
+      PlotManagerConstants.VALUESTORE_SIZE = 1000000;
+    }
+
+    [Fact]
+    public void J8_ActivateFromThePoolLinksTheConfigurationWithItsNodesClosed()
+    {
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg", false));
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Cfg.xml");
+
       host.Execute("PlotManager.Command.Activate");
-      Console.WriteLine("ACTIVE " + host.Configurations.ActiveLayoutConfiguration?.Name);
-      host.Execute("PlotManager.Command.OpenActive");
-      Console.WriteLine("OPEN " + host.Configurations.ActiveLayoutConfiguration?.IsOpen + " " + host.Configurations.ActiveLayoutConfiguration?.ConfigurationState);
-      Directory.CreateDirectory(Path.Combine(host.ProjectFolder, "Layouts"));
-      Console.WriteLine("LAYOUT " + ((Layouts.LayoutManager)host.Configurations.LayoutManager).AddNewLayout(LayoutType.Layout1x1, "L1", false));
-      Console.WriteLine("DIRTY " + host.Configurations.ActiveLayoutConfiguration.IsDirty);
+
+      Assert.Equal("Cfg.xml", Active.Name);
+      Assert.False(Active.IsOpen);
+      Assert.Equal(@"Layout Configurations\Cfg.xml", Link("Cfg.xml").LinkedFile);
+      Assert.Equal(new[] { "Layouts", "Measurements", "Start_Triggers", "Stop_Triggers" }, Link("Cfg.xml").Children.Select(c => c.Name));
+      Assert.All(Link("Cfg.xml").Children, c => Assert.Equal(0, c.Flags & DSConstants.NIF_ACCESSIBLE));
+    }
+
+    [Fact]
+    public void J9_OpenTheActiveConfigurationOpensTheModelsMeasurementsAndItsNodes()
+    {
+      CreateActivateAndOpen("Cfg");
+
+      Assert.True(Active.IsOpen);
+      Assert.Equal(ConfigurationState.Open, Active.ConfigurationState);
+      Assert.Equal(new[] { "Vehicle", "Driver" }, Active.MeasurementManager.SimulationMeasurements.Select(m => m.Name));
+      Assert.All(Link("Cfg.xml").Children, c => Assert.NotEqual(0, c.Flags & DSConstants.NIF_ACCESSIBLE));
+    }
+
+    [Fact]
+    public void J10_SaveWritesTheLayoutsAndSaveAsMakesTheCopyActive()
+    {
+      CreateActivateAndOpen("Cfg");
+      AddLayout("L1", "Vehicle", "Chassis.v_x");
+      Active.Comment = "speed";
+
       host.Execute("PlotManager.Command.Save");
-      Console.WriteLine(File.ReadAllText(Path.Combine(host.ProjectFolder, "Layout Configurations", "Cfg1.xml")));
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Copy.xml");
+      host.Execute("PlotManager.Command.SaveConfigurationAs");
+
+      ValidateWithShippedSchema(ConfigurationFile("Cfg.xml"));
+      Assert.Equal("L1.lay", XDocument.Load(ConfigurationFile("Cfg.xml")).Root.Element("Layouts").Element("Layout").Value);
+      Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay")));
+      Assert.Equal("Copy.xml", Active.Name);
+      Assert.True(Active.IsOpen);
+      Assert.Equal("speed", XDocument.Load(ConfigurationFile("Copy.xml")).Root.Element("Header").Element("Comment").Value);
+      Assert.NotNull(Link("Copy.xml"));
+      Assert.Null(Link("Cfg.xml"));
+    }
+
+    [Fact]
+    public void J11_CloseDropsUnsavedChangesWithoutAskingAndDisablesTheNodes()
+    {
+      CreateActivateAndOpen("Cfg");
+      AddLayout("L1", "Vehicle", "Chassis.v_x");
+      Assert.True(Active.IsDirty);
+      int lines = torneTec.Common.MessageHandler.MessageHandler.Lines.Count;
+
       host.Execute("PlotManager.Command.CloseConfiguration");
-      Console.WriteLine("OPEN " + host.Configurations.ActiveLayoutConfiguration?.IsOpen);
-      var t = new System.Threading.Thread(() => { System.Threading.Thread.Sleep(20000); foreach (var l in MessageHandler.Lines) Console.WriteLine("MSG " + l); Console.Out.Flush(); Environment.Exit(3); }) { IsBackground = true };
-      t.Start();
+
+      Assert.False(Active.IsOpen);
+      Assert.Equal(ConfigurationState.Closed, Active.ConfigurationState);
+      string question = new Messages.IDS_LAYOUTCONFIGURATION_CHANGE("Cfg.xml").Text;
+      Assert.DoesNotContain(torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(lines), l => l.Contains(question));
+      Assert.Empty(XDocument.Load(ConfigurationFile("Cfg.xml")).Root.Element("Layouts").Elements());
+      Assert.All(Link("Cfg.xml").Children, c => Assert.Equal(0, c.Flags & DSConstants.NIF_ACCESSIBLE));
+    }
+
+    [Fact]
+    public void J12_RemoveTheReferenceOfAConfigurationWithALayoutUnlinksIt()
+    {
+      CreateActivateAndOpen("Cfg");
+      AddLayout("L1", "Vehicle", "Chassis.v_x");
+      host.Execute("PlotManager.Command.Save");
+
       host.Execute("PlotManager.Command.RemoveConfiguration");
-      Console.WriteLine("ACTIVE " + host.Configurations.ActiveLayoutConfiguration?.Name);
-      foreach (var l in MessageHandler.Lines) Console.WriteLine("MSG " + l);
-      host.Reset();
+
+      Assert.Null(Active);
+      Assert.Null(Link("Cfg.xml"));
+      Assert.True(File.Exists(ConfigurationFile("Cfg.xml")));
+    }
+
+    [Fact]
+    public void J13_ChangedPropertiesAsTheDialogsOkStoresThemReopenAndAreSaved()
+    {
+      CreateActivateAndOpen("Cfg");
+      var states = new List<ConfigurationState>();
+      host.Configurations.ConfigurationStateChanged += (sender, state) => states.Add(state);
+
+      // LayoutConfiguration.ShowPropertiesDialog after the dialog's OK.
+      Active.Author = "me";
+      Active.Downsampling = 4;
+      Active.SignalBufferSize = 2000;
+      Active.IsDirty = true;
+      host.Execute("PlotManager.Command.Save");
+
+      Assert.Equal(new List<ConfigurationState> { ConfigurationState.Closing, ConfigurationState.Closed, ConfigurationState.Open }, states);
+      XElement file = XDocument.Load(ConfigurationFile("Cfg.xml")).Root;
+      Assert.Equal("me", file.Element("Header").Element("Author").Value);
+      Assert.Equal("4", file.Element("DataRecording").Element("Downsampling").Value);
+      Assert.Equal("2000", file.Element("DataRecording").Element("SignalBufferSize").Value);
+      Active.Downsampling = 1;
+      PlotManagerConstants.VALUESTORE_SIZE = 1000000;
+    }
+
+    [Fact]
+    public void J6_AChangedActiveModelReopensTheConfiguration()
+    {
+      CreateActivateAndOpen("Cfg");
+      var states = new List<ConfigurationState>();
+      host.Configurations.ConfigurationStateChanged += (sender, state) => states.Add(state);
+
+      host.Facade.ActiveModelChanged();
+
+      Assert.Equal(new List<ConfigurationState> { ConfigurationState.Closing, ConfigurationState.Closed, ConfigurationState.Open }, states);
+      Assert.True(Active.IsOpen);
+    }
+
+    [Fact]
+    public void J15_ReferencedItemsAreTheActiveConfigurationsLayouts()
+    {
+      CreateActivateAndOpen("Cfg");
+      AddLayout("L1", "Vehicle", "Chassis.v_x");
+
+      Assert.Equal(new[] { "L1.lay" }, host.Facade.GetReferencedItems(ReferencedItemTypes.plotLayout).Cast<string>());
+      Assert.Empty(host.Facade.GetReferencedItems(ReferencedItemTypes.startTrigger).Cast<string>());
+    }
+
+    private class SignalTrigger : IDSSignalTriggerInfoInput
+    {
+      public TriggerOperand Edge { get; set; }
+      public double Value { get; set; }
+      public string PlotCollector { get; set; }
+      public string Signal { get; set; }
+    }
+
+    /// <summary>
+    /// J48: another component records with configuration Rec (a layout plotting Chassis.v_x) until its extra stop
+    /// trigger (the model's Driver rows say "stop" from 1.5 s on) and saves the capture with its user data.
+    /// </summary>
+    private IDSPlotting Record(List<string> events)
+    {
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Rec", false));
+      IDSPlotting plotting = host.Facade.PreparePlotting("Rec.xml");
+      AddLayout("L1", "Vehicle", "Chassis.v_x");
+      plotting.AdditionalStopTrigger.Add(new SignalTrigger { Edge = TriggerOperand.PositiveEdge, Value = 0.5, PlotCollector = "Driver", Signal = "Brake" });
+      plotting.PlottingStopped += (sender, e) => events.Add("stopped");
+      plotting.SavingResults += (sender, e) =>
+      {
+        var user = new MLStructure("Tester", new[] { 1, 1 });
+        user["Run"] = new MLChar("Run", "one");
+        e.AddUserData(user);
+        events.Add("saving " + e.FileName);
+      };
+
+      Assert.True(plotting.StartPlotting());
+      Assert.True(Plotting.WaitFor(() => events.Contains("stopped")));
+      LetTheReaderEnd();
+      Assert.True(plotting.SaveResults("Run1", false));
+      return plotting;
+    }
+
+    [Fact]
+    public void J48_PreparedPlottingRecordsUntilTheExtraStopTriggerAndSavesTheCapture()
+    {
+      var events = new List<string>();
+
+      IDSPlotting plotting = Record(events);
+
+      Assert.True(plotting.IsValid);
+      Assert.Equal(new[] { "Chassis.v_x" }, plotting.Signals.Select(s => s.FullPath));
+      Assert.Equal(new[] { "stopped", "saving Run1.mat" }, events);
+      Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Measurements", "Run1.mat")));
+      Assert.Contains("Run1.mat", host.Facade.GetReferencedItems(ReferencedItemTypes.measurement).Cast<string>());
+      string export = Path.Combine(host.ProjectFolder, "Export.mat");
+      Assert.True(plotting.ExportResults(export, false));
+      Assert.True(File.Exists(export));
+      Assert.False(plotting.StopPlotting());
+    }
+
+    [Fact]
+    public void J46_TheCaptureInfoHasTheRecordedSignalAndTheUserData()
+    {
+      Record(new List<string>());
+
+      IDSCaptureInfo capture = host.Facade.GetCaptureInfo(Path.Combine(host.ProjectFolder, "Measurements", "Run1.mat"));
+
+      IDSCaptureSignal v_x = capture.Signals.Single();
+      Assert.Equal("Chassis.v_x", v_x.Name);
+      Assert.True(v_x.XValues.Length > 100);
+      Assert.Equal(v_x.XValues.Length, v_x.YValues.Length);
+      Assert.Equal("one", new string(((MLChar)capture.GetUserData("Tester")["Run"]).ExportChar()));
+    }
+
+    [Fact]
+    public void J49_AnotherComponentSavesQueriesClosesAndUnlinksTheConfiguration()
+    {
+      Record(new List<string>());
+      Assert.True(host.Facade.IsModified());
+
+      host.Facade.Save();
+      Assert.False(host.Facade.IsModified());
+      host.Facade.Close();
+      Assert.False(Active.IsOpen);
+      host.Facade.RemoveConfigurationLink();
+
+      Assert.Null(Active);
+      Assert.Null(Link("Rec.xml"));
+      XElement file = XDocument.Load(ConfigurationFile("Rec.xml")).Root;
+      Assert.Equal("Run1.mat", file.Element("Measurements").Element("Measurement").Value);
+      Assert.Equal("L1.lay", file.Element("Layouts").Element("Layout").Value);
+    }
+
+    [Fact]
+    public void J45_TheConfigurationInfoHasItsLayoutsCapturesAndRecordingSettings()
+    {
+      Record(new List<string>());
+      host.Facade.Save();
+
+      IDSConfigurationInfo info = host.Facade.GetConfigurationInfo("Rec.xml");
+
+      Assert.Equal("Rec.xml", info.ConfigurationName);
+      Assert.Equal("L1", info.Layouts.Single().FileName);
+      Assert.Equal(new[] { "Chassis.v_x" }, info.Layouts.Single().Signals.Select(s => s.FullPath));
+      Assert.Equal("Chassis.v_x", info.Captures.Single().Signals.Single().Name);
+      Assert.Equal(1000000, info.SignalBufferSize);
+    }
+
+    [Fact]
+    public void J44_AvailableConfigurationsAreThePoolsConfigurations()
+    {
+      Assert.Empty(host.Facade.AvailableConfigurations);
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "B", false));
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "A", false));
+
+      Assert.Equal(new[] { "A.xml", "B.xml" }, host.Facade.AvailableConfigurations);
+    }
+
+    [Fact]
+    public void J47_ASignalIsAvailableInItsCollectorOfTheActiveConfigurationsModel()
+    {
+      Assert.False(host.Facade.IsSignalAvailable("Vehicle", "Chassis.v_x"));
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg", false));
+      Assert.True(host.Configurations.ActivateLayoutConfiguration("Cfg.xml", true));
+
+      Assert.True(host.Facade.IsSignalAvailable("Vehicle", "Chassis.v_x"));
+      Assert.False(host.Facade.IsSignalAvailable("Driver", "Chassis.v_x"));
+      Assert.Empty(Active.MeasurementManager.SimulationMeasurements);
+    }
+
+    [Fact]
+    public void J50_AutomationActivatesAConfigurationByName()
+    {
+      var automation = (BaseAutomationInterfaces.Interfaces.IPlotManagerAutomationServices)host.Facade;
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg", false));
+
+      automation.Activate(@"C:ny\Cfg.cfg");
+
+      Assert.Equal("Cfg.xml", Active.Name);
+      Assert.NotNull(Link("Cfg.xml"));
+      Assert.Throws<Exception>(() => automation.Activate("Missing"));
+    }
+
+    [Fact]
+    public void J51_TheAutomationObjectStartsAndStopsThePlottingUntilTheConfigurationCloses()
+    {
+      Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg", false));
+      Assert.True(host.Configurations.ActivateLayoutConfiguration("Cfg.xml", true));
+      var plotting = (IMAActivePlotting)host.Facade.AutomationWrapper;
+      Assert.True(Active.IsOpen);
+
+      Assert.True(plotting.StartPlotting());
+      Assert.Equal(DataAcquisitionState.Started, host.Configurations.MeasurementManager.DataAcquisitionManager.DataAcquisitionState);
+      Assert.True(plotting.StopPlotting());
+      LetTheReaderEnd();
+      Assert.Equal(DataAcquisitionState.Stopped, host.Configurations.MeasurementManager.DataAcquisitionManager.DataAcquisitionState);
+
+      host.Execute("PlotManager.Command.CloseConfiguration");
+      Assert.False(plotting.IsValid);
+      Assert.Throws<InvalidOperationException>(() => plotting.StartPlotting());
     }
   }
 }

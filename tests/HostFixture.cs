@@ -2,10 +2,16 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.PlotManagerInterfaces;
+using torneTec.Common.Configuration;
 using torneTec.Common.FrameComponent;
 using torneTec.Common.MessageHandler;
 using torneTec.ProjectExperimentInternalLib5;
+using torneTec.Scenario.Algorithms.FactoryManager.Interfaces;
+using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager;
+using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
+using torneTec.ModelDesk.BaseLibraries.AbstractionProvider.Factories;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
@@ -27,6 +33,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         File.Copy(file, Path.Combine(models, Path.GetFileName(file)));
       }
       Project = new ProjectManager(ProjectFolder);
+      // The environment of the installation (the output folder), whatever tests without the host set before.
+      environment = new EnvironmentAccessor();
+      ServiceProviderAdapter.EnvironmentAccessor = environment;
       Site = Host.Load(Project);
       Facade = new PlotManagerFacade();
       Facade.SetSite(Site);
@@ -34,6 +43,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Site.RaiseCreateUserInterface();
       Project.OpenExperiment();
     }
+
+    private readonly IEnvironmentAccessor environment;
 
     public string ProjectFolder { get; }
     public ProjectManager Project { get; }
@@ -65,6 +76,10 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       {
         Directory.Delete(folder, true);
       }
+      // Tests of parts without the host may have set their own environment and application.
+      ServiceProviderAdapter.EnvironmentAccessor = environment;
+      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory<IApplicationWrapperHolder>(new ApplicationWrapperHolder(), true);
+      torneTec.Common.DSCRestrictedFileDialogWrapper.Answers.Clear();
     }
 
     /// <summary>Runs a bound command as the frame does.</summary>
