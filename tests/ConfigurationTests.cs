@@ -6,7 +6,9 @@ using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
 using torneTec.Common;
+using MDLDParameterizationInternalLib;
 using torneTec.CSMatIO.Types;
+using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.BaseLibraries.ProjectAccess;
 using torneTec.ModelDesk.PlotManager.Automation;
 using torneTec.ModelDesk.PlotManager.Layouts;
@@ -291,6 +293,43 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.True(plotting.ExportResults(export, false));
       Assert.True(File.Exists(export));
       Assert.False(plotting.StopPlotting());
+    }
+
+    private class TimeTrigger : IDSTimeTriggerInfoInput
+    {
+      public double Value { get; set; }
+    }
+
+    [Fact]
+    public void J48_ExtraTimeTriggersStartAndStopTheRealTimeRecording()
+    {
+      var model = ComponentsCollectionAdapter.Instance.GetInterface<MDLDParameterization>().ActiveModelConfiguration;
+      // The project's real-time application is the active model.
+      model.ActivePlatform = PlatformConstants.pcVEOS;
+      model.SDFPathVEOS = Path.ChangeExtension(model.ModelPath, ".sdf");
+      try
+      {
+        Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Rec", false));
+        IDSPlotting plotting = host.Facade.PreparePlotting("Rec.xml");
+        AddLayout("L1", "Vehicle", "Chassis.v_x");
+        plotting.AdditionalStartTrigger.Add(new TimeTrigger { Value = 0.3 });
+        plotting.AdditionalStopTrigger.Add(new TimeTrigger { Value = 0.2 });
+        bool stopped = false;
+        plotting.PlottingStopped += (sender, e) => stopped = true;
+
+        Assert.True(plotting.StartPlotting());
+        Assert.True(Plotting.WaitFor(() => stopped));
+        LetTheReaderEnd();
+
+        // The platform recorded 0.2 s at 10 ms once the start time had passed.
+        IMeasurement vehicle = host.Configurations.MeasurementManager.SimulationMeasurements[0];
+        Assert.InRange(vehicle.GetTimeAxisValueStore(vehicle.XAxisSignals.Single()).NumberOfMeasuredItems, 20, 22);
+      }
+      finally
+      {
+        model.ActivePlatform = PlatformConstants.pcSimulink;
+        model.SDFPathVEOS = null;
+      }
     }
 
     [Fact]
