@@ -35,8 +35,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       this.host = host;
       host.Reset();
-      // The host's project has its pool folders.
-      Directory.CreateDirectory(Path.Combine(host.ProjectFolder, "Layouts"));
     }
 
     public void Dispose()
@@ -76,7 +74,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     /// </summary>
     private static void LetTheReaderEnd()
     {
-      Plotting.WaitFor(() => false, 1);
+      PlottingTests.WaitFor(() => false, 1);
     }
 
     private static void ValidateWithShippedSchema(string file)
@@ -271,7 +269,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       };
 
       Assert.True(plotting.StartPlotting());
-      Assert.True(Plotting.WaitFor(() => events.Contains("stopped")));
+      Assert.True(PlottingTests.WaitFor(() => events.Contains("stopped")));
       LetTheReaderEnd();
       Assert.True(plotting.SaveResults("Run1", false));
       return plotting;
@@ -318,7 +316,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         plotting.PlottingStopped += (sender, e) => stopped = true;
 
         Assert.True(plotting.StartPlotting());
-        Assert.True(Plotting.WaitFor(() => stopped));
+        Assert.True(PlottingTests.WaitFor(() => stopped));
         LetTheReaderEnd();
 
         // The platform recorded 0.2 s at 10 ms once the start time had passed.

@@ -2,16 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.PlotManagerInterfaces;
-using torneTec.Common.Configuration;
 using torneTec.Common.FrameComponent;
 using torneTec.Common.MessageHandler;
 using torneTec.ProjectExperimentInternalLib5;
-using torneTec.Scenario.Algorithms.FactoryManager.Interfaces;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.FactoryManager;
-using torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces;
-using torneTec.ModelDesk.BaseLibraries.AbstractionProvider.Factories;
 using Xunit;
 
 namespace torneTec.ModelDesk.PlotManager.Tests
@@ -33,9 +27,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         File.Copy(file, Path.Combine(models, Path.GetFileName(file)));
       }
       Project = new ProjectManager(ProjectFolder);
-      // The environment of the installation (the output folder), whatever tests without the host set before.
-      environment = new EnvironmentAccessor();
-      ServiceProviderAdapter.EnvironmentAccessor = environment;
       Site = Host.Load(Project);
       Facade = new PlotManagerFacade();
       Facade.SetSite(Site);
@@ -43,8 +34,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Site.RaiseCreateUserInterface();
       Project.OpenExperiment();
     }
-
-    private readonly IEnvironmentAccessor environment;
 
     public string ProjectFolder { get; }
     public ProjectManager Project { get; }
@@ -62,8 +51,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>
-    /// Leaves the experiment without a configuration and the project without files, as a test that changed them
-    /// must leave it for the next.
+    /// Leaves the experiment without a configuration and the project without files but its model, as a test that
+    /// changed them must leave it for the next.
     /// </summary>
     public void Reset()
     {
@@ -72,13 +61,13 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
+      Project.ActiveContents.Clear();
       foreach (string folder in Directory.GetDirectories(ProjectFolder).Where(f => Path.GetFileName(f) != "Models"))
       {
         Directory.Delete(folder, true);
       }
-      // Tests of parts without the host may have set their own environment and application.
-      ServiceProviderAdapter.EnvironmentAccessor = environment;
-      ((IFactoryManagerInternal)FactoryManager.Instance).AddFactory<IApplicationWrapperHolder>(new ApplicationWrapperHolder(), true);
+      File.Delete(Path.Combine(ProjectFolder, "Experiment.links"));
+      MessageHandler.Answers.Clear();
       torneTec.Common.DSCRestrictedFileDialogWrapper.Answers.Clear();
     }
 
