@@ -669,7 +669,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
 
 
             if (projectManagerAdapter.IsFileInPoolMissing(fileName, FileTypes.LayoutConfiguration) &&
-                    projectManagerAdapter.ImportFile(filePath, DataFileType.AllFiles, triggerSerializer) != ProjectDataSupportResult.OK)
+                    projectManagerAdapter.ImportFile(filePath, DataFileType.Dscfx_pd, triggerSerializer) != ProjectDataSupportResult.OK)
             {
                 return false;
             }
