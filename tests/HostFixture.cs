@@ -58,8 +58,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       if (Configurations.ActiveLayoutConfiguration != null)
       {
-        // Its changes are dropped: the close asks about a dirty configuration whatever the option.
-        Configurations.ActiveLayoutConfiguration.IsDirty = false;
         Configurations.CloseConfiguration(CloseOptions.Discard);
         Configurations.RemoveConfigurationReference();
       }
@@ -70,6 +68,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       }
       File.Delete(Path.Combine(ProjectFolder, "Experiment.links"));
       MessageHandler.Answers.Clear();
+      torneTec.Common.DSCRestrictedFileDialogWrapper.Answers.Clear();
     }
 
     /// <summary>Runs a bound command as the frame does.</summary>
