@@ -115,6 +115,7 @@ namespace torneTec.Common.FrameComponent
       projectMenu.DropDownItems.Add("Close experiment", null, (s, e) => project.CloseExperiment());
       projectMenu.DropDownItems.Add("Open experiment", null, (s, e) => project.OpenExperiment());
       projectMenu.DropDownItems.Add("Report", null, (s, e) => Report());
+      projectMenu.DropDownItems.Add("Exit", null, (s, e) => Close());
 
       var left = new Panel { Dock = DockStyle.Left, Width = 460 };
       toolWindows.Dock = DockStyle.Bottom;
