@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using torneTec.ModelDesk.PlotManagerInterfaces;
 using torneTec.Common.FrameComponent;
 using torneTec.Common.MessageHandler;
@@ -69,6 +70,38 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       File.Delete(Path.Combine(ProjectFolder, "Experiment.links"));
       MessageHandler.Answers.Clear();
       torneTec.Common.DSCRestrictedFileDialogWrapper.Answers.Clear();
+      DialogFailure = null;
+    }
+
+    /// <summary>What the user's action on a dialog threw (see <see cref="WhenShown"/>).</summary>
+    public Exception DialogFailure { get; private set; }
+
+    /// <summary>
+    /// Acts as the user on the next shown dialog of a kind, from inside its modal loop; a failure is
+    /// kept in <see cref="DialogFailure"/> and closes the dialog.
+    /// </summary>
+    public void WhenShown<TForm>(Action<TForm> user) where TForm : Form
+    {
+      EventHandler idle = null;
+      idle = (sender, e) =>
+      {
+        TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
+        if (form == null)
+        {
+          return;
+        }
+        Application.Idle -= idle;
+        try
+        {
+          user(form);
+        }
+        catch (Exception exception)
+        {
+          DialogFailure = exception;
+          form.Close();
+        }
+      };
+      Application.Idle += idle;
     }
 
     /// <summary>Runs a bound command as the frame does.</summary>

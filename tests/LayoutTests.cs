@@ -34,8 +34,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       + "<StopTriggerRules /></TriggerRules></LayoutConfiguration>";
 
     private readonly HostFixture host;
-    private Exception dialogFailure;
-
     public LayoutTests(HostFixture host)
     {
       this.host = host;
@@ -84,10 +82,10 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     public void J16_TheLayoutsNodeAddsLayoutsOfItsKinds(string command, int plotters, int columns, int rows)
     {
       NavigatorItem layoutsNode = host.Project.Find("C1.xml/Layouts");
-      WhenShown<DescriptionDialog>(dialog => Name(dialog, "L1"));
+      host.WhenShown<DescriptionDialog>(dialog => Name(dialog, "L1"));
       Navigator(layoutsNode, "PlotManager.Command.ContextMenu." + command);
 
-      Assert.Null(dialogFailure);
+      Assert.Null(host.DialogFailure);
       List<PlotterInstrument> created = Plotters(Documents.Documents.Single());
       Assert.Equal(plotters, created.OfType<TimePlotterInstrument>().Count());
       Assert.Equal(columns, created.Select(p => p.Left).Distinct().Count());
@@ -302,9 +300,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     /// <summary>Adds a layout by a menu command, naming it in the description dialog.</summary>
     private void AddLayout(string command, string name)
     {
-      WhenShown<DescriptionDialog>(dialog => Name(dialog, name));
+      host.WhenShown<DescriptionDialog>(dialog => Name(dialog, name));
       host.Execute(command);
-      Assert.Null(dialogFailure);
+      Assert.Null(host.DialogFailure);
     }
 
     private static void Name(DescriptionDialog dialog, string name)
@@ -350,31 +348,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private static void Click(PlotterInstrument plotter, string item)
     {
       plotter.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == item).PerformClick();
-    }
-
-    /// <summary>Acts as the user on the next shown dialog of a kind, from inside its modal loop.</summary>
-    private void WhenShown<TForm>(Action<TForm> user) where TForm : Form
-    {
-      EventHandler idle = null;
-      idle = (sender, e) =>
-      {
-        TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
-        if (form == null)
-        {
-          return;
-        }
-        Application.Idle -= idle;
-        try
-        {
-          user(form);
-        }
-        catch (Exception exception)
-        {
-          dialogFailure = exception;
-          form.Close();
-        }
-      };
-      Application.Idle += idle;
     }
   }
 }

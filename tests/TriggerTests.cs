@@ -31,8 +31,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private readonly MDLDParameterization parametrization = ComponentsCollectionAdapter.Instance.GetInterface<MDLDParameterization>();
     private readonly ModelConfigurationInfo previousModel;
     private readonly TriggerEditControl editor;
-    private Exception dialogFailure;
-
     public TriggerTests(HostFixture host)
     {
       this.host = host;
@@ -155,7 +153,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
       string shownAuthor = null;
 
-      WhenShown<DescriptionDialog>(dialog =>
+      host.WhenShown<DescriptionDialog>(dialog =>
       {
         shownAuthor = Control<TextBox>(dialog, "txtAuthor").Text;
         Control<TextBox>(dialog, "txtAuthor").Text = "Eve";
@@ -163,7 +161,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Control<Button>(dialog, "btnOK").PerformClick();
       });
       Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.ShowStopProperties");
-      Assert.Null(dialogFailure);
+      Assert.Null(host.DialogFailure);
 
       ITriggerRule rule = Triggers.ActiveStopTriggerRule;
       Assert.Equal("Bob", shownAuthor);
@@ -207,7 +205,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     /// <summary>Creates a rule from the menu (itemPath null) or the navigator item's context menu; the user names it.</summary>
     private void NewRule(string commandID, string itemPath, string name, string author)
     {
-      WhenShown<DescriptionDialog>(dialog =>
+      host.WhenShown<DescriptionDialog>(dialog =>
       {
         Control<TextBox>(dialog, "txtName").Text = name;
         Control<TextBox>(dialog, "txtAuthor").Text = author;
@@ -221,7 +219,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       {
         Navigate(itemPath, commandID);
       }
-      Assert.Null(dialogFailure);
+      Assert.Null(host.DialogFailure);
     }
 
     /// <summary>Checks the file against the shipped schema.</summary>
@@ -247,32 +245,5 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       return (T)parent.Controls.Find(name, true).Single();
     }
 
-    /// <summary>
-    /// Acts as the user on the next shown dialog of a kind, from inside its modal loop; a failure is
-    /// kept in <see cref="dialogFailure"/> and closes the dialog.
-    /// </summary>
-    private void WhenShown<TForm>(Action<TForm> user) where TForm : Form
-    {
-      EventHandler idle = null;
-      idle = (sender, e) =>
-      {
-        TForm form = Application.OpenForms.OfType<TForm>().FirstOrDefault(f => f.Visible);
-        if (form == null)
-        {
-          return;
-        }
-        Application.Idle -= idle;
-        try
-        {
-          user(form);
-        }
-        catch (Exception exception)
-        {
-          dialogFailure = exception;
-          form.Close();
-        }
-      };
-      Application.Idle += idle;
-    }
   }
 }
