@@ -77,24 +77,13 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       PlottingTests.WaitFor(() => false, 1);
     }
 
-    private static void ValidateWithShippedSchema(string file)
-    {
-      var settings = new XmlReaderSettings { ValidationType = ValidationType.Schema };
-      settings.Schemas.Add(null, Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Schemas", "LayoutConfiguration.xsd"));
-      using (var reader = XmlReader.Create(file, settings))
-      {
-        while (reader.Read())
-        {
-        }
-      }
-    }
 
     [Fact]
     public void J14_CreateFileWritesAnEmptyConfigurationThatTheSchemaAccepts()
     {
       Assert.True(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, @"elsewhere\Cfg.xml", false));
 
-      ValidateWithShippedSchema(ConfigurationFile("Cfg.xml"));
+      HostFixture.Validate(ConfigurationFile("Cfg.xml"), "LayoutConfiguration.xsd");
       Assert.False(host.Facade.CreateFile(ExperimentContentType.LayoutConfiguration, "Cfg", false));
       Assert.Null(Active);
     }
@@ -112,7 +101,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal("me", Active.Author);
       Assert.Equal(5000, Active.SignalBufferSize);
-      ValidateWithShippedSchema(ConfigurationFile("New.xml"));
+      HostFixture.Validate(ConfigurationFile("New.xml"), "LayoutConfiguration.xsd");
       PlotManagerConstants.VALUESTORE_SIZE = 1000000;
     }
 
@@ -153,7 +142,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       DSCRestrictedFileDialogWrapper.Answers.Enqueue("Copy.xml");
       host.Execute("PlotManager.Command.SaveConfigurationAs");
 
-      ValidateWithShippedSchema(ConfigurationFile("Cfg.xml"));
+      HostFixture.Validate(ConfigurationFile("Cfg.xml"), "LayoutConfiguration.xsd");
       Assert.Equal("L1.lay", XDocument.Load(ConfigurationFile("Cfg.xml")).Root.Element("Layouts").Element("Layout").Value);
       Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay")));
       Assert.Equal("Copy.xml", Active.Name);

@@ -104,6 +104,14 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Application.Idle += idle;
     }
 
+    /// <summary>Checks a file against a schema that the plug-in ships (throws when it is not valid).</summary>
+    public static void Validate(string file, string schema)
+    {
+      var schemas = new System.Xml.Schema.XmlSchemaSet();
+      schemas.Add(null, Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Schemas", schema));
+      System.Xml.Schema.Extensions.Validate(System.Xml.Linq.XDocument.Load(file), schemas, (sender, e) => throw e.Exception);
+    }
+
     /// <summary>Runs a bound command as the frame does.</summary>
     public void Execute(string commandID)
     {

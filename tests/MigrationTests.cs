@@ -49,12 +49,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>Checks the file against the current schema of src/Schemas.</summary>
-    private static void Validate(string file, string schema)
-    {
-      var schemas = new XmlSchemaSet();
-      schemas.Add(null, Path.Combine(Output, "Schemas", schema));
-      XDocument.Load(file).Validate(schemas, (sender, e) => throw e.Exception);
-    }
 
     [Fact]
     public void J52_A45ProjectIsMigratedStepByStepAndItsConfigurationOpens()
@@ -78,9 +72,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       }
       host.Facade.EndMigration();
 
-      Validate(configuration, "LayoutConfiguration.xsd");
-      Validate(start, "Trigger.xsd");
-      Validate(stop, "Trigger.xsd");
+      HostFixture.Validate(configuration, "LayoutConfiguration.xsd");
+      HostFixture.Validate(start, "Trigger.xsd");
+      HostFixture.Validate(stop, "Trigger.xsd");
       string[] lines = File.ReadAllLines(log);
       // The configuration once (4.5), each rule three times (4.5, 4.6, 5.3); each step ends with the project's success line.
       Assert.Equal(7, lines.Count(line => line == Properties.Resources.Project_Migration_Info));
@@ -134,8 +128,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(rule, DataFileType.AllFiles));
       host.Facade.EndSupport();
 
-      Validate(pooled, "LayoutConfiguration.xsd");
-      Validate(Path.Combine(host.ProjectFolder, "Triggers", "Stop Triggers", "Stop.xml"), "Trigger.xsd");
+      HostFixture.Validate(pooled, "LayoutConfiguration.xsd");
+      HostFixture.Validate(Path.Combine(host.ProjectFolder, "Triggers", "Stop Triggers", "Stop.xml"), "Trigger.xsd");
       Assert.Contains(MessageHandler.Lines, line => line.Contains(new Messages.MIGRATION_FILE_MIGRATION_SUCCEEDED("Stop.xml").Text));
       Assert.Equal("1.0", XDocument.Load(configuration).Root.Element("Header").Element("Version").Value);
       host.Reset();

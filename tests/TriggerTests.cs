@@ -73,8 +73,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(new[] { "Stop1.xml" }, host.Project.Find(StopNode).Children.Select(c => c.Name));
       Assert.Equal(("Ann", "Bob"), (Triggers.ActiveStartTriggerRule.Author, Triggers.ActiveStopTriggerRule.Author));
       Assert.True(Triggers.ActiveStopTriggerRule.IsOpen);
-      Validate(RuleFile("Start", "Start1.xml"));
-      Validate(RuleFile("Stop", "Stop1.xml"));
+      HostFixture.Validate(RuleFile("Start", "Start1.xml"), "Trigger.xsd");
+      HostFixture.Validate(RuleFile("Stop", "Stop1.xml"), "Trigger.xsd");
       // The editor shows the new rules: disabled, with the default time limit.
       Assert.True(Control<CheckBox>("cbEnableStartCondition").Enabled);
       Assert.False(Control<CheckBox>("cbEnableStopCondition").Checked);
@@ -129,7 +129,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.EndsWith("*", Control<TabControl>("tcTrigger").TabPages[0].Text);
 
       Navigate(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTrigger");
-      Validate(RuleFile("Start", "Start1.xml"));
+      HostFixture.Validate(RuleFile("Start", "Start1.xml"), "Trigger.xsd");
       Navigate(StartNode + "/Start1.xml", "PlotManager.Command.RemoveStartTrigger");
       Assert.Null(Triggers.ActiveStartTriggerRule);
       Assert.Equal("", signalName.Text);
@@ -182,7 +182,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       ITriggerRule rule = Triggers.ActiveStartTriggerRule;
       Assert.Equal(("Start2.xml", "Ann", 2.5), (rule.Name, rule.Author, rule.TriggerConditions[0].TimeLimit));
       Assert.True(rule.IsOpen);
-      Validate(RuleFile("Start", "Start2.xml"));
+      HostFixture.Validate(RuleFile("Start", "Start2.xml"), "Trigger.xsd");
       // The first file stays as it was saved.
       Assert.Equal("10", XDocument.Load(RuleFile("Start", "Start1.xml")).Descendants("TimeValue").Single().Value);
     }
@@ -223,17 +223,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     /// <summary>Checks the file against the shipped schema.</summary>
-    private static void Validate(string file)
-    {
-      var settings = new XmlReaderSettings { ValidationType = ValidationType.Schema };
-      settings.Schemas.Add(null, Path.Combine(Output, "Schemas", "Trigger.xsd"));
-      using (XmlReader reader = XmlReader.Create(file, settings))
-      {
-        while (reader.Read())
-        {
-        }
-      }
-    }
 
     private T Control<T>(string name) where T : Control
     {
