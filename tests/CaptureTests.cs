@@ -128,11 +128,11 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       SaveCapture("Run1");
       NavigatorItem item = host.Project.Find(Captures + "/Run1.mat");
 
-      NavigatorCommand(item, "PlotManager.Command.CloseMeasurement");
+      host.NavigatorCommand(item, "PlotManager.Command.CloseMeasurement");
       Assert.False(Capture("Run1.mat").IsOpen);
       Assert.Empty(Capture("Run1.mat").SignalCollection.Signals);
 
-      NavigatorCommand(item, "PlotManager.Command.OpenMeasurement");
+      host.NavigatorCommand(item, "PlotManager.Command.OpenMeasurement");
       AssertRecorded(Capture("Run1.mat"));
     }
 
@@ -141,7 +141,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       SaveCapture("Run1");
 
-      NavigatorCommand(host.Project.Find(Captures + "/Run1.mat"), "PlotManager.Command.RemoveMeasurement");
+      host.NavigatorCommand(host.Project.Find(Captures + "/Run1.mat"), "PlotManager.Command.RemoveMeasurement");
 
       Assert.Null(host.Project.Find(Captures + "/Run1.mat"));
       Assert.Null(Capture("Run1.mat"));
@@ -179,7 +179,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         }
         ((Button)control("buttonClose")).PerformClick();
       });
-      NavigatorCommand(host.Project.Find(Captures + "/Run1.mat"), "PlotManager.Command.ShowMeasurementConfiguration");
+      host.NavigatorCommand(host.Project.Find(Captures + "/Run1.mat"), "PlotManager.Command.ShowMeasurementConfiguration");
 
       Assert.Equal(new[] { "5.3", "VehicleModel", "Hill.rd", "City.xml", "Heavy.xml" }, recorded);
       Assert.Equal(new[] { "VehicleModel", "Track.rd", "Highway.xml", "Light.xml" }, active);
@@ -227,18 +227,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal("Run1.mat.Chassis.a_x", a_x.FullPath);
       Assert.Equal(values, PlottingTests.Values(capture.GetValueStore(a_x)));
       Assert.Equal(times, PlottingTests.Values(capture.GetTimeAxisValueStore(a_x.TimeAxisSignal)));
-    }
-
-    private List<string> Commands(NavigatorItem item)
-    {
-      ((IDSProjectExperimentSupport)host.Project.ComponentOf(item)).ProvideCommands(item, out var commands, out var ids, out var keys, out var @default);
-      return ids.Cast<string>().ToList();
-    }
-
-    private void NavigatorCommand(NavigatorItem item, string command)
-    {
-      Assert.Contains(command, Commands(item));
-      ((IDSProjectExperimentSupport)host.Project.ComponentOf(item)).Command(item, command);
     }
 
     private static Button Button(Form form, string text)

@@ -1,3 +1,5 @@
+using torneTec.Common.DataTypes;
+using System.Collections.Generic;
 using System;
 using System.IO;
 using System.Linq;
@@ -110,6 +112,28 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       var schemas = new System.Xml.Schema.XmlSchemaSet();
       schemas.Add(null, Path.Combine(Path.GetDirectoryName(typeof(HostFixture).Assembly.Location), "Schemas", schema));
       System.Xml.Schema.Extensions.Validate(System.Xml.Linq.XDocument.Load(file), schemas, (sender, e) => throw e.Exception);
+    }
+
+    /// <summary>The ids of the commands that the item's context menu offers, as the frame asks the component.</summary>
+    public List<string> Commands(string path, out string defaultId)
+    {
+      NavigatorItem item = Project.Find(path);
+      ((IDSProjectExperimentSupport)Project.ComponentOf(item)).ProvideCommands(item, out IStrings captions, out IStrings ids, out ILongs keys, out defaultId);
+      return ids.Cast<string>().ToList();
+    }
+
+    /// <summary>Runs a command of the item's context menu as the frame does; the item must offer it.</summary>
+    public void NavigatorCommand(NavigatorItem item, string command)
+    {
+      var component = (IDSProjectExperimentSupport)Project.ComponentOf(item);
+      component.ProvideCommands(item, out IStrings captions, out IStrings ids, out ILongs keys, out string defaultId);
+      Assert.Contains(command, ids.Cast<string>());
+      component.Command(item, command);
+    }
+
+    public void NavigatorCommand(string path, string command)
+    {
+      NavigatorCommand(Project.Find(path), command);
     }
 
     /// <summary>Runs a bound command as the frame does.</summary>

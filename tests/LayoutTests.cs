@@ -83,7 +83,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       NavigatorItem layoutsNode = host.Project.Find("C1.xml/Layouts");
       host.WhenShown<DescriptionDialog>(dialog => Name(dialog, "L1"));
-      Navigator(layoutsNode, "PlotManager.Command.ContextMenu." + command);
+      host.NavigatorCommand(layoutsNode, "PlotManager.Command.ContextMenu." + command);
 
       Assert.Null(host.DialogFailure);
       List<PlotterInstrument> created = Plotters(Documents.Documents.Single());
@@ -97,7 +97,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     public void J17_ALayoutOfThePoolIsReferencedAndOpenedFromTheMenuAndByADrop()
     {
       AddLayout("PlotManager.Command.Add2x2Layout", "L1");
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
 
       DSCRestrictedFileDialogWrapper.Answers.Enqueue("L1.lay");
       host.Execute("PlotManager.Command.AddReference");
@@ -107,7 +107,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(4, Plotters(Documents.Documents.Single()).Count);
 
       // The user drags the layout of the pool onto the Layouts node.
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
       var dragDrop = (IDSNavigatorItemDragDropSupport)host.Project.DragDropSupports.Values.Single();
       var poolItem = new NavigatorItem("L1.lay", (int)MdldProjectItemType.mdiLAY, "PlotManager", null);
       NavigatorItem layoutsNode = host.Project.Find("C1.xml/Layouts");
@@ -126,13 +126,13 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Drop(0, "Chassis.v_x");
       Layouts.FindLayout("L1.lay").Save();
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
 
       Assert.Empty(Documents.Documents);
       Assert.False(Layouts.FindLayout("L1.lay").IsOpen);
       Assert.NotNull(host.Project.Find("C1.xml/Layouts/L1.lay"));
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.OpenLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.OpenLayout");
 
       var layout = (Layout)Layouts.FindLayout("L1.lay");
       Assert.True(layout.IsOpen);
@@ -145,7 +145,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       AddLayout("PlotManager.Command.Add1x2Layout", "L1");
       var layout = (Layout)Layouts.FindLayout("L1.lay");
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
 
       // The user opens the layout's file in the layouter itself.
       Documents.LoadDocument(layout.FullPath);
@@ -168,14 +168,14 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       AddLayout("PlotManager.Command.Add1x1Layout", "L2");
       LayoutDocument first = Documents.Documents[0];
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayout");
       Assert.Same(first, Documents.ActiveDocument);
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayoutGrid");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayoutGrid");
       Assert.All(Plotters(first).Cast<TimePlotterInstrument>(), p => Assert.True(p.ActivePlot.Grid.Enabled));
       Assert.True(first.Dirty);
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.HideLayoutGrid");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.HideLayoutGrid");
       Assert.All(Plotters(first).Cast<TimePlotterInstrument>(), p => Assert.False(p.ActivePlot.Grid.Enabled));
     }
 
@@ -183,9 +183,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     public void J21_SaveWritesTheLayoutAndSaveAsMovesItToANewNameThatTheLinkFollows()
     {
       AddLayout("PlotManager.Command.Add2x2Layout", "L1");
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayoutGrid");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.ShowLayoutGrid");
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayout");
 
       LayoutDocument document = Documents.Documents.Single();
       Assert.False(document.Dirty);
@@ -194,7 +194,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.All(Plotters(saved.Documents.Single()).Cast<TimePlotterInstrument>(), p => Assert.True(p.ActivePlot.Grid.Enabled));
 
       DSCRestrictedFileDialogWrapper.Answers.Enqueue("L2.lay");
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayoutAs");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayoutAs");
 
       Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L2.lay")));
       Assert.True(File.Exists(Path.Combine(host.ProjectFolder, "Layouts", "L1.lay")));
@@ -210,7 +210,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       AddLayout("PlotManager.Command.Add2x2Layout", "L1");
 
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
 
       Assert.Empty(Documents.Documents);
       Assert.Empty(Layouts.LayoutDocuments);
@@ -266,7 +266,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       try
       {
         Assert.True(PlottingTests.WaitFor(() => vehicle.GetValueStore(signal).NumberOfMeasuredItems > 0));
-        Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+        host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
         Click(Plotter(layout, 1), "Change to XY plotter");
 
         Assert.True(layout.IsOpen);
@@ -278,7 +278,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       {
         host.Execute("PlotManager.Command.StopPlotting");
       }
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
       Assert.False(layout.IsOpen);
     }
 
@@ -290,7 +290,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       long size = new FileInfo(Path.Combine(host.ProjectFolder, "Layouts", "L2.lay")).Length;
 
       DSCRestrictedFileDialogWrapper.Answers.Enqueue("L2.lay");
-      Navigator("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayoutAs");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.SaveLayoutAs");
 
       Assert.Equal(new[] { "L1.lay", "L2.lay" }, Layouts.LayoutDocuments.Select(l => l.FileName));
       Assert.Equal(size, new FileInfo(Path.Combine(host.ProjectFolder, "Layouts", "L2.lay")).Length);
@@ -309,20 +309,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       dialog.Controls.Find("txtName", true).Single().Text = name;
       ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
-    }
-
-    /// <summary>Runs a command of the item's context menu as the frame does; the item must offer it.</summary>
-    private void Navigator(string path, string command)
-    {
-      Navigator(host.Project.Find(path), command);
-    }
-
-    private void Navigator(NavigatorItem item, string command)
-    {
-      var component = (IDSProjectExperimentSupport)host.Project.ComponentOf(item);
-      component.ProvideCommands(item, out IStrings captions, out IStrings ids, out ILongs keys, out string defaultId);
-      Assert.Contains(command, ids.Cast<string>());
-      component.Command(item, command);
     }
 
     /// <summary>Drops a signal of the Vehicle measurement on a plotter of the active document, as the Signal Selector's drag does.</summary>

@@ -54,12 +54,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
     private LayoutManager Layouts => (LayoutManager)host.Configurations.LayoutManager;
 
-    private List<string> Commands(string path, out string defaultId)
-    {
-      Component.ProvideCommands(host.Project.Find(path), out IStrings captions, out IStrings ids, out ILongs keys, out defaultId);
-      return ids.Cast<string>().ToList();
-    }
-
     private string NewCapture(string name)
     {
       var empty = new List<ISignal>();
@@ -96,20 +90,20 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     public void J39_EachItemOffersItsCommandsAndRunsThem()
     {
       host.Reset();
-      Assert.Equal(new[] { "PlotManager.Command.New", "PlotManager.Command.Activate" }, Commands("Simulation Results", out _));
+      Assert.Equal(new[] { "PlotManager.Command.New", "PlotManager.Command.Activate" }, host.Commands("Simulation Results", out _));
       Activate("Cfg", open: false);
 
-      Assert.Equal(6, Commands("Simulation Results/Cfg.xml", out string defaultId).Count);
+      Assert.Equal(6, host.Commands("Simulation Results/Cfg.xml", out string defaultId).Count);
       Assert.Equal("PlotManager.Command.OpenActive", defaultId);
       Component.Command(host.Project.Find("Simulation Results/Cfg.xml"), defaultId);
       Assert.True(host.Configurations.ActiveLayoutConfiguration.IsOpen);
 
-      Assert.Contains("PlotManager.Command.AddReference", Commands("Simulation Results/Cfg.xml/Layouts", out _));
-      Assert.Contains("PlotManager.Command.AddCaptureFromPool", Commands("Simulation Results/Cfg.xml/Measurements", out _));
-      Assert.Contains("PlotManager.Command.NewStartTrigger", Commands("Simulation Results/Cfg.xml/Start_Triggers", out _));
-      Assert.Contains("PlotManager.Command.AddStopTriggerFromPool", Commands("Simulation Results/Cfg.xml/Stop_Triggers", out _));
+      Assert.Contains("PlotManager.Command.AddReference", host.Commands("Simulation Results/Cfg.xml/Layouts", out _));
+      Assert.Contains("PlotManager.Command.AddCaptureFromPool", host.Commands("Simulation Results/Cfg.xml/Measurements", out _));
+      Assert.Contains("PlotManager.Command.NewStartTrigger", host.Commands("Simulation Results/Cfg.xml/Start_Triggers", out _));
+      Assert.Contains("PlotManager.Command.AddStopTriggerFromPool", host.Commands("Simulation Results/Cfg.xml/Stop_Triggers", out _));
       Assert.True(Layouts.AddNewLayout(LayoutType.Layout1x1, "L1", true));
-      Assert.Contains("PlotManager.Command.ShowLayoutGrid", Commands("Simulation Results/Cfg.xml/Layouts/L1.lay", out defaultId));
+      Assert.Contains("PlotManager.Command.ShowLayoutGrid", host.Commands("Simulation Results/Cfg.xml/Layouts/L1.lay", out defaultId));
       Assert.Equal("PlotManager.Command.ShowLayout", defaultId);
       host.Reset();
     }

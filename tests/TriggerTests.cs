@@ -86,9 +86,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
       Control<TextBox>("txtStopTimeLimit").Text = "7.5";
-      Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.SaveStopTrigger");
+      host.NavigatorCommand(StopNode + "/Stop1.xml", "PlotManager.Command.SaveStopTrigger");
 
-      Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.RemoveStopTrigger");
+      host.NavigatorCommand(StopNode + "/Stop1.xml", "PlotManager.Command.RemoveStopTrigger");
       Assert.Null(Triggers.ActiveStopTriggerRule);
       Assert.Empty(host.Project.Find(StopNode).Children);
       Assert.True(File.Exists(RuleFile("Stop", "Stop1.xml")));
@@ -128,14 +128,14 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Control<ComboBox>("cmbStartTriggerTerm").SelectedIndex = 0;
       Assert.EndsWith("*", Control<TabControl>("tcTrigger").TabPages[0].Text);
 
-      Navigate(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTrigger");
+      host.NavigatorCommand(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTrigger");
       HostFixture.Validate(RuleFile("Start", "Start1.xml"), "Trigger.xsd");
-      Navigate(StartNode + "/Start1.xml", "PlotManager.Command.RemoveStartTrigger");
+      host.NavigatorCommand(StartNode + "/Start1.xml", "PlotManager.Command.RemoveStartTrigger");
       Assert.Null(Triggers.ActiveStartTriggerRule);
       Assert.Equal("", signalName.Text);
 
       DSCRestrictedFileDialogWrapper.Answers.Enqueue("Start1.xml");
-      Navigate(StartNode, "PlotManager.Command.AddStartTriggerFromPool");
+      host.NavigatorCommand(StartNode, "PlotManager.Command.AddStartTriggerFromPool");
 
       ITriggerRule rule = Triggers.ActiveStartTriggerRule;
       ITriggerCondition condition = rule.TriggerConditions.Single();
@@ -160,7 +160,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Control<TextBox>(dialog, "txtDescriptionText").Text = "stops at the end of the track";
         Control<Button>(dialog, "btnOK").PerformClick();
       });
-      Navigate(StopNode + "/Stop1.xml", "PlotManager.Command.ShowStopProperties");
+      host.NavigatorCommand(StopNode + "/Stop1.xml", "PlotManager.Command.ShowStopProperties");
       Assert.Null(host.DialogFailure);
 
       ITriggerRule rule = Triggers.ActiveStopTriggerRule;
@@ -176,7 +176,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Control<TextBox>("txtStartTimeLimit").Text = "2.5";
 
       DSCRestrictedFileDialogWrapper.Answers.Enqueue("Start2.xml");
-      Navigate(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTriggerAs");
+      host.NavigatorCommand(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTriggerAs");
 
       Assert.Equal(new[] { "Start2.xml" }, host.Project.Find(StartNode).Children.Select(c => c.Name));
       ITriggerRule rule = Triggers.ActiveStartTriggerRule;
@@ -190,16 +190,6 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     private string RuleFile(string kind, string name)
     {
       return Path.Combine(host.ProjectFolder, "Triggers", kind + " Triggers", name);
-    }
-
-    /// <summary>Runs a command of the navigator item's context menu, as the frame does.</summary>
-    private void Navigate(string itemPath, string commandID)
-    {
-      NavigatorItem item = host.Project.Find(itemPath);
-      var component = (IDSProjectExperimentSupport)host.Project.ComponentOf(item);
-      component.ProvideCommands(item, out IStrings captions, out IStrings ids, out ILongs keys, out string defaultID);
-      Assert.Contains(commandID, Enumerable.Range(0, ids.Count).Select(i => ids[i]));
-      component.Command(item, commandID);
     }
 
     /// <summary>Creates a rule from the menu (itemPath null) or the navigator item's context menu; the user names it.</summary>
@@ -217,7 +207,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       }
       else
       {
-        Navigate(itemPath, commandID);
+        host.NavigatorCommand(itemPath, commandID);
       }
       Assert.Null(host.DialogFailure);
     }
