@@ -147,7 +147,7 @@ namespace torneTec.Visualization.Instruments.Plotter
 
     protected static double[] Values(IValueStore store)
     {
-      return store?.Value as double[] ?? new double[0];
+      return (store?.Value as object[])?.Select(Convert.ToDouble).ToArray() ?? new double[0];
     }
 
     /// <summary>A line of the values of two stores; where one holds more values, the last ones belong together.</summary>
