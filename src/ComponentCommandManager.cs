@@ -242,16 +242,17 @@ namespace torneTec.ModelDesk.PlotManager
                     layoutConfigurationManager.LayoutManager?.ActivateLayoutFromPool();
                     break;
                 case ComponentCommands.CloseLayoutCommandID:
-                    // Item-based commands need a navigator item, which supplies the name. Without
-                    // one they do nothing, and the menu path through OnCommandExecuted always
-                    // passes none.
-                    if (item == null)
+                    // A navigator item supplies the layout's name. Without one (the menu path
+                    // through OnCommandExecuted passes none), the active layout is closed, as
+                    // SaveLayout saves it; without an active layout nothing happens.
+                    if (item == null && layoutConfigurationManager.LayoutManager?.ActiveLayout == null)
                     {
                         break;
                     }
                     // SaveAsk leaves the decision about unsaved layout changes to the layout
                     // manager rather than discarding them.
-                    layoutConfigurationManager.LayoutManager?.CloseLayout(item.Name, CloseOptions.SaveAsk);
+                    layoutConfigurationManager.LayoutManager?.CloseLayout(
+                        item?.Name ?? layoutConfigurationManager.LayoutManager.ActiveLayout.FileName, CloseOptions.SaveAsk);
                     break;
                 case ComponentCommands.HideLayoutGridCommandID:
                     if (item == null)
@@ -310,11 +311,13 @@ namespace torneTec.ModelDesk.PlotManager
                     }
                     break;
                 case ComponentCommands.SaveLayoutAsCommandID:
-                    if (item == null)
+                    // Without an item, the active layout is the target, as for CloseLayout.
+                    if (item == null && layoutConfigurationManager.LayoutManager?.ActiveLayout == null)
                     {
                         break;
                     }
-                    layoutConfigurationManager.LayoutManager?.SaveLayoutAs(item.Name);
+                    layoutConfigurationManager.LayoutManager?.SaveLayoutAs(
+                        item?.Name ?? layoutConfigurationManager.LayoutManager.ActiveLayout.FileName);
                     break;
                 case ComponentCommands.ShowLayoutCommandID:
                     if (item == null)
@@ -448,8 +451,8 @@ namespace torneTec.ModelDesk.PlotManager
         }
 
         /// <summary>
-        /// Menu execution never carries a navigator item. Item-dependent commands therefore only
-        /// act when ExecuteCommand is called directly with an item.
+        /// Menu execution never carries a navigator item. Item-dependent commands therefore act
+        /// on the active layout (CloseLayout, SaveLayout, SaveLayoutAs) or are disabled.
         /// </summary>
         private void OnCommandExecuted(object sender, EventArgs e)
         {
@@ -461,8 +464,8 @@ namespace torneTec.ModelDesk.PlotManager
         }
 
         /// <summary>
-        /// Every state query recomputes all commands with no item. Item-dependent states then keep
-        /// whatever values they were given on the last call that had an item.
+        /// Every state query recomputes all commands with no item, which disables the commands
+        /// that need an item.
         /// </summary>
         private void OnUpdateCommandState(object sender, UpdateCommandStateEventArgs e)
         {
@@ -594,13 +597,11 @@ namespace torneTec.ModelDesk.PlotManager
                     case ComponentCommands.SaveStopTriggerCommandID:
                     case ComponentCommands.SaveStartTriggerAsCommandID:
                     case ComponentCommands.SaveStopTriggerAsCommandID:
-                        // Without an item these commands keep their earlier state. With an item,
-                        // only the plotting state decides, and the item's own layout or trigger is
-                        // not looked up.
-                        if (item != null)
-                        {
-                            pair.Value.Enabled = dataAcquisitionManager.DataAcquisitionState != DataAcquisitionState.Plotting;
-                        }
+                        // Without an item these commands have no target and are disabled. With an
+                        // item, only the plotting state decides, and the item's own layout or
+                        // trigger is not looked up.
+                        pair.Value.Enabled = item != null &&
+                            dataAcquisitionManager.DataAcquisitionState != DataAcquisitionState.Plotting;
                         break;
                     case ComponentCommands.CloseLayoutCommandID:
                     case ComponentCommands.SaveLayoutCommandID:
@@ -622,7 +623,7 @@ namespace torneTec.ModelDesk.PlotManager
                             else
                             {
                                 // Without an item, the active layout is the target, which matches
-                                // the fallback in ExecuteCommand for SaveLayout.
+                                // the fallback in ExecuteCommand.
                                 pair.Value.Enabled = layoutConfigurationManager.LayoutManager?.ActiveLayout != null;
                             }
                         }

@@ -138,6 +138,23 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.True(layout.IsOpen);
       Assert.Equal(4, layout.Instruments.OfType<TimePlotter>().Count());
       Assert.Equal(new[] { "Chassis.v_x" }, layout.Instruments[0].ConnectedSignals.Select(s => s.FullPath));
+
+      // The menu carries no item: its Close closes the active layout, and the commands that need an item are off.
+      host.Commands("C1.xml/Layouts/L1.lay", out string defaultId);
+      Assert.False(host.IsEnabled("PlotManager.Command.RemoveLayout"));
+      host.Execute("PlotManager.Command.CloseLayout");
+      Assert.False(layout.IsOpen);
+    }
+
+    [Fact]
+    public void J4_TeardownUninitializesAClosedLayout()
+    {
+      AddLayout("PlotManager.Command.Add1x1Layout", "L1");
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+
+      Layouts.Uninitialize();
+
+      Assert.Empty(Layouts.LayoutDocuments);
     }
 
     [Fact]
@@ -145,6 +162,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       AddLayout("PlotManager.Command.Add1x2Layout", "L1");
       var layout = (Layout)Layouts.FindLayout("L1.lay");
+      Drop(0, "Chassis.v_x");
+      layout.Save();
       host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
 
       // The user opens the layout's file in the layouter itself.
@@ -159,6 +178,10 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       File.Copy(layout.FullPath, copy);
       Documents.LoadDocument(copy);
       Assert.Single(Documents.Documents);
+
+      // The refused document's signal is released: once the layout closes, the measurement records nothing.
+      host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+      Assert.Empty(((Measurement)host.Configurations.MeasurementManager.SimulationMeasurements.Single(m => m.Name == "Vehicle")).YAxisSignals);
     }
 
     [Fact]
@@ -267,9 +290,11 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       {
         Assert.True(PlottingTests.WaitFor(() => vehicle.GetValueStore(signal).NumberOfMeasuredItems > 0));
         host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.CloseLayout");
+        host.NavigatorCommand("C1.xml/Layouts/L1.lay", "PlotManager.Command.RemoveLayout");
         Click(Plotter(layout, 1), "Change to XY plotter");
 
         Assert.True(layout.IsOpen);
+        Assert.Same(layout, Layouts.FindLayout("L1.lay"));
         Assert.Single(Documents.Documents);
         Assert.Equal(4, layout.Instruments.OfType<TimePlotter>().Count());
         Assert.Contains("Warning: The layout 'L1.lay' cannot be closed while data acquisition is running. -> OK", MessageHandler.Lines);

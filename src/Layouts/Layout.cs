@@ -453,9 +453,9 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                 {
                     this.layoutDocument.Close(false);
                 }
-                // This also reports success when the layout is not open and there is nothing to
-                // close.
-                success = true;
+                // A close that was cancelled (the save question, a running acquisition) leaves the
+                // layout open; a layout that is not open has nothing to close.
+                success = !this.isOpen;
             }
             catch (Exception e)
             {
@@ -562,7 +562,10 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
         {
             this.isOpen = false;
             this.UnsubscribeFromEvents();
-            this.layoutDocument.Closed -= new DocumentEventHandler(this.DocumentClosedEventSink);
+            if (this.layoutDocument != null)
+            {
+                this.layoutDocument.Closed -= new DocumentEventHandler(this.DocumentClosedEventSink);
+            }
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using System.Linq;
 using torneTec.Common.MessageHandler;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.PlotManager.GUI;
+using torneTec.ModelDesk.PlotManager.Instruments;
 using torneTec.ModelDesk.PlotManager.Messages;
 using torneTec.ModelDesk.PlotManager.Properties;
 using torneTec.ModelDesk.PlotManagerInterfaces;
@@ -430,7 +431,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                     //The dependency to the layoutConfigurationManager could be broken by the option to close 
                     //the layout from the main layout documents level. For this purpose it is necessary to recognize
                     //a layout which is independent from the layoutConfigurationManager. This is a seperate task
-                    layoutWasClosed = CloseLayout(fileName, CloseOptions.CloseAndDiscardChanges);
+                    layoutWasClosed = layout.Close(CloseOptions.CloseAndDiscardChanges);
                 }
                 else
                 {
@@ -784,7 +785,34 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
             // without an initialized layout.
             if (closeLayoutDocument && layoutDocument != null)
             {
+                if (layout == null)
+                {
+                    // No layout took the document: the signals that the layouter connected while
+                    // loading it are released, as a layout's close releases them.
+                    var document = (Visualization.Layouter.LayoutDocument)layoutDocument;
+                    ReleaseSignals(((Visualization.Layouter.InstrumentManager)document.InstrumentContainer).ToplevelInstruments);
+                }
                 layoutDocument.Close(false);
+            }
+        }
+
+        /// <summary>
+        /// Deletes the plotters of a document that no layout wraps, releasing their signals.
+        /// </summary>
+        private void ReleaseSignals(Visualization.Layouter.IInstrumentList instruments)
+        {
+            foreach (Visualization.Layouter.IInstrumentCore instrument in instruments.Cast<Visualization.Layouter.IInstrumentCore>().ToList())
+            {
+                PlotterBase plotter = instrument is Visualization.Instruments.Plotter.TimePlotterInstrument ? new TimePlotter()
+                    : instrument is Visualization.Instruments.XYPlotter.XYPlotterInstrument ? new XYPlotter() : (PlotterBase)null;
+                if (instrument is Visualization.Layouter.IGroupInstrumentCore)
+                {
+                    ReleaseSignals(instrument.Childs);
+                }
+                else if (plotter != null && plotter.Initialize(instrument, measurementManager))
+                {
+                    plotter.Delete();
+                }
             }
         }
         #endregion
