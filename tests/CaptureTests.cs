@@ -85,6 +85,33 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     [Fact]
+    public void J34_ACaptureOfTwoCollectorsKeepsEachTimeAxis()
+    {
+      // Driver's Brake is recorded every 20 ms beside Vehicle's Chassis.a_x (10 ms).
+      IMeasurement driver = Measurements.SimulationMeasurements.Single(m => m.Name == "Driver");
+      IVaVariableInfo variable = DsCVariableAccessManager.Instance.ResolveVariable(driver.MeasurementID, "Brake");
+      ValueStoreClass brake = DsCVariableAccessManager.Instance.ConnectVariable(variable);
+      ISignal brakeSignal = DsCVariableAccessManager.Instance.GetSignal(variable);
+      try
+      {
+        Record();
+        double[] brakeTimes = PlottingTests.Values(brake.TimeAxis);
+        Measurements.SaveRecordedMeasurement("Run2", false, new List<ISignal> { connected, brakeSignal });
+
+        IMeasurement capture = Capture("Run2.mat");
+        ISignal a_x = capture.SignalCollection.Signals.Single(s => s.FullPath == "Run2.mat.Chassis.a_x");
+        ISignal saved = capture.SignalCollection.Signals.Single(s => s.FullPath == "Run2.mat.Brake");
+        Assert.Equal(times, PlottingTests.Values(capture.GetTimeAxisValueStore(a_x.TimeAxisSignal)));
+        Assert.Equal(brakeTimes, PlottingTests.Values(capture.GetTimeAxisValueStore(saved.TimeAxisSignal)));
+        Assert.Equal(PlottingTests.Values(brake), PlottingTests.Values(capture.GetValueStore(saved)));
+      }
+      finally
+      {
+        driver.RemoveMeasurementSignal(brakeSignal);
+      }
+    }
+
+    [Fact]
     public void AFileNameThatIsNoMatlabNameIsRefusedAndReported()
     {
       Record();

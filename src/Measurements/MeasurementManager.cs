@@ -40,11 +40,6 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         /// later time stamps are stored relative to that value.
         /// </summary>
         private double plottingStartTimeStamp = -1;
-
-        /// <summary>
-        /// Provides equality comparison of signals by means of pointer comparison.
-        /// </summary>
-        private SignalEqualityComparer signalComparer = new SignalEqualityComparer();
         #endregion
 
         #region Events
@@ -1359,9 +1354,10 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
 
             foreach (var signal in signals)
             {
-                // Duplicates are detected with signalComparer, which compares by reference. Null
-                // signals and signals without a time axis are skipped.
-                if (signal != null && signal.TimeAxisSignal != null && !(xAxisSignals.Contains(signal.TimeAxisSignal, signalComparer)))
+                // Duplicates are detected by reference: every collector's time axis is named
+                // "TIMEBUFFER", so a comparison by FullPath would merge them. Null signals and
+                // signals without a time axis are skipped.
+                if (signal != null && signal.TimeAxisSignal != null && !(xAxisSignals.Exists(x => ReferenceEquals(x, signal.TimeAxisSignal))))
                 {
                     xAxisSignals.Add(signal.TimeAxisSignal);
                 }

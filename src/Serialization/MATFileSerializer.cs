@@ -415,7 +415,9 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 						{
 							Raster = rasterString,
 							Unit = unitString,
-							FullPath = measurement.Name + "." + signalName,
+							// Every collector's time axis is named TIMEBUFFER and the measurement keys
+							// its time stores by full path, so the position keeps the axes apart.
+							FullPath = measurement.Name + "." + signalName + (index > 0 ? "." + index : string.Empty),
 							ContainsRecordedData = true,
 							NumberOfValues = doubleArray.Length
 						};
