@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -193,13 +194,17 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       }
 
       string[] recorded = null, active = null;
+      bool[] marked = null;
       Answer<MeasExpConfDialog>(dialog =>
       {
         Func<string, Control> control = name => dialog.Controls.Find(name, true).Single();
         recorded = new[] { "Version", "SimulationModel", "Road", "TrafficScenario", "ParameterSet" }.Select(n => control("textBoxMeas" + n).Text).ToArray();
         active = new[] { control("textBoxExpSimulationModel").Text }.Concat(new[] { "Roads", "Scenarios", "ParameterSets" }.Select(n => (string)((ComboBox)control("comboBox" + n)).SelectedItem)).ToArray();
+        Func<bool[]> differing = () => new[] { "textBoxExpSimulationModel", "comboBoxRoads" }.Select(n => control(n).ForeColor != SystemColors.WindowText).ToArray();
+        marked = differing();
         // The user copies the recorded conditions over and activates road, scenario and parameter set.
         ((Button)control("buttonTransferConfiguration")).PerformClick();
+        marked = marked.Concat(differing()).ToArray();
         foreach (string content in new[] { "Road", "Scenario", "ParameterSet" })
         {
           ((Button)control("buttonActivate" + content)).PerformClick();
@@ -210,6 +215,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal(new[] { "5.3", "VehicleModel", "Hill.rd", "City.xml", "Heavy.xml" }, recorded);
       Assert.Equal(new[] { "VehicleModel", "Track.rd", "Highway.xml", "Light.xml" }, active);
+      // The differing road is marked until the transfer; the agreeing model never is.
+      Assert.Equal(new[] { false, true, false, false }, marked);
       Assert.Equal(pool.Select(p => p[0]), contents.Select(c => host.Project.ActiveContents[c]));
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Windows.Forms;
 using torneTec.ModelDesk.PlotManager.Utils;
 using torneTec.ModelDesk.PlotManagerInterfaces;
@@ -133,8 +134,26 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             buttonActivateParameterSet.Enabled = comboBoxParameterSets.SelectedIndex != -1;
         }
 
+        /// <summary>
+        /// Marks each experiment control whose value differs from the measurement's in red and
+        /// unmarks it when they agree. A road recorded as ".xml" agrees with its ".rd" entry, as
+        /// the transfer selects it.
+        /// </summary>
         private void UpdateExperimentControlColors()
         {
+            MarkDifference(textBoxExpVersion, textBoxMeasVersion.Text);
+            MarkDifference(textBoxExpSimulationModel, textBoxMeasSimulationModel.Text);
+            MarkDifference(comboBoxRoads, textBoxMeasRoad.Text.Replace(".xml", ".rd"));
+            MarkDifference(comboBoxScenarios, textBoxMeasTrafficScenario.Text);
+            MarkDifference(comboBoxParameterSets, textBoxMeasParameterSet.Text);
+        }
+
+        /// <summary>
+        /// Red text while the control's value differs from the measured one.
+        /// </summary>
+        private static void MarkDifference(Control experimentControl, string measured)
+        {
+            experimentControl.ForeColor = experimentControl.Text == measured ? SystemColors.WindowText : Color.Red;
         }
         #endregion
 
