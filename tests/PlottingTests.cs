@@ -181,6 +181,27 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.InRange(v_x.NumberOfMeasuredItems, 50, 52);
     }
 
+    [Fact]
+    public void J27_J32_AFailedStartLeavesTheTriggerEditorUsable()
+    {
+      ActivateRealTimeModel();
+      host.WhenShown<GUI.DescriptionDialog>(dialog =>
+      {
+        dialog.Controls.Find("txtName", true).Single().Text = "S1";
+        ((Button)dialog.Controls.Find("btnOK", true).Single()).PerformClick();
+      });
+      host.Execute("PlotManager.Command.NewStartTrigger");
+      var editor = (Control)host.Site.ToolWindows["TriggerEditControl"].WindowContent;
+      Control enable = editor.Controls.Find("cbEnableStartCondition", true).Single();
+      Assert.True(enable.Enabled);
+
+      // No signal is connected, so the platform has nothing to read and the start fails.
+      host.Execute(Start);
+
+      Assert.False(Plotting);
+      Assert.True(enable.Enabled);
+    }
+
     [Theory]
     [InlineData(PlatformConstants.pcSimulink)]
     [InlineData(PlatformConstants.pcVEOS)]

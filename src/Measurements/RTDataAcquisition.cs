@@ -65,12 +65,13 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             try
             {
                 // The trigger and measurement managers are notified before the reader is
-                // configured, so they are told about plotting even when configuration fails.
+                // configured; the Trigger editor is locked only once the reader is set up, so a
+                // failed start leaves it usable.
                 m_TriggerManager.OnBeginnPlotting();
-                m_TriggerManager.TriggerStarted();
                 m_MeasurementManager.OnBeginPlotting();
                 if (InitializeParameterReader() == true)
                 {
+                    m_TriggerManager.TriggerStarted();
                     // Seeding the timestamp here gives the connection-lost check a full 5000 ms
                     // window from start.
                     this.newDataReceived = DateTime.Now;
