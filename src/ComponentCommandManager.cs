@@ -186,9 +186,8 @@ namespace torneTec.ModelDesk.PlotManager
         /// </summary>
         internal void ExecuteCommand(string commandID, IDSNavigatorItem item = null)
         {
-            // IDs not listed here do nothing, for example AddLayoutCommandID, the
-            // Add*TriggerCommandID entries and TriggerLoggingCommandID. Unknown IDs are also
-            // ignored without error.
+            // IDs not listed here do nothing, for example AddLayoutCommandID and the
+            // Add*TriggerCommandID entries. Unknown IDs are also ignored without error.
             switch (commandID)
             {
                 case ComponentCommands.NewCommandID:
@@ -367,6 +366,10 @@ namespace torneTec.ModelDesk.PlotManager
                 case ComponentCommands.StopPlottingCommandID:
                     dataAcquisitionManager.StopDataAcquisition();
                     break;
+                case ComponentCommands.TriggerLoggingCommandID:
+                    // Switches the message wrapper's log (file and output) on or off.
+                    projectExperimentAdapter.MessageWrapper.LogToFileEnabled = !projectExperimentAdapter.MessageWrapper.LogToFileEnabled;
+                    break;
 
                 case ComponentCommands.AddStartTriggerFromPoolCommandID:
                     layoutConfigurationManager.TriggerManager?.ActivateTriggerFromPool(TriggerType.Start);
@@ -485,8 +488,8 @@ namespace torneTec.ModelDesk.PlotManager
         internal void UpdateCommandStates(IDSNavigatorItem item = null)
         {
             // This is a full pass over every defined command, so its cost grows with the number of
-            // commands for each state query. Checked is reset for all of them, and nothing in this
-            // method sets it again.
+            // commands for each state query. Checked is reset for all of them; only the logging
+            // command sets it again.
             foreach (KeyValuePair<string, IFrameCommandImpl> pair in ComponentCommands.Commands)
             {
                 pair.Value.Checked = false;
@@ -669,10 +672,14 @@ namespace torneTec.ModelDesk.PlotManager
                         // configuration and acquisition state.
                         pair.Value.Enabled = true;
                         break;
+                    case ComponentCommands.TriggerLoggingCommandID:
+                        // The log can be switched while the component runs; checked while it is on.
+                        pair.Value.Enabled = true;
+                        pair.Value.Checked = projectExperimentAdapter.MessageWrapper.LogToFileEnabled;
+                        break;
 
                     default:
-                        // Commands not listed above, such as TriggerLoggingCommandID, are always
-                        // disabled.
+                        // Commands not listed above are always disabled.
                         pair.Value.Enabled = false;
                         break;
                 }

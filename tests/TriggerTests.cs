@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using MDLDParameterizationInternalLib;
 using torneTec.Common;
 using torneTec.Common.DataTypes;
+using torneTec.Common.MessageHandler;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
 using torneTec.ModelDesk.PlotManager.GUI;
 using torneTec.ModelDesk.PlotManagerInterfaces;
@@ -118,11 +119,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Control<CheckBox>("cbEnableStartCondition").Checked = true;
       Control<RadioButton>("rbtnStartTrigger").Checked = true;
       TextBox signalName = Control<TextBox>("txtStartSignalName");
-      var drop = new DragEventArgs(new DataObject(ClipboardDataFormats.VariableDescription,
-        new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(vehicle.MeasurementID, "Chassis.v_x") }), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
-      editor.DragEnterEventHandler(signalName, drop);
-      Assert.Equal(DragDropEffects.Copy, drop.Effect);
-      editor.DropEventHandler(signalName, drop);
+      DropStartSignal(vehicle, "Chassis.v_x");
       Control<TextBox>("txtStartSignalValue").Text = "2.5";
       Control<TextBox>("txtStartDelay").Text = "0.5";
       Control<ComboBox>("cmbStartTriggerTerm").SelectedIndex = 0;
@@ -185,6 +182,36 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       HostFixture.Validate(RuleFile("Start", "Start2.xml"), "Trigger.xsd");
       // The first file stays as it was saved.
       Assert.Equal("10", XDocument.Load(RuleFile("Start", "Start1.xml")).Descendants("TimeValue").Single().Value);
+    }
+
+    [Fact]
+    public void TriggerLoggingCommandSwitchesTheLogThatWritesTheTriggerSignalsLines()
+    {
+      const string Logging = "PlotManager.Command.TriggerLogging";
+      NewRule("PlotManager.Command.NewStartTrigger", null, "Start1", "Ann");
+      Assert.True(host.IsEnabled(Logging));
+      host.Execute(Logging);
+      Assert.True(host.IsEnabled(Logging) && ComponentCommands.Commands[Logging].Checked);
+      int written = MessageHandler.Lines.Count;
+
+      Control<CheckBox>("cbEnableStartCondition").Checked = true;
+      Control<RadioButton>("rbtnStartTrigger").Checked = true;
+      DropStartSignal(host.Configurations.MeasurementManager.SimulationMeasurements[0], "Chassis.v_x");
+
+      Assert.Contains("Measurement:AddTriggerSignal", MessageHandler.Lines.Skip(written));
+      host.Execute(Logging);
+      Assert.False(host.IsEnabled(Logging) && ComponentCommands.Commands[Logging].Checked);
+    }
+
+    /// <summary>Drops the collector's signal from the Signal Selector on the start rule's signal box, as the user does.</summary>
+    private void DropStartSignal(IMeasurement measurement, string signalPath)
+    {
+      TextBox signalName = Control<TextBox>("txtStartSignalName");
+      var drop = new DragEventArgs(new DataObject(ClipboardDataFormats.VariableDescription,
+        new List<KeyValuePair<Guid, string>> { new KeyValuePair<Guid, string>(measurement.MeasurementID, signalPath) }), 0, 0, 0, DragDropEffects.All, DragDropEffects.None);
+      editor.DragEnterEventHandler(signalName, drop);
+      Assert.Equal(DragDropEffects.Copy, drop.Effect);
+      editor.DropEventHandler(signalName, drop);
     }
 
     private string RuleFile(string kind, string name)

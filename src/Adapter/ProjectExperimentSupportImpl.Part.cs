@@ -14,6 +14,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// <summary>The adapter to the host's project manager.</summary>
         private IMDLDProjectManagerAdapter projectManagerAdapter;
 
+        /// <summary>The message wrapper, whose log the command "Write Simulation Log" switches.</summary>
+        internal IMessageWrapperExt MessageWrapper
+        {
+            get { return messageWrapper; }
+        }
+
         /// <summary>
         /// Whether the component can import the given file: a layout configuration, a layout or a
         /// capture, told by its extension.
