@@ -148,6 +148,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal("Copy.xml", Active.Name);
       Assert.True(Active.IsOpen);
       Assert.Equal("speed", XDocument.Load(ConfigurationFile("Copy.xml")).Root.Element("Header").Element("Comment").Value);
+      Assert.Equal("L1.lay", XDocument.Load(ConfigurationFile("Copy.xml")).Root.Element("Layouts").Element("Layout").Value);
+      Assert.Equal(new[] { "L1.lay" }, host.Facade.GetReferencedItems(ReferencedItemTypes.plotLayout).Cast<string>());
       Assert.NotNull(Link("Copy.xml"));
       Assert.Null(Link("Cfg.xml"));
     }

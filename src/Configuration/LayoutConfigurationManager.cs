@@ -589,15 +589,23 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         MessageDisplayType.WarningAndError |
                         MessageDisplayType.Written;
 
-                    // Force save, if saving new LayoutConfiguration is successful
-                    ActiveLayoutConfiguration.IsDirty = false;
-                    if (NewLayoutConfiguration(Path.GetFileName(filePath), ActiveLayoutConfiguration.Comment,
-                                               ActiveLayoutConfiguration.Author,
-                                               ActiveLayoutConfiguration.CreatedDate,
-                                               DateTime.Now,
-                                               ActiveLayoutConfiguration.Downsampling,
-                                               ActiveLayoutConfiguration.SignalBufferSize,
-                                               true))
+                    // The active configuration is saved under the new name with its layouts, captures and rules
+                    // (the original file stays as it was last saved); that file is then linked and activated.
+                    var name = ActiveLayoutConfiguration.Name;
+                    var newName = Path.GetFileName(filePath);
+                    var saved = false;
+                    try
+                    {
+                        ActiveLayoutConfiguration.Name = newName;
+                        saved = ActiveLayoutConfiguration.Save(CreateLayoutConfigurationSerializerInstance());
+                    }
+                    finally
+                    {
+                        ActiveLayoutConfiguration.Name = name;
+                    }
+                    if (saved && projectManagerAdapter.AddFile(serializationHelper.GenerateRelativeFilePath(FileTypes.LayoutConfiguration, newName),
+                                                               ScopeType.SYE_SCOPE_USER, ExperimentContentType.ET_VISU_LAYOUTCONFIGURATION) &&
+                        ActivateLayoutConfiguration(newName, true))
                     {
                         result = true;
                         OpenConfiguration();
