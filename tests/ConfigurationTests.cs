@@ -170,6 +170,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.DoesNotContain(torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(lines), l => l.Contains(question));
       Assert.Empty(XDocument.Load(ConfigurationFile("Cfg.xml")).Root.Element("Layouts").Elements());
       Assert.All(Link("Cfg.xml").Children, c => Assert.Equal(0, c.Flags & DSConstants.NIF_ACCESSIBLE));
+      // The discarded layout is no longer referenced.
+      Assert.Empty(Active.LayoutManager.LayoutDocuments);
+      Assert.Empty(Link("Cfg.xml/Layouts").Children);
     }
 
     [Fact]

@@ -284,6 +284,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
             var blnResult = false;
             var failed = true;
             var showSuccessMessage = true;
+            var reload = false;
             if (automation != null)
             {
                 automation.IsValid = false;
@@ -327,14 +328,9 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         }
                         else if (result == DialogResultCode.IDNO)
                         {
-                            // reload active configuration
+                            // the changes are dropped: the configuration is reloaded once it is closed
                             doClose = true;
-
-                            var serializer = CreateLayoutConfigurationSerializerInstance();
-                            var filePath = serializationHelper.GenerateAbsoluteFilePath(FileTypes.LayoutConfiguration, activeLayoutConfiguration.Name, null);
-                            ActiveLayoutConfiguration.SignalBufferSizeChanged -= ActiveLayoutConfiguration_SignalBufferSizeChanged;
-                            activeLayoutConfiguration.Load(filePath, serializer);
-                            ActiveLayoutConfiguration.SignalBufferSizeChanged += ActiveLayoutConfiguration_SignalBufferSizeChanged;
+                            reload = true;
                         }
                     }
                     // close LayoutConfiguration
@@ -351,6 +347,18 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                             {
                                 if ((CloseOptions.RemoveRefernece & options) != CloseOptions.RemoveRefernece)
                                 {
+                                    if (reload)
+                                    {
+                                        // reload active configuration: its references are removed first, so that it
+                                        // holds exactly what its file holds
+                                        var configuration = ActiveLayoutConfiguration;
+                                        var serializer = CreateLayoutConfigurationSerializerInstance();
+                                        var filePath = serializationHelper.GenerateAbsoluteFilePath(FileTypes.LayoutConfiguration, activeLayoutConfiguration.Name, null);
+                                        RedeemInternalMembers();
+                                        ActiveLayoutConfiguration = configuration;
+                                        activeLayoutConfiguration.Load(filePath, serializer);
+                                        ActiveLayoutConfiguration.SignalBufferSizeChanged += ActiveLayoutConfiguration_SignalBufferSizeChanged;
+                                    }
                                     EnableConfigurationNodes(false);
                                 }
                                 else
