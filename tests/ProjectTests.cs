@@ -73,7 +73,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Contains("<Author>J5</Author>", File.ReadAllText(Pool("Layout Configurations\\Cfg.xml")));
 
       host.Project.CloseExperiment();
-      Assert.False(host.Configurations.ActiveLayoutConfiguration.IsOpen);
+      // The closed experiment's configuration is let go: the next experiment activates the one it links.
+      Assert.Null(host.Configurations.ActiveLayoutConfiguration);
       host.Project.OpenExperiment();
       Assert.NotNull(host.Project.Find("Simulation Results/Cfg.xml/Stop_Triggers"));
 

@@ -581,8 +581,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             {
                 if (this.layoutConfigurationManager != null)
                 {
-                    // The configuration is closed with CO_FORCE when the experiment closes.
-                    this.layoutConfigurationManager.CloseConfiguration(CloseOptions.CO_FORCE);
+                    // The configuration is closed with CO_FORCE when the experiment closes, and let go: the
+                    // experiment opened next activates the configuration it links.
+                    if (this.layoutConfigurationManager.CloseConfiguration(CloseOptions.CO_FORCE))
+                    {
+                        this.layoutConfigurationManager.ReleaseConfiguration();
+                    }
                 }
             }
         }

@@ -422,6 +422,19 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
         }
 
         /// <summary>
+        ///   Lets go of the closed active layout configuration (the experiment closes): it is no longer active, its
+        ///   links are left as they are.
+        /// </summary>
+        public void ReleaseConfiguration()
+        {
+            if (ActiveLayoutConfiguration != null)
+            {
+                ActiveLayoutConfiguration.SignalBufferSizeChanged -= ActiveLayoutConfiguration_SignalBufferSizeChanged;
+                ActiveLayoutConfiguration = null;
+            }
+        }
+
+        /// <summary>
         ///   Deletes the active layout configuration from the experiment and real time application.
         /// </summary>
         /// <returns>true if successful; otherwise, false.</returns>

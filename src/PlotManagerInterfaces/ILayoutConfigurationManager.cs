@@ -21,6 +21,7 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
     bool SaveConfigurationAs();
     torneTec.ModelDesk.PlotManagerInterfaces.ITriggerManager TriggerManager { get; }
     bool CloseConfiguration(torneTec.ModelDesk.PlotManagerInterfaces.CloseOptions options);
+    void ReleaseConfiguration();
     torneTec.ModelDesk.PlotManagerInterfaces.ILayoutConfigurationSerializer CreateLayoutConfigurationSerializerInstance();
     torneTec.ModelDesk.PlotManagerInterfaces.ILayoutManager LayoutManager { get; }
     bool ActiveSimulationModelChanged();
