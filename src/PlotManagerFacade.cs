@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using torneTec.Common.FrameComponent;
 using torneTec.ModelDesk.BaseLibraries.AbstractionProvider.Factories;
 using torneTec.ModelDesk.BaseLibraries.FrameSupport;
@@ -1061,7 +1062,8 @@ namespace torneTec.ModelDesk.PlotManager
         case ReferencedItemTypes.measurement:
           if (layoutConfigurationManager.MeasurementManager != null)
           {
-            foreach (IMeasurement measurement in layoutConfigurationManager.MeasurementManager.MeasurementDocuments)
+            // The captures only: the model's collectors are no project items.
+            foreach (IMeasurement measurement in layoutConfigurationManager.MeasurementManager.MeasurementDocuments.Where(m => m.MeasurementType == MeasurementType.MeasurementType_MAT))
             {
               stringList.Add(measurement.Name);
             }

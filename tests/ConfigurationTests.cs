@@ -233,6 +233,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal(new[] { "L1.lay" }, host.Facade.GetReferencedItems(ReferencedItemTypes.plotLayout).Cast<string>());
       Assert.Empty(host.Facade.GetReferencedItems(ReferencedItemTypes.startTrigger).Cast<string>());
+      // The model's collectors are no project items.
+      Assert.Empty(host.Facade.GetReferencedItems(ReferencedItemTypes.measurement).Cast<string>());
     }
 
     private class SignalTrigger : IDSSignalTriggerInfoInput
