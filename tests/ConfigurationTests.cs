@@ -338,6 +338,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.True(v_x.XValues.Length > 100);
       Assert.Equal(v_x.XValues.Length, v_x.YValues.Length);
       Assert.Equal("one", new string(((MLChar)capture.GetUserData("Tester")["Run"]).ExportChar()));
+      Assert.Null(host.Facade.GetCaptureInfo(Path.Combine(host.ProjectFolder, "Measurements", "None.mat")));
+      Assert.Null(host.Facade.GetCaptureInfo(ConfigurationFile("Rec.xml")));
     }
 
     [Fact]
@@ -372,6 +374,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(new[] { "Chassis.v_x" }, info.Layouts.Single().Signals.Select(s => s.FullPath));
       Assert.Equal("Chassis.v_x", info.Captures.Single().Signals.Single().Name);
       Assert.Equal(1000000, info.SignalBufferSize);
+      Assert.Null(host.Facade.GetConfigurationInfo("Nope.xml"));
     }
 
     [Fact]

@@ -87,7 +87,9 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
     /// specified configuration name.</returns>
     public IDSConfigurationInfo GetConfigurationInfo(string configurationName)
     {
-      return LayoutConfigurationSerializer.DeserializeLayoutConfiguration(configurationName, measurementManager);
+      IDSConfigurationInfo configurationInfo = LayoutConfigurationSerializer.DeserializeLayoutConfiguration(configurationName, measurementManager);
+      // The name is set only when the pool's file was read.
+      return string.IsNullOrEmpty(configurationInfo.ConfigurationName) ? null : configurationInfo;
     }
 
     /// <summary>
@@ -103,10 +105,12 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
     /// relevant information for the specified capture file.</returns>
     public IDSCaptureInfo GetCaptureInfo(string absoluteFilePath)
     {
-      // Relies on the serializer to fill the measurement; CaptureInfoImpl swallows read errors, so
-      // a bad file yields an empty signal list rather than an exception.
+      // Relies on the serializer to fill the measurement; a missing file or one that is no capture
+      // yields null.
       MLStructure mlStructure = null;
       MATFileSerializer matFileSerializer = new MATFileSerializer();
+      if (!matFileSerializer.CheckConsistency(absoluteFilePath))
+        return null;
       Measurement measurement =
         new Measurement(absoluteFilePath, MeasurementType.SimulationMeasurement, null, messageWrapper);
 
