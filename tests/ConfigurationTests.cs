@@ -223,6 +223,14 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal(new List<ConfigurationState> { ConfigurationState.Closing, ConfigurationState.Closed, ConfigurationState.Open }, states);
       Assert.True(Active.IsOpen);
+
+      // A new signal buffer size set through a prepared plotting reopens the configuration; the plotting stays usable.
+      IDSPlotting plotting = host.Facade.PreparePlotting("Cfg.xml");
+      plotting.SignalBufferSize = 2000;
+      Assert.True(Active.IsOpen);
+      Assert.True(plotting.IsValid);
+      Assert.Equal(2000, plotting.SignalBufferSize);
+      PlotManagerConstants.VALUESTORE_SIZE = 1000000;
     }
 
     [Fact]

@@ -121,7 +121,15 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
             {
                 if (IsValid)
                 {
-                    layoutConfiguration.SignalBufferSize = value;
+                    ILayoutConfiguration configuration = layoutConfiguration;
+                    configuration.SignalBufferSize = value;
+                    // A new size re-opens the configuration, and its close uninitialized this object: it stays
+                    // usable for the configuration opened again (with that configuration's signals).
+                    if (!IsValid && configuration.IsOpen)
+                    {
+                        signals.Clear();
+                        Initialize(configuration);
+                    }
                 }
                 else
                 {
