@@ -148,6 +148,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal("Copy.xml", Active.Name);
       Assert.True(Active.IsOpen);
       Assert.Equal("speed", XDocument.Load(ConfigurationFile("Copy.xml")).Root.Element("Header").Element("Comment").Value);
+      Assert.Equal("L1.lay", XDocument.Load(ConfigurationFile("Copy.xml")).Root.Element("Layouts").Element("Layout").Value);
+      Assert.Equal(new[] { "L1.lay" }, host.Facade.GetReferencedItems(ReferencedItemTypes.plotLayout).Cast<string>());
       Assert.NotNull(Link("Copy.xml"));
       Assert.Null(Link("Cfg.xml"));
     }
@@ -168,6 +170,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.DoesNotContain(torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(lines), l => l.Contains(question));
       Assert.Empty(XDocument.Load(ConfigurationFile("Cfg.xml")).Root.Element("Layouts").Elements());
       Assert.All(Link("Cfg.xml").Children, c => Assert.Equal(0, c.Flags & DSConstants.NIF_ACCESSIBLE));
+      // The discarded layout is no longer referenced.
+      Assert.Empty(Active.LayoutManager.LayoutDocuments);
+      Assert.Empty(Link("Cfg.xml/Layouts").Children);
     }
 
     [Fact]
@@ -218,6 +223,14 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal(new List<ConfigurationState> { ConfigurationState.Closing, ConfigurationState.Closed, ConfigurationState.Open }, states);
       Assert.True(Active.IsOpen);
+
+      // A new signal buffer size set through a prepared plotting reopens the configuration; the plotting stays usable.
+      IDSPlotting plotting = host.Facade.PreparePlotting("Cfg.xml");
+      plotting.SignalBufferSize = 2000;
+      Assert.True(Active.IsOpen);
+      Assert.True(plotting.IsValid);
+      Assert.Equal(2000, plotting.SignalBufferSize);
+      PlotManagerConstants.VALUESTORE_SIZE = 1000000;
     }
 
     [Fact]
@@ -228,6 +241,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
 
       Assert.Equal(new[] { "L1.lay" }, host.Facade.GetReferencedItems(ReferencedItemTypes.plotLayout).Cast<string>());
       Assert.Empty(host.Facade.GetReferencedItems(ReferencedItemTypes.startTrigger).Cast<string>());
+      // The model's collectors are no project items.
+      Assert.Empty(host.Facade.GetReferencedItems(ReferencedItemTypes.measurement).Cast<string>());
     }
 
     private class SignalTrigger : IDSSignalTriggerInfoInput
@@ -331,6 +346,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.True(v_x.XValues.Length > 100);
       Assert.Equal(v_x.XValues.Length, v_x.YValues.Length);
       Assert.Equal("one", new string(((MLChar)capture.GetUserData("Tester")["Run"]).ExportChar()));
+      Assert.Null(host.Facade.GetCaptureInfo(Path.Combine(host.ProjectFolder, "Measurements", "None.mat")));
+      Assert.Null(host.Facade.GetCaptureInfo(ConfigurationFile("Rec.xml")));
     }
 
     [Fact]
@@ -365,6 +382,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(new[] { "Chassis.v_x" }, info.Layouts.Single().Signals.Select(s => s.FullPath));
       Assert.Equal("Chassis.v_x", info.Captures.Single().Signals.Single().Name);
       Assert.Equal(1000000, info.SignalBufferSize);
+      Assert.Null(host.Facade.GetConfigurationInfo("Nope.xml"));
     }
 
     [Fact]

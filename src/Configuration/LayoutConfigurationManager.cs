@@ -284,6 +284,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
             var blnResult = false;
             var failed = true;
             var showSuccessMessage = true;
+            var reload = false;
             if (automation != null)
             {
                 automation.IsValid = false;
@@ -327,14 +328,9 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         }
                         else if (result == DialogResultCode.IDNO)
                         {
-                            // reload active configuration
+                            // the changes are dropped: the configuration is reloaded once it is closed
                             doClose = true;
-
-                            var serializer = CreateLayoutConfigurationSerializerInstance();
-                            var filePath = serializationHelper.GenerateAbsoluteFilePath(FileTypes.LayoutConfiguration, activeLayoutConfiguration.Name, null);
-                            ActiveLayoutConfiguration.SignalBufferSizeChanged -= ActiveLayoutConfiguration_SignalBufferSizeChanged;
-                            activeLayoutConfiguration.Load(filePath, serializer);
-                            ActiveLayoutConfiguration.SignalBufferSizeChanged += ActiveLayoutConfiguration_SignalBufferSizeChanged;
+                            reload = true;
                         }
                     }
                     // close LayoutConfiguration
@@ -351,6 +347,18 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                             {
                                 if ((CloseOptions.RemoveRefernece & options) != CloseOptions.RemoveRefernece)
                                 {
+                                    if (reload)
+                                    {
+                                        // reload active configuration: its references are removed first, so that it
+                                        // holds exactly what its file holds
+                                        var configuration = ActiveLayoutConfiguration;
+                                        var serializer = CreateLayoutConfigurationSerializerInstance();
+                                        var filePath = serializationHelper.GenerateAbsoluteFilePath(FileTypes.LayoutConfiguration, activeLayoutConfiguration.Name, null);
+                                        RedeemInternalMembers();
+                                        ActiveLayoutConfiguration = configuration;
+                                        activeLayoutConfiguration.Load(filePath, serializer);
+                                        ActiveLayoutConfiguration.SignalBufferSizeChanged += ActiveLayoutConfiguration_SignalBufferSizeChanged;
+                                    }
                                     EnableConfigurationNodes(false);
                                 }
                                 else
@@ -411,6 +419,19 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                 }
             }
             return blnResult;
+        }
+
+        /// <summary>
+        ///   Lets go of the closed active layout configuration (the experiment closes): it is no longer active, its
+        ///   links are left as they are.
+        /// </summary>
+        public void ReleaseConfiguration()
+        {
+            if (ActiveLayoutConfiguration != null)
+            {
+                ActiveLayoutConfiguration.SignalBufferSizeChanged -= ActiveLayoutConfiguration_SignalBufferSizeChanged;
+                ActiveLayoutConfiguration = null;
+            }
         }
 
         /// <summary>
@@ -589,15 +610,23 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         MessageDisplayType.WarningAndError |
                         MessageDisplayType.Written;
 
-                    // Force save, if saving new LayoutConfiguration is successful
-                    ActiveLayoutConfiguration.IsDirty = false;
-                    if (NewLayoutConfiguration(Path.GetFileName(filePath), ActiveLayoutConfiguration.Comment,
-                                               ActiveLayoutConfiguration.Author,
-                                               ActiveLayoutConfiguration.CreatedDate,
-                                               DateTime.Now,
-                                               ActiveLayoutConfiguration.Downsampling,
-                                               ActiveLayoutConfiguration.SignalBufferSize,
-                                               true))
+                    // The active configuration is saved under the new name with its layouts, captures and rules
+                    // (the original file stays as it was last saved); that file is then linked and activated.
+                    var name = ActiveLayoutConfiguration.Name;
+                    var newName = Path.GetFileName(filePath);
+                    var saved = false;
+                    try
+                    {
+                        ActiveLayoutConfiguration.Name = newName;
+                        saved = ActiveLayoutConfiguration.Save(CreateLayoutConfigurationSerializerInstance());
+                    }
+                    finally
+                    {
+                        ActiveLayoutConfiguration.Name = name;
+                    }
+                    if (saved && projectManagerAdapter.AddFile(serializationHelper.GenerateRelativeFilePath(FileTypes.LayoutConfiguration, newName),
+                                                               ScopeType.SYE_SCOPE_USER, ExperimentContentType.ET_VISU_LAYOUTCONFIGURATION) &&
+                        ActivateLayoutConfiguration(newName, true))
                     {
                         result = true;
                         OpenConfiguration();
