@@ -110,7 +110,9 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
       MLStructure mlStructure = null;
       MATFileSerializer matFileSerializer = new MATFileSerializer();
       if (!matFileSerializer.CheckConsistency(absoluteFilePath))
+      {
         return null;
+      }
       Measurement measurement =
         new Measurement(absoluteFilePath, MeasurementType.SimulationMeasurement, null, messageWrapper);
 
