@@ -115,17 +115,22 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       host.Reset();
       string configuration = Old("Configuration-4.5.xml", "Outside", "Old.xml");
       string rule = Old("StopTrigger-4.5.xml", "Outside", "Stop.xml");
+      string start = Old("StartTrigger-4.5.xml", "Outside", "Start.xml");
       string pooled = Path.Combine(host.ProjectFolder, "Layout Configurations", "Old.xml");
 
       host.Facade.StartSupport();
       MessageHandler.Answers.Enqueue(DialogResultCode.No);
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportFailed, host.Facade.AddFile(configuration, DataFileType.AllFiles));
       Assert.False(File.Exists(pooled));
-      // Yes: this file and, without asking again (the No stays unused), the rest of the import.
+      // Yes: this file; the next is asked again. Yes to all: that file and, without asking again (the No stays
+      // unused), the rest of the import.
       MessageHandler.Answers.Enqueue(DialogResultCode.Yes);
+      MessageHandler.Answers.Enqueue(DialogResultCode.Yes_To_All);
       MessageHandler.Answers.Enqueue(DialogResultCode.No);
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(configuration, DataFileType.AllFiles));
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(rule, DataFileType.AllFiles));
+      Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(start, DataFileType.AllFiles));
+      Assert.Equal(DialogResultCode.No, Assert.Single(MessageHandler.Answers));
       host.Facade.EndSupport();
 
       HostFixture.Validate(pooled, "LayoutConfiguration.xsd");

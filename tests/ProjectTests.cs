@@ -194,6 +194,16 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(Path.Combine(outside, "Start1.xml"), DataFileType.AllFiles));
       Assert.Equal(StartRule, File.ReadAllText(rule));
       host.Facade.EndSupport();
+      // Yes overwrites that file only: the next existing file is asked again (No keeps it).
+      string layout = Pool("Layouts\\L1.lay");
+      File.WriteAllText(rule, "old");
+      File.WriteAllText(layout, "old");
+      MessageHandler.Answers.Enqueue(DialogResultCode.Yes);
+      MessageHandler.Answers.Enqueue(DialogResultCode.No);
+      Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(Path.Combine(outside, "Start1.xml"), DataFileType.AllFiles));
+      Assert.Equal(ProjectDataSupportResult.ProjectDataSupportFailed, host.Facade.AddFile(Path.Combine(outside, "L1.lay"), DataFileType.AllFiles));
+      Assert.Equal((StartRule, "old"), (File.ReadAllText(rule), File.ReadAllText(layout)));
+      host.Facade.EndSupport();
       File.WriteAllText(rule, "old");
       Assert.Equal(ProjectDataSupportResult.ProjectDataSupportOk, host.Facade.AddFile(Path.Combine(outside, "Start1.xml"), DataFileType.AllFiles, true));
       Assert.Equal(StartRule, File.ReadAllText(rule));

@@ -910,9 +910,8 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                                             break;
                                         case DialogResultCode.Yes:
                                             copyFile = true;
-                                            // After one "Yes", every later existing file in the
-                                            // session is overwritten without asking.
-                                            OverwriteOnImport = ImportState.OverwriteAll;
+                                            // "Yes" overwrites this file only; the next existing
+                                            // file in the session is asked again.
                                             break;
                                     }
                                 }
@@ -1128,10 +1127,8 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                                 break;
                             case DialogResultCode.Yes:
                                 convertFile = true;
-                                // Once the user agrees for one file, convertOnImport switches to
-                                // OverwriteAll, so later files that need migration are converted
-                                // without a prompt until EndSupport resets the state.
-                                this.convertOnImport = ImportState.OverwriteAll;
+                                // "Yes" converts this file only; the next file that needs
+                                // migration is asked again.
                                 break;
                         }
                     }
