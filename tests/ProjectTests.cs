@@ -92,6 +92,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     {
       host.Reset();
       Assert.Equal(new[] { "PlotManager.Command.New", "PlotManager.Command.Activate" }, host.Commands("Simulation Results", out _));
+      // The component's root is no Measurements or Layouts folder: inserted with nothing active, it stays accessible.
+      Assert.Equal(DSConstants.NIF_ACCESSIBLE, host.Project.Find("Simulation Results").Flags & DSConstants.NIF_ACCESSIBLE);
       Activate("Cfg", open: false);
 
       Assert.Equal(6, host.Commands("Simulation Results/Cfg.xml", out string defaultId).Count);

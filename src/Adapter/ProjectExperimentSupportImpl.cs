@@ -137,9 +137,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             // We set the accessableflag of root nodes "Measurements" and "Layouts" to false when no layout is active
             if (layoutConfigurationManager.ActiveLayoutConfiguration == null && item.Scope == DsENavigatorScope.nsPRIVATE)
             {
-                // The flag test and the name test are alternatives: any private root node, or a
-                // node named as one of the two folders, is made inaccessible.
-                if ((item.Flags & DSConstants.NIF_ROOT) == DSConstants.NIF_ROOT || item.Name == Resources.IDS_DIR_EXP_MEASUREMENTS || item.Name == Resources.IDS_DIR_EXP_LAOYUTS)
+                // Both tests must hold: only a private root node named as one of the two folders
+                // is made inaccessible.
+                if ((item.Flags & DSConstants.NIF_ROOT) == DSConstants.NIF_ROOT && (item.Name == Resources.IDS_DIR_EXP_MEASUREMENTS || item.Name == Resources.IDS_DIR_EXP_LAOYUTS))
                 {
                     projectManagerAdapter.ModifyNodeProperties(item.Name, MDLDProjectManagerInternalLib.DsENodeProperties.npACCESSABLE, false, true);
                 }
