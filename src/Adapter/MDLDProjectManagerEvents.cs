@@ -26,10 +26,11 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
         public void Disconnect()
         {
-            if (m_ExperimentContentSupport != null)
+            if (m_ExperimentContentSupport != null && m_Cookie != 0)
             {
                 Guid guid = typeof(IDsExperimentChangeNotification).GUID;
                 m_ExperimentContentSupport.UnregisterForNotification(ref guid, m_Cookie);
+                m_Cookie = 0;
             }
         }
 
@@ -48,6 +49,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
         public void Dispose()
         {
+            Disconnect();
             m_ExperimentContentSupport = null;
         }
 

@@ -74,9 +74,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     // The connection point is looked up by the GUID of the first events interface,
                     // so the project manager calls back through that interface.
                     Guid events = typeof(IDSProjectManagerEvents).GUID;
+                    // A previous advise is removed from its own connection point before the
+                    // connection point is looked up again.
+                    Unadvise();
                     container.FindConnectionPoint(ref events, out this.connectionPoint);
-                    // Connecting again replaces the previous advise, because Advise unadvises
-                    // first.
                     Advise();
                 }
             }
@@ -112,12 +113,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         private void Unadvise()
         {
             // Both the connection point and a nonzero cookie are needed to unadvise. The cookie is
-            // left unchanged afterwards, and clearing the connection point makes repeated calls do
-            // nothing.
+            // cleared afterwards, which makes repeated calls do nothing and lets a later Advise on
+            // the kept connection point run.
             if (this.connectionPoint != null && this.cookie != 0)
             {
                 this.connectionPoint.Unadvise(this.cookie);
-                this.connectionPoint = null;
+                this.cookie = 0;
             }
         }
 
