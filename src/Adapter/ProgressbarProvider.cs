@@ -115,9 +115,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             if (m_GlobalActivity == null)
                 return;
 
-            // Scales steps by the range width in percent; with range 20..80 and steps 50, this
-            // gives (60 / 100.0) * 50 = 30.
-            int global_steps = (int)((m_activeRangeHigh - m_activeRangeLow) / 100.0 * steps);
+            // Scales steps by the range width in percent from the range's low bound; with range
+            // 20..80 and steps 50, this gives 20 + (60 / 100.0) * 50 = 50.
+            int global_steps = m_activeRangeLow + (int)((m_activeRangeHigh - m_activeRangeLow) / 100.0 * steps);
 
             // Steps from the current value up to the target, so a target at or below the current
             // value leaves progress unchanged.
@@ -163,11 +163,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         }
 
         /// <summary>
-        /// Returns false and changes nothing while a global activity is still running.
+        /// Returns false and changes nothing while a global activity is still running or when no
+        /// progress window is available.
         /// </summary>
         public bool StartNewGlobalProgress(string title, string description)
         {
-            if (m_GlobalActivity == null)
+            if (m_GlobalActivity == null && m_ProgressWindow != null)
             {
                 this.title = title;
                 this.description = description;
@@ -187,8 +188,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
         public void CloseProgressbar()
         {
-            // Stepping by 100 drives the global activity to its end so it is unregistered before
-            // the window is released.
+            // Stepping by 100 over the full range drives the global activity to its end so it is
+            // unregistered before the window is released.
+            SetActiveStepRange(0, 100);
             Step(100);
             Uninitialize();
         }
