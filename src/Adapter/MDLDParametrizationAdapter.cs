@@ -288,9 +288,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 catch (Exception ex)
                 {
-                    // TargetSite can be null for some exceptions, in which case this line itself
-                    // throws.
-                    this.messageWrapper.Submit(new ModelDesk.PlotManager.Messages.IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite.ToString(), ex.Message));
+                    // TargetSite can be null for some exceptions; the report then names no
+                    // location.
+                    this.messageWrapper.Submit(new ModelDesk.PlotManager.Messages.IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message));
                 }
 
                 return matlabInstallationRoot;

@@ -249,7 +249,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             catch (Exception ee)
             {
                 // This report uses TargetSite rather than Source, unlike the other handlers.
-                this.messageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ee.GetType().ToString(), ee.TargetSite.ToString(), ee.Message), DialogResultCode.OK);
+                this.messageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ee.GetType().ToString(), ee.TargetSite?.ToString(), ee.Message), DialogResultCode.OK);
             }
 
             return result;
@@ -467,8 +467,8 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
             switch (contentType)
             {
-                // The parameter-set branch leaves result false even when activation succeeds, and
-                // it does nothing if the project data supply does not offer IParameterSetSupport.
+                // The parameter-set branch does nothing, and leaves result false, if the project
+                // data supply does not offer IParameterSetSupport.
                 case ExperimentContentType.SCEnterParameterSet:
                     {
                         try
@@ -477,6 +477,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                             if (parameterSetSupport != null)
                             {
                                 parameterSetSupport.Activate(itemName, string.Empty);
+                                result = true;
                             }
                         }
                         catch (System.Exception ex)
