@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using System.Xml.Linq;
@@ -145,13 +147,40 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     [Fact]
+    public void J27_NumbersTypedWithAPointAreReadAndShownAlikeUnderADecimalCommaCulture()
+    {
+      NewRule("PlotManager.Command.NewStartTrigger", null, "Start1", "Ann");
+      CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+      Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+      try
+      {
+        Control<TextBox>("txtStartTimeLimit").Text = "2.5";
+        Assert.Equal(2.5, Triggers.ActiveStartTriggerRule.TriggerConditions[0].TimeLimit);
+
+        // Saved, removed and added again from the pool, the rule is shown as it was typed.
+        host.NavigatorCommand(StartNode + "/Start1.xml", "PlotManager.Command.SaveStartTrigger");
+        host.NavigatorCommand(StartNode + "/Start1.xml", "PlotManager.Command.RemoveStartTrigger");
+        DSCRestrictedFileDialogWrapper.Answers.Enqueue("Start1.xml");
+        host.NavigatorCommand(StartNode, "PlotManager.Command.AddStartTriggerFromPool");
+        Assert.Equal("2.5", Control<TextBox>("txtStartTimeLimit").Text);
+        Assert.Equal(2.5, Triggers.ActiveStartTriggerRule.TriggerConditions[0].TimeLimit);
+      }
+      finally
+      {
+        Thread.CurrentThread.CurrentCulture = culture;
+      }
+    }
+
+    [Fact]
     public void J28_PropertiesOfTheActiveRuleStoreAuthorAndComment()
     {
       NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
       string shownAuthor = null;
+      DescriptionDialog shown = null;
 
       host.WhenShown<DescriptionDialog>(dialog =>
       {
+        shown = dialog;
         shownAuthor = Control<TextBox>(dialog, "txtAuthor").Text;
         Control<TextBox>(dialog, "txtAuthor").Text = "Eve";
         Control<TextBox>(dialog, "txtDescriptionText").Text = "stops at the end of the track";
@@ -164,6 +193,8 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.Equal("Bob", shownAuthor);
       Assert.Equal(("Eve", "stops at the end of the track"), (rule.Author, rule.Comment));
       Assert.True(rule.IsTriggerRuleDirty);
+      // The dialog is released with its window and controls once it is closed.
+      Assert.True(shown.IsDisposed);
     }
 
     [Fact]

@@ -478,10 +478,11 @@ namespace torneTec.ModelDesk.PlotManager.GUI
     /// </summary>
     public void Dispose()
     {
-      // This drops only the three service references.
+      // This drops the three service references, then releases the form and its controls.
       this.m_SerializationHelper = null;
       this.m_MDLDProjectManagerAdapter = null;
       this.m_MessageWrapper = null;
+      base.Dispose();
     }
 
     #endregion

@@ -1,6 +1,7 @@
 namespace torneTec.ModelDesk.PlotManager.GUI
 {
     using System;
+    using System.Globalization;
     using System.Linq;
     using System.IO;
 
@@ -93,9 +94,11 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                     break;
                 case TextBoxValues.DoubleValues:
                     double dValue = 0;
-                    blnTextOk = Double.TryParse(this.Text, out dValue);
+                    // The decimal separator is the point that OnKeyPress lets through, whatever
+                    // the culture.
+                    blnTextOk = Double.TryParse(this.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
                     // Partial numbers such as "-", "1.", "" or "1e-" are accepted so the user can
-                    // finish typing them.
+                    // finish typing them, as long as a digit after them makes a number.
                     if (blnTextOk == false)
                     {
                         // Extended check, input is not parsable
@@ -111,7 +114,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         else if (this.Text.EndsWith("."))
                         {
                             // Accept this, but expect something else after the decimal point
-                            blnTextOk = true;
+                            blnTextOk = Double.TryParse(this.Text + "0", NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
                         }
 
                         // Is text empty?
@@ -130,12 +133,16 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                                 (this.Text.ToLower().EndsWith("e-")))
                             {
                                 // Accept this, but expect something else after the exponent
-                                blnTextOk = true;
+                                blnTextOk = Double.TryParse(this.Text + "0", NumberStyles.Float, CultureInfo.InvariantCulture, out dValue);
                             }
                         }
                     }
-                    // OnlyPositivValues only governs the lone "-" case; MaximumValue is not
+                    // OnlyPositivValues rejects any text with a leading minus; MaximumValue is not
                     // checked here.
+                    if (this.OnlyPositivValues && this.Text.StartsWith("-"))
+                    {
+                        blnTextOk = false;
+                    }
                     break;
                 case TextBoxValues.FileNames:
                     // Is one char for a possible file path not accepted?
@@ -258,9 +265,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
         private Boolean IsExponentialChar(Char c)
         {
-            // Only one 'e' or 'E' is allowed, checked against the last accepted text; the check is
-            // case-sensitive, so an existing 'E' does not block another.
-            Boolean blnExponentialSign = Object.Equals(Char.ToLower(c), 'e') && !(this.m_CurrentText.Contains("e"));
+            // Only one 'e' or 'E' is allowed, checked against the last accepted text in either
+            // case.
+            Boolean blnExponentialSign = Object.Equals(Char.ToLower(c), 'e') && !(this.m_CurrentText.ToLower().Contains("e"));
             Boolean blnDigitSign = Object.Equals(c, '+') || Object.Equals(c, '-');
 
             // Non-short-circuit OR; both flags are already computed, so the result is the same as

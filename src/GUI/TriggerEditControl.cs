@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 using torneTec.Visualization.Layouter;
 using torneTec.Common.MessageHandler;
@@ -131,11 +132,12 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         var condition = activeStartTriggerRule.TriggerConditions[0];
 
                         startSignalFullPath = condition.TriggerSignal.FullPath;
+                        startSignalRTP = string.Empty;
                         // measurementManager is used without a null check, so it must be set
                         // before an open rule is shown.
                         var measurement = measurementManager.GetMeasurementByID(condition.TriggerSignal.MeasurementID);
-                        // An unknown measurement ID leaves the name empty and keeps the previous
-                        // startSignalRTP; the signal text then shows only the full path.
+                        // An unknown measurement ID leaves the name and startSignalRTP empty; the
+                        // signal text then shows only the full path.
                         String measurementName = string.Empty;
                         if (measurement != null)
                         {
@@ -146,11 +148,11 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         cbEnableStartCondition.Checked = (activeStartTriggerRule.IsTriggerEnabled == EnableTriggerState.ON ? true : false);
                         // These assignments raise TextChanged, whose handlers do not check
                         // ignoreUpdateEvents, so each parsed value is written back into the same
-                        // condition.
-                        txtStartDelay.Text = condition.DelayValue.ToString();
+                        // condition. The numbers are written with the point that the boxes read.
+                        txtStartDelay.Text = condition.DelayValue.ToString(CultureInfo.InvariantCulture);
                         txtStartSignalName.Text = CreateTriggerSignalText(measurementName, startSignalFullPath);
-                        txtStartSignalValue.Text = condition.SignalValue.ToString();
-                        txtStartTimeLimit.Text = condition.TimeLimit.ToString();
+                        txtStartSignalValue.Text = condition.SignalValue.ToString(CultureInfo.InvariantCulture);
+                        txtStartTimeLimit.Text = condition.TimeLimit.ToString(CultureInfo.InvariantCulture);
 
                         rbtnStartTimeLimit.Checked = condition.ConditionType == ConditionType.TimeLimit ? true : false;
                         rbtnStartTrigger.Checked = (condition.ConditionType == ConditionType.StartCondition ? true : false);
@@ -196,6 +198,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         var condition = activeStopTriggerRule.TriggerConditions[0];
                         
                         stopSignalFullPath = condition.TriggerSignal.FullPath;
+                        stopSignalRTP = string.Empty;
                         var measurement = measurementManager.GetMeasurementByID(condition.TriggerSignal.MeasurementID);
                         String measurementName = string.Empty;
                         if(measurement != null)
@@ -205,10 +208,10 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         }
 
                         cbEnableStopCondition.Checked = (activeStopTriggerRule.IsTriggerEnabled == EnableTriggerState.ON ? true : false);
-                        txtStopDelay.Text = condition.DelayValue.ToString();
+                        txtStopDelay.Text = condition.DelayValue.ToString(CultureInfo.InvariantCulture);
                         txtStopSignalName.Text = CreateTriggerSignalText(measurementName, stopSignalFullPath);
-                        txtStopSignalValue.Text = condition.SignalValue.ToString();
-                        txtStopTimeLimit.Text = condition.TimeLimit.ToString();
+                        txtStopSignalValue.Text = condition.SignalValue.ToString(CultureInfo.InvariantCulture);
+                        txtStopTimeLimit.Text = condition.TimeLimit.ToString(CultureInfo.InvariantCulture);
                         
                         rbtnStopTimeLimit.Checked = condition.ConditionType == ConditionType.TimeLimit ? true : false;
                         // The trigger option of the stop rule also maps to
@@ -690,14 +693,14 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         #region IDisposable Members
 
         /// <summary>
-        /// Only the references are cleared; child controls and event handlers are not released
-        /// here.
+        /// The references are cleared, then the control and its child controls are released.
         /// </summary>
         public void Dispose()
         {
             measurementManager = null;
             triggerManager = null;
             messageWrapper = null;
+            base.Dispose();
         }
         #endregion
 
@@ -727,8 +730,8 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                 double textBoxValue = 0;
 
                 // Text that does not parse, such as an empty field, leaves the condition value
-                // unchanged. Parsing uses the current culture.
-                bool isValid = Double.TryParse(textBox.Text, out textBoxValue);
+                // unchanged. Parsing reads the point as the boxes do, whatever the culture.
+                bool isValid = Double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out textBoxValue);
                 var condition = triggerManager.ActiveStopTriggerRule.TriggerConditions[0];
 
                 // textBox was already dereferenced when parsing, so this null check comes too late
@@ -796,7 +799,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
                 // As on the stop tab, text that does not parse leaves the condition value
                 // unchanged.
-                bool isValid = Double.TryParse(textBox.Text, out textBoxValue);
+                bool isValid = Double.TryParse(textBox.Text, NumberStyles.Float, CultureInfo.InvariantCulture, out textBoxValue);
                 var condition = triggerManager.ActiveStartTriggerRule.TriggerConditions[0];
                  
                 if (textBox != null && condition != null)
