@@ -117,7 +117,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.m_TLColumnName = new TreeListColumn();
             this.m_TLColumnName.Caption = Properties.Resources.IDS_COL_NAME;
             this.m_TLColumnName.Name = "Name";
-            this.m_TLColumnName.VisibleIndex = 0;
+            this.m_TLColumnName.VisibleIndex = 1;
             this.m_TLColumnName.FieldName = Properties.Resources.IDS_COL_NAME;
             this.m_TLColumnName.MinWidth = 300;
             this.m_TLColumnName.Width = 580;
@@ -185,14 +185,15 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                             m_CheckedSignals.Add(signal);
                             // SetParentNode has to run after the node is appended. It counts the
                             // measurement's children as they stand at that moment. Each later
-                            // preselected child recomputes the parent's state, so the last call
-                            // decides the final value.
+                            // child, checked or not, recomputes the parent's state, so the last
+                            // call decides the final value.
                             SetParentNode(signalNode);
                         }
                         else
                         {                            
                             signalNode = (DsCTreeListNode)m_SignalTreeList.AppendNode(
                                             new object[] { false, signal.FullPath, signal.Unit }, measurementNode, signal);
+                            SetParentNode(signalNode);
                         }
                     }
                 }
@@ -374,7 +375,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             {
                 DsCTreeListNode currentNode = (DsCTreeListNode)e.Node;
 
-                if (currentNode != null && e.Value != null)
+                // Only a check or an uncheck is acted on. The -1 that SetParentNode writes into a
+                // measurement node marks a partial selection and is no choice of the user.
+                if (currentNode != null && e.Value is bool)
                 {
                     //if checked
                     if ((bool)e.Value)
