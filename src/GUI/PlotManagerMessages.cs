@@ -167,6 +167,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             {
                 this.samplingRate = value;
                 this.FirePropertyChangedEvent("SamplingRate");
+                // Both displays are computed from the sampling rate.
+                this.FirePropertyChangedEvent("DisplaySamplingRate");
+                this.FirePropertyChangedEvent("DisplayMaximumRecordDuration");
             }
         }
 

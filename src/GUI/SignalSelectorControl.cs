@@ -156,7 +156,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
     private void treeList1_MouseDown(object sender, MouseEventArgs e)
     {
-      // Presses with Ctrl, Shift or Alt held record nothing, so those clicks never begin a drag.
+      // Presses with Ctrl, Shift or Alt held record nothing and forget the last press, so those
+      // clicks never begin a drag.
+      dragTreeHitInfo = null;
       if ((e.Button == MouseButtons.Left) && ModifierKeys == Keys.None)
         dragTreeHitInfo = ((TreeList)sender).CalcHitInfo(new Point(e.X, e.Y));
     }

@@ -163,9 +163,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         childSignals.AddRange(this.GetChildSignals((iterator.Current.Content as ITreeElement), true, visibleOnly));
                     }
                 }
-                else if (iterator.Current.IsFiltered == false)
+                else if (iterator.Current.IsFiltered == false && iterator.Current.Content is ISignal)
                 {
-                    // Leaf content that is not an ISignal is added as null.
+                    // Leaf content that is not an ISignal, such as an empty group, is skipped.
                     childSignals.Add(iterator.Current.Content as ISignal);
                 }
             }
