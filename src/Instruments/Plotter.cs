@@ -156,8 +156,8 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
         }
 
         /// <summary>
-        /// The Y axis is tried first; the X axis signal is used only when no Y axis signal was
-        /// found at these indices.
+        /// The Y axis is tried first; the X axis signal is used only when the indices address no
+        /// Y axis signal.
         /// </summary>
         private ISignal GetSignalByAxisAndIndex(int axisIndex, int signalIndex)
         {
@@ -182,14 +182,16 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
                                     // When MainVariable is null this throws, the catch below
                                     // swallows it, and null is returned.
                                     signal = m_MeasurementManager.GetSignalByFullPath(variable.UniqueName);
+                                    // The Y axis signal is the one removed, even when no
+                                    // measurement signal matches it.
+                                    return signal;
                                 }
                             }
                         }
                     }
 
                     {
-                        // This fallback also runs when the indices are out of range for the Y
-                        // axes, so the XY signal can be returned for any index pair.
+                        // This fallback runs only when the indices address no Y axis signal.
                         if (m_internalPlotter.XAxis != null && signal == null)
                         {
                             var mySignal = m_internalPlotter.XAxis.XYSignal;

@@ -22,7 +22,7 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
         private const PlotterSplitterTypeConstants HeaderAreaSplitter = (PlotterSplitterTypeConstants)1;
 
         private PlotterArrayInstrument m_plotterArray;
-        private List<Plotter> m_plotterList;
+        private List<Plotter> m_plotterList = new List<Plotter>();
         private IMeasurementManager m_MeasurementManager;
 
         /// <summary>

@@ -104,10 +104,10 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
             }
 
             //Register for the needed instrument events
-            RegisterEvents();
+            // Only an initialized plotter registers, because Delete, which unregisters them,
+            // returns early for any other.
+            if (Initialized) RegisterEvents();
 
-            // Events are registered even when this returns false, so a half-initialized plotter
-            // still gets connection callbacks while Delete returns early and never removes them.
             return Initialized;
         }
 

@@ -45,10 +45,9 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
                 List<ISignal> connectedSignals = new List<ISignal>();
 
                 //Check if a curve object exists
-                if (WrappedPlotter != null && MeasurementManager != null)
+                if (WrappedPlotter?.ActivePlot != null && MeasurementManager != null)
                 {
-                    // ActivePlot is not null-checked here, so reading this property on a plotter
-                    // without an active plot throws.
+                    // A plotter without an active plot has no connected signals.
                     foreach (Axis axis in WrappedPlotter.ActivePlot.YAxesManager)
                     {
                         foreach (Signal internalSignal in axis.Signals)
