@@ -50,6 +50,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                         {
                             //Determine format
                             BinaryFormatter bf = new BinaryFormatter();
+                            bf.Binder = new LayoutFileBinder();
                             fileVersion = (int)bf.Deserialize(reader);
                             switch (fileVersion)
                             {
@@ -104,6 +105,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                         }
                         catch (SerializationException sEx)
                         {
+                            messageManager.Submit(new IDS_CONSISTENCY_ERROR(fileName));
                         }
                         finally
                         {
@@ -114,6 +116,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 }
                 catch (Exception ex)
                 {
+                    messageManager.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message));
                 }
                 // Read connections from the stream
                 if (streams.Count > 1)
@@ -184,6 +187,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                             }
                                             catch (Exception ex)
                                             {
+                                                messageManager.Submit(new IDS_UNABLE_TO_READ_LAYOUT_VARIABLES());
                                             }
                                         }
                                     }
@@ -195,6 +199,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                         }
                         catch (Exception ex)
                         {
+                            messageManager.Submit(new IDS_UNABLE_TO_READ_LAYOUT_VARIABLES());
                         }
                     }
                 }
@@ -256,6 +261,25 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                     measurementManager.CloseMeasurement(measurement, CloseOptions.Force, false);
                 }
                 measurementManager.RemoveAllSimulationMeasurementReferences();
+            }
+        }
+
+        /// <summary>
+        /// Admits only the types that a layout file holds in front of its instrument data (its format version and, in
+        /// versions 2 to 4, its list of streams), so that the file can't make the formatter create any other type.
+        /// </summary>
+        private class LayoutFileBinder : SerializationBinder
+        {
+            private static readonly Type[] expectedTypes = { typeof(int), typeof(List<Stream>), typeof(Stream), typeof(MemoryStream), typeof(MultiAccessStream) };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = expectedTypes.FirstOrDefault(t => t.FullName == typeName);
+                if (type == null)
+                {
+                    throw new SerializationException(typeName);
+                }
+                return type;
             }
         }
     }
