@@ -55,8 +55,8 @@ namespace torneTec.ModelDesk.PlotManager
             if (File.Exists(absoluteXmlFilePath) && File.Exists(absoluteXslFilePath))
             {
                 var xslTransform = new XslCompiledTransform();
-                // The source is fully loaded before the writer opens the same path; the writer
-                // truncates the file, so this order is required.
+                // The source is fully loaded before the same path is written again, so this order
+                // is required.
                 var xPathDocument = new XPathDocument(absoluteXmlFilePath);
 
                 //Compile Xsl
@@ -70,17 +70,20 @@ namespace torneTec.ModelDesk.PlotManager
 
                 try
                 {
-                    // When the transform fails partway, the file has already been overwritten;
-                    // only an UnauthorizedAccessException (a read-only file) is turned into false.
-                    using (XmlWriter writer = XmlWriter.Create(absoluteXmlFilePath, settings))
+                    // The transform writes into memory first and the file is overwritten only after it
+                    // succeeded, so a transform that fails partway leaves the file as it was; only an
+                    // UnauthorizedAccessException (a read-only file) is turned into false.
+                    var output = new MemoryStream();
+                    using (XmlWriter writer = XmlWriter.Create(output, settings))
                     {
 
                         xslTransform.Transform(xPathDocument, null, writer);
                     }
+                    File.WriteAllBytes(absoluteXmlFilePath, output.ToArray());
                 }
                 catch (UnauthorizedAccessException)
                 {
-                    //XmlWriter.Create throws UnauthorizedAccessException when the file is readonly.
+                    //File.WriteAllBytes throws UnauthorizedAccessException when the file is readonly.
                     return false;
                 }
 
@@ -136,6 +139,7 @@ namespace torneTec.ModelDesk.PlotManager
                 catch
                 {
                     //Xml could not be read ( maybee it is corrupt)
+                    xmlReader.Close();
                     return false;
                 }
             }
