@@ -86,7 +86,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     [Fact]
-    public void J34_ACaptureOfTwoCollectorsKeepsEachTimeAxis()
+    public void J34_ACaptureOfTwoCollectorsKeepsEachTimeAxisAndEachSignalFollowsItsOwn()
     {
       // Driver's Brake is recorded every 20 ms beside Vehicle's Chassis.a_x (10 ms).
       IMeasurement driver = Measurements.SimulationMeasurements.Single(m => m.Name == "Driver");
@@ -105,6 +105,20 @@ namespace torneTec.ModelDesk.PlotManager.Tests
         Assert.Equal(times, PlottingTests.Values(capture.GetTimeAxisValueStore(a_x.TimeAxisSignal)));
         Assert.Equal(brakeTimes, PlottingTests.Values(capture.GetTimeAxisValueStore(saved.TimeAxisSignal)));
         Assert.Equal(PlottingTests.Values(brake), PlottingTests.Values(capture.GetValueStore(saved)));
+
+        // Brake's four samples in the order a ring buffer hands them out (the oldest one third): each signal follows
+        // the order of its own time axis.
+        var brakeTimeAxis = (ValueStoreClass)brake.TimeAxis;
+        brakeTimeAxis.Configure(0, 1, 0);
+        brakeTimeAxis.Append8ByteArray(4, new[] { 0.3, 0.4, 0.1, 0.2 }, 0);
+        brake.Configure(0, 1, 0);
+        brake.Append8ByteArray(4, new[] { 3.0, 4.0, 1.0, 2.0 }, 0);
+        Measurements.SaveRecordedMeasurement("Run3", false, new List<ISignal> { connected, brakeSignal });
+        capture = Capture("Run3.mat");
+        saved = capture.SignalCollection.Signals.Single(s => s.FullPath == "Run3.mat.Brake");
+        Assert.Equal(values, PlottingTests.Values(capture.GetValueStore(capture.SignalCollection.Signals.Single(s => s.FullPath == "Run3.mat.Chassis.a_x"))));
+        Assert.Equal(new[] { 0.1, 0.2, 0.3, 0.4 }, PlottingTests.Values(capture.GetTimeAxisValueStore(saved.TimeAxisSignal)));
+        Assert.Equal(new[] { 1.0, 2.0, 3.0, 4.0 }, PlottingTests.Values(capture.GetValueStore(saved)));
       }
       finally
       {

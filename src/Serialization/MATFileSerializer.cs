@@ -24,6 +24,9 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 
 		Dictionary<ISignal, int> axisIndexes;
 
+		// The sort index of each time axis, by the axis's zero-based position.
+		Dictionary<int, int> axisSortIndexes;
+
 		#endregion
 
 		#region Constructors
@@ -68,6 +71,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 				List<MLArray> mlArrayList = new List<MLArray>();
 				// Reset per call so axis positions from an earlier serialization are not mixed in.
 				axisIndexes = new Dictionary<ISignal, int>();
+				axisSortIndexes = new Dictionary<int, int>();
 				string fileName = Path.GetFileNameWithoutExtension(fileInfo.FullName);
 
 				// Create main structure
@@ -77,7 +81,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 				// Serialize into info, x axis, and y axis structure array
 				mainStruct["Info", 0] = CreateInfoStruct();
 				// The X struct must be built before the Y struct: it fills axisIndexes and
-				// computes sortIndex, both read while writing the signals.
+				// axisSortIndexes, both read while writing the signals.
 				mainStruct["X", 0] = CreateXStruct(timebufferList, timeValueStores, ref sortIndex);
 				mainStruct["Y", 0] = CreateYStruct(signalList, dataValueStores, sortIndex);
 
@@ -153,22 +157,21 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 					{
 						string name = timeBuffer.FullPath;
 						double[] array = GetDoubleArray(valueStore);
+						sortIndex = 0;
 						for (int j = 0; j < array.Length; j++)
 						{
-							// The index of the smallest value is tracked before sorting. sortIndex
-							// is shared across all time axes, so after the loop it refers to the
-							// position of the smallest value in the last processed axis, compared
-							// against values already shifted by earlier axes. Example: an axis [3,
-							// 4, 1, 2] gives sortIndex 2.
+							// The index of the smallest value is tracked before sorting, for each
+							// time axis on its own. Example: an axis [3, 4, 1, 2] gives sortIndex 2.
 							if (array[j] < array[sortIndex])
 							{
 								sortIndex = j;
 							}
 						}
+						axisSortIndexes[i] = sortIndex;
 						// Sorting the time axis changes the sample order. Signal data is therefore
-						// rotated by sortIndex in CreateYStruct so its samples stay aligned with
-						// the sorted time values; this only holds when the recorded time axis is a
-						// rotation of an ascending series, as in a ring buffer.
+						// rotated by its axis's sortIndex in CreateYStruct so its samples stay aligned
+						// with the sorted time values; this only holds when the recorded time axis is
+						// a rotation of an ascending series, as in a ring buffer.
 						Array.Sort(array);
 						xStruct["Name", i] = new MLChar("Name", name);
 						xStruct["Type", i] = new MLInt32("Type", new int[] { (int)StructElemType.siDoubleArray }, 1);
@@ -202,6 +205,8 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 					if (signal is not null && valueStore is not null)
 					{
 						double[] array = GetDoubleArray(valueStore);
+						// Each signal follows the rotation of the time axis that its XIndex names.
+						axisSortIndexes.TryGetValue(GetXAxisIndexOfTimeSignal(signal.TimeAxisSignal) - 1, out sortIndex);
 						if (sortIndex > 0)
 						{
 							// Rotates the signal left by sortIndex so the sample taken at the
@@ -243,7 +248,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 			MLStructure generalStruct = new MLStructure("General", new int[] { 1, 1 });
 			string userName = Environment.UserName;
 			generalStruct["User"] = new MLChar("User", userName);
-			string dateTime = DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss");
+			string dateTime = startTime.ToString("dd-MM-yyyy HH:mm:ss");
 			generalStruct["DateTime"] = new MLChar("DateTime", dateTime);
 			generalStruct["Origin"] = new MLChar("Origin", "ModelDesk");
 			descriptionStruct["General"] = generalStruct;
@@ -275,6 +280,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 			if (measurement is not null)
 			{
 				axisIndexes = new Dictionary<ISignal, int>();
+				axisSortIndexes = new Dictionary<int, int>();
 				// Reader exceptions are not caught here and reach the caller; only the boolean
 				// CheckConsistency overload swallows them.
 				List<MLArray> mlArrayList = ((MatFileReader)new MatFileReader(fullPath)).Data;
@@ -421,6 +427,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 							ContainsRecordedData = true,
 							NumberOfValues = doubleArray.Length
 						};
+						sortIndex = 0;
 						for (int j = 0; j < doubleArray.Length; j++)
 						{
 							// Mirrors the sort-index search in CreateXStruct; loading a file sorts
@@ -431,6 +438,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 								sortIndex = j;
 							}
 						}
+						axisSortIndexes[index] = sortIndex;
 						Array.Sort(doubleArray);
 						measurement.AppendDataToTimeValueStore(timeSignal, doubleArray);
 						axisIndexes.Add(timeSignal, index);
@@ -534,6 +542,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 						// stored 0 becomes -1, which ContainsValue never matches, leaving the
 						// signal without a time axis.
 						elementIndex--;
+						axisSortIndexes.TryGetValue(elementIndex, out sortIndex);
 						// The time axis is looked up by position in measurement.XAxisSignals,
 						// which assumes its order matches the order axes were appended on load.
 						if (axisIndexes.ContainsValue(elementIndex) && measurement.XAxisSignals is not null && measurement.XAxisSignals.Count > elementIndex)
