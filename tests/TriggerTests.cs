@@ -109,6 +109,24 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     [Fact]
+    public void J26_AStopRuleSavedWithTheStopSignalPlaceholderIsAddedWithoutAMissingSignal()
+    {
+      NewRule("PlotManager.Command.NewStopTrigger", StopNode, "Stop1", "Bob");
+      host.NavigatorCommand(StopNode + "/Stop1.xml", "PlotManager.Command.SaveStopTrigger");
+      host.NavigatorCommand(StopNode + "/Stop1.xml", "PlotManager.Command.RemoveStopTrigger");
+      // The name that the serializer writes for a stop rule's condition without a signal.
+      string file = RuleFile("Stop", "Stop1.xml");
+      File.WriteAllText(file, File.ReadAllText(file).Replace(Properties.Resources.IDS_TXT_START_SIGNAL_NAME, Properties.Resources.IDS_TXT_STOP_SIGNAL_NAME));
+      int shown = MessageHandler.Lines.Count;
+
+      DSCRestrictedFileDialogWrapper.Answers.Enqueue("Stop1.xml");
+      host.NavigatorCommand(StopNode, "PlotManager.Command.AddStopTriggerFromPool");
+
+      Assert.True(Triggers.ActiveStopTriggerRule.IsOpen);
+      Assert.DoesNotContain(MessageHandler.Lines.Skip(shown), l => l.Contains(Properties.Resources.IDS_TXT_STOP_SIGNAL_NAME) || l.Contains("Stop1.xml' could not be read"));
+    }
+
+    [Fact]
     public void J27_StartRuleEditedSavedRemovedAndAddedAgainFromThePoolKeepsItsConditions()
     {
       NewRule("PlotManager.Command.NewStartTrigger", null, "Start1", "Ann");

@@ -228,8 +228,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                     // validation failed.
                     if (serializationHelper.WasXSDCheckOk && xmlDocument != null)
                     {
-                        // This flag holds the result of the last condition only, so an earlier
-                        // failure is lost if a later condition loads correctly.
+                        // This flag turns false when any condition fails to load, and stays false.
                         bool loadCorrectly = true;
 
                         // Read by xml doc into TriggerRule
@@ -245,7 +244,8 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                             {
                                 foreach (XmlNode xmlNodeElement in node.ChildNodes)
                                 {
-                                    TriggerCondition triggerCondition = this.LoadTriggerCondition(xmlNodeElement, out loadCorrectly);
+                                    TriggerCondition triggerCondition = this.LoadTriggerCondition(xmlNodeElement, out bool conditionLoaded);
+                                    loadCorrectly &= conditionLoaded;
                                     // A node that does not have exactly seven children produces
                                     // null, and that null is still added.
                                     triggerRule.AddTriggerCondition(triggerCondition);
@@ -376,8 +376,8 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
         /// <returns>trigger operand item</returns>
         private ISignal GetSignalOrCreateDummy(String rtPath, String signalFullPath, out bool success)
         {
-            // A signal that is not found but is named as the start signal still counts as success.
-            // Any other name that is missing is reported and fails.
+            // A signal that is not found but is named as the start or stop signal still counts as
+            // success. Any other name that is missing is reported and fails.
             success = true;
 
             // Search for a signal in the measurement manager, which is based on its text representation
@@ -389,7 +389,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 retValue = new Signal(Properties.Resources.IDS_TXT_START_SIGNAL_NAME, Guid.Empty);
                 retValue.FullPath = Properties.Resources.IDS_TXT_START_SIGNAL_NAME;
 
-                if (signalFullPath != Properties.Resources.IDS_TXT_START_SIGNAL_NAME)
+                if (signalFullPath != Properties.Resources.IDS_TXT_START_SIGNAL_NAME && signalFullPath != Properties.Resources.IDS_TXT_STOP_SIGNAL_NAME)
                 {
                     this.messageWrapper.Submit(new IDS_TRIGGER_MISSING_SIGNAL(signalFullPath));
                     success = false;
