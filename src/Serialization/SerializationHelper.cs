@@ -55,13 +55,13 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
         public string FileNameWithOutExtension(string selectedFile, FileTypes fileType, bool absoluteFilePath)
         {
             // The extension is stripped from the pool-relative name, so a null result from that
-            // step (null input, missing pool path, or a relative name without a backslash) is
-            // passed straight through.
+            // step (null input, missing pool path, or a relative name without a backslash) or an
+            // empty one (a path not longer than the pool path) is passed straight through.
             String selectedFileTmp = FileNameWithExtension(selectedFile, fileType, absoluteFilePath);
 
-            if (selectedFileTmp == null)
+            if (string.IsNullOrEmpty(selectedFileTmp))
             {
-                return null;
+                return selectedFileTmp;
             }
 
             int index = 0;
