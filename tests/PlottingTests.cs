@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using MDLDParameterizationInternalLib;
 using PlatformAccessLib;
@@ -214,6 +215,9 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       ValueStoreClass v_x = Connect("Vehicle", "Chassis.v_x");
       host.Execute(Start);
       Assert.True(WaitFor(() => v_x.NumberOfMeasuredItems > 0));
+      // Asking whether data is transmitted, while it is, leaves the acquisition as it is.
+      var controller = (Simulation.SimulationController)typeof(PlotManagerFacade).GetField("simulationController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Facade);
+      Assert.Equal(DataTransmissionState.Active, controller.DataTransmissionState);
 
       host.Execute(Stop);
 

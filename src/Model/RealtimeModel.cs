@@ -74,7 +74,8 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
         get
         {
             // Each read of this property acquires and redeems the platform accessor twice, once
-            // for the load check and once for the preparation check.
+            // for the load check and once for the preparation check; while an acquisition runs,
+            // both checks use its accessor and leave it held.
             bool appLoaded = SimulationState == SimulationState.Loaded;
             bool preparedForVisu = IsPreparedForVisualization();
 
@@ -129,9 +130,8 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
             }
             catch (Exception ex)
             {
-                // TargetSite can be null for some exceptions, in which case building this message
-                // throws again.
-                MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite.ToString(), ex.Message), DialogResultCode.OK);
+                // TargetSite can be null for some exceptions; the message then names no method.
+                MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message), DialogResultCode.OK);
             }
         }
 
@@ -185,7 +185,11 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
         {
             result = true;
 
-            RedeemPlatformAccessor();
+            // The accessor that a running acquisition reads through stays held.
+            if (DataAcquisitionState != DataAcquisitionState.Active)
+            {
+                RedeemPlatformAccessor();
+            }
         }
 
         return result;
@@ -201,10 +205,19 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
 
         if (UpdatePlatformAccessor())
         {
-            // Being loaded is tested by trying to connect to the application at FullPath.
-            result = platformAccessor.Configuration.ConnectToApplication(FullPath);
-
-            RedeemPlatformAccessor();
+            try
+            {
+                // Being loaded is tested by trying to connect to the application at FullPath.
+                result = platformAccessor.Configuration.ConnectToApplication(FullPath);
+            }
+            finally
+            {
+                // The accessor that a running acquisition reads through stays held.
+                if (DataAcquisitionState != DataAcquisitionState.Active)
+                {
+                    RedeemPlatformAccessor();
+                }
+            }
         }
 
         return result;
@@ -237,7 +250,7 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
             }
             catch (Exception ex)
             {
-                MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite.ToString(), ex.Message), DialogResultCode.OK);
+                MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message), DialogResultCode.OK);
             }
             finally
             {
@@ -325,7 +338,7 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
             }
             catch (Exception ex)
             {
-                MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite.ToString(), ex.Message), DialogResultCode.OK);
+                MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message), DialogResultCode.OK);
             }
         }
 
@@ -351,7 +364,7 @@ public class RealtimeModel : DefaultModel, ISimulationModelHardware, ISimulation
         }
         catch (Exception ex)
         {
-            MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite.ToString(), ex.Message), DialogResultCode.OK);
+            MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message), DialogResultCode.OK);
         }
 
         return status;
