@@ -96,9 +96,9 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 }
                 catch (Exception consEx)
                 {
-                    // Reached when StartSimulation throws; simStartedCorrectly keeps its initial
-                    // true, so the plotting steps below still run and success is decided only by
-                    // the model's acquisition state.
+                    // Reached when StartSimulation throws; the simulation counts as not started, so
+                    // the plotting steps below are skipped.
+                    simStartedCorrectly = false;
                     messageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(consEx.GetType().ToString(), consEx.TargetSite.ToString(), consEx.Message), DialogResultCode.None);
                 }
                 finally
@@ -125,8 +125,8 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                     this.layoutConfigurationManager.MeasurementManager?.OnValueChange();
                     this.layoutConfigurationManager.MeasurementManager?.OnDataTransmissonComplete();
 
-                    // LayoutManager may be null here, but StopDataAcquisition calls
-                    // StopMeasurement on it without a null check.
+                    // LayoutManager may be null here, and StopDataAcquisition then skips
+                    // StopMeasurement.
                     this.layoutConfigurationManager.LayoutManager?.StartMeasurement();
 
                     // Start Data Acquisition
@@ -202,7 +202,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 // Stopped; otherwise both keep running and false is returned.
                 if (DataAcquisitionState.Stopped == modelManager.ActiveSimulationModel.DataAcquisitionState)
                 {
-                    this.layoutConfigurationManager.LayoutManager.StopMeasurement();
+                    this.layoutConfigurationManager.LayoutManager?.StopMeasurement();
 
                     simulationController.StopSimulation();
 
@@ -330,10 +330,14 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         // To support proper disposing in derived classes
         protected virtual void Dispose(bool disposing)
         {
-            // Only drops references; unlike Uninitialize it does not detach from
-            // ConfigurationStateChanged.
+            // Detaches from ConfigurationStateChanged, as Uninitialize does, and drops references.
             if (disposing)
             {
+                if (null != this.layoutConfigurationManager)
+                {
+                    this.layoutConfigurationManager.ConfigurationStateChanged -= OnConfigurationStateChanged;
+                }
+
                 this.messageWrapper = null;
                 this.modelManager = null;
                 this.simulationController = null;

@@ -141,7 +141,8 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             try
             {
                 // Only clears the flag; the thread ends after its current poll of at most about 50
-                // ms plus one read, and it is not joined here.
+                // ms plus one read, and it is not joined here. A start before then hands
+                // readDataThread to the new thread, and the old one ends at its next poll.
                 this.runThread = false;
 
                 triggerManager.TriggerStoped();
@@ -197,7 +198,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             try
             {
                 bool submitMeasurements = false;
-                while (runThread)
+                while (runThread && readDataThread == Thread.CurrentThread)
                 {
                     bool canReadMeasurement = false;
                     bool triggerConditionFound = false;
@@ -426,6 +427,10 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             catch (Exception)
             {
                 ThreadInvoker.Invoke(new DataAcquisitionErrorHandler(RaiseDataAcquisitionError), new object[] { this, DataAcquisitionErrorType.DAQ_ERROR });
+            }
+            finally
+            {
+                memoryMappedFile?.Dispose();
             }
         }
 

@@ -385,7 +385,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         /// <summary>
         /// Writes each remapped trace path to the log. The TracePathUpdated flag ensures a signal's
         /// index is updated only once, even if it appears in several measurements. Any exception
-        /// makes this return false.
+        /// is reported and makes this return false.
         /// </summary>
         private bool InitializeTracePaths()
         {
@@ -410,8 +410,9 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 }
 
             }
-            catch
+            catch (Exception e)
             {
+                m_MessageWrapper.Submit(new IDS_INTERNAL_EXCEPTION(e.GetType().ToString(), e.Source, e.Message));
                 return false;
             }
             return true;
@@ -458,8 +459,8 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                                 else
                                 {
                                     m_MessageWrapper.Submit(new IDS_DAQ_RT_ADD_VARIABLE_FAILED(signal.Name, signal.TracePath.CompletePath));
-                                    // A success in a later measurement can set this back to true
-                                    // even after an earlier failure.
+                                    // A success in a later measurement sets this back to true;
+                                    // the failure is kept in addVariableFailed.
                                     variablesSuccessfullyAdded = false;
                                     addVariableFailed = true;
                                     break;
@@ -473,7 +474,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                     }
                 }
             }
-            return variablesSuccessfullyAdded;
+            return variablesSuccessfullyAdded && !addVariableFailed;
         }
 
         /// <summary>

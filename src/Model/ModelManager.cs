@@ -61,9 +61,13 @@ namespace torneTec.ModelDesk.PlotManager.Model
         {
             if (activeModel?.MeasurementManager == null || activeModel.MeasurementManager.SimulationMeasurements.Count == 0)
             {
-                // If construction throws, the error is shown and activeModel may stay null, so the
-                // ModelType access below would throw NullReferenceException.
+                // If construction throws, the error is shown and activeModel may stay null; no
+                // model is then available.
                 InitializeModels();
+            }
+            if (activeModel == null)
+            {
+                return null;
             }
             // Switches only on a type change, so the instance from InitializeModels is kept while
             // the type stays the same.

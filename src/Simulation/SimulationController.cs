@@ -77,10 +77,6 @@ namespace torneTec.ModelDesk.PlotManager.Simulation
                     {
                         measurementManager.SetStartTimeStamps();
                     }
-                    else
-                    {
-                        return false;
-                    }
                     // The state event is raised only after the time stamps are set, so handlers
                     // see the new start times.
                     RaiseSimulationStateChanged(SimulationState.Started);
@@ -119,10 +115,6 @@ namespace torneTec.ModelDesk.PlotManager.Simulation
                     if (null != measurementManager)
                     {
                         measurementManager.SetStopTimeStamps();
-                    }
-                    else
-                    {
-                        return false;
                     }
                     RaiseSimulationStateChanged(SimulationState.Stopped);
                     messageWrapper.Submit(new IDS_SIMULATION_STOP_SUCCEEDED(), DialogResultCode.Ok);
