@@ -161,9 +161,8 @@ namespace torneTec.ModelDesk.PlotManager
 				}
 				catch (Exception ex)
 				{
-					// ex.TargetSite can be null, and the ToString call on it then throws from
-					// inside this catch.
-					messageManager.Submit(new torneTec.ModelDesk.PlotManager.Messages.IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite.ToString(), ex.Message));
+					// ex.TargetSite can be null; the message then names no method.
+					messageManager.Submit(new torneTec.ModelDesk.PlotManager.Messages.IDS_INTERNAL_EXCEPTION(ex.GetType().ToString(), ex.TargetSite?.ToString(), ex.Message));
 				}
 			}
 

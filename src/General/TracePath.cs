@@ -285,12 +285,12 @@ namespace torneTec.ModelDesk.PlotManager.General
                     newPath.Add(pathItems[i]);
                 }
 
-                // An index at or beyond the item count appends at the end. Because the flag was
-                // not set in the loop, this case returns false.
+                // An index at or beyond the item count appends at the end.
                 if (!inserted)
                 {
                     // add at end
                     newPath.Add(newItemString);
+                    inserted = true;
                 }
 
                 this.SetCompletePath(newPath);

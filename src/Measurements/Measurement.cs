@@ -623,14 +623,14 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
 		{
 			ISignal signal = null;
 			// When both flags are set, a hit in the Y-axis collection replaces the X-axis result,
-			// and a miss there sets the result back to null.
+			// and a miss there keeps it.
 			if ((SignalType.XAxis & type) == SignalType.XAxis)
 			{
 				signal = m_XAxisSignalCollection.FindSignalByFullPath(fullPath);
 			}
 			if ((SignalType.YAxis & type) == SignalType.YAxis)
 			{
-                signal = m_YAxisSignalCollection.FindSignalByFullPath(fullPath);
+                signal = m_YAxisSignalCollection.FindSignalByFullPath(fullPath) ?? signal;
 			}
 			return signal;
 		}

@@ -186,11 +186,12 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 measurement.OnSignalRemoved += OnSignalRemovedEventSink;
                 // The steps short-circuit in this order: register the file in the project, link it
                 // to the active layout, then open it. A failed step skips the rest, and null is
-                // returned even if earlier steps already took effect.
+                // returned even if earlier steps already took effect. On success the measurement
+                // that activating listed and opening opened is returned.
                 bool addSuccessfull = AddMeasurementToProject(measurement)
                     && ActivateRecordedMeasurement(fileName)
                     && OpenRecordedMeasurement(fileName);
-                if (addSuccessfull)
+                if (addSuccessfull && GetRecordedMeasurementByFileName(fileName, out measurement))
                 {
                     return measurement;
                 }
@@ -513,11 +514,10 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 measurement = null;
                 if (GetRecordedMeasurementByFileName(fileName, out measurement))
                 {
-                    measurement.Deserialize();
+                    retVal = measurement.Deserialize();
                 }
             }
 
-            // retVal is never set to true here, so callers always receive false.
             return retVal;
         }
 
@@ -993,12 +993,17 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         public bool RemoveAllMeasurementReferences()
         {
             bool retVal = true;
+            int index = 0;
 
-            while (measurements != null && measurements.Count > 0)
+            while (measurements != null && measurements.Count > index)
             {
-                // Always removes the head element. The loop relies on RemoveMeasurementReference
-                // taking that element out of the list so the next one moves to index 0.
-                RemoveMeasurementReference(measurements[0], CloseOptions.Forced);
+                // A removed element leaves the list, so the next one moves to this index. One that
+                // could not be removed stays listed; the loop passes over it and reports false.
+                if (!RemoveMeasurementReference(measurements[index], CloseOptions.Forced))
+                {
+                    index++;
+                    retVal = false;
+                }
             }
 
             return retVal;

@@ -252,7 +252,10 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 {
                     int startIndex = variableName.LastIndexOf('[');
                     int endIndex = variableName.LastIndexOf(']');
-                    unit = variableName.Substring(startIndex+1, endIndex-startIndex-1);
+                    if (endIndex > startIndex)
+                    {
+                        unit = variableName.Substring(startIndex+1, endIndex-startIndex-1);
+                    }
                 }
             }
             return unit;

@@ -74,8 +74,8 @@ public class ModelStructure : IModelStructure
     /// <returns>True if structure could be loaded, false otherwise.</returns>
     public bool Open()
     {
-                // If the file is missing, m_isLoaded keeps its previous value, so a structure that
-                // once opened still reports true.
+                // If the file is missing, the structure reports false, even if it once opened.
+                m_isLoaded = false;
                 if (System.IO.File.Exists(m_structureFilePath))
         {
             // Opening builds a navigator only to confirm the file parses; GetSignalBusContent
@@ -231,12 +231,15 @@ public class ModelStructure : IModelStructure
         {
             // SamplingIntervalNumerator is not optional.
             string samplingPeriodString = collectorNode.Value;
-            // The default is overwritten by TryParse, which sets zero on failure, so an unparsable
-            // period becomes 0, not 0.001.
+            // TryParse sets zero on failure, so an unparsable period is set back to the default
+            // 0.001.
             double samplingPeriod = 0.001;
             // Fixed en-US culture makes "0.001" parse the same way regardless of the user's
             // locale.
-            _ = double.TryParse(samplingPeriodString, System.Globalization.NumberStyles.Float, CultureInfo.CreateSpecificCulture("en-US"), out samplingPeriod);
+            if (!double.TryParse(samplingPeriodString, System.Globalization.NumberStyles.Float, CultureInfo.CreateSpecificCulture("en-US"), out samplingPeriod))
+            {
+                samplingPeriod = 0.001;
+            }
             measurement.SamplingPeriod = samplingPeriod;
 
             collectorNode.MoveToParent();

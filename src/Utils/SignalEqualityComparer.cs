@@ -14,7 +14,7 @@ namespace torneTec.ModelDesk.PlotManager.Utils
         /// </summary>
         public bool Equals(ISignal x, ISignal y)
         {
-            if (string.Compare(x.FullPath, y.FullPath) != 0)
+            if (string.CompareOrdinal(x.FullPath, y.FullPath) != 0)
             {
                 return false;
             }
