@@ -197,9 +197,9 @@ namespace torneTec.ModelDesk.PlotManager
                     layoutConfigurationManager.ActivateLayoutConfigurationFromPool();
                     break;
                 case ComponentCommands.CloseConfigurationCommandID:
-                    // This closes without saving, so unsaved configuration changes are discarded
-                    // rather than prompted for.
-                    layoutConfigurationManager.CloseConfiguration(CloseOptions.SaveNo);
+                    // As every other close command, this asks about unsaved configuration changes
+                    // rather than discarding them.
+                    layoutConfigurationManager.CloseConfiguration(CloseOptions.AskForSave);
                     break;
                 case ComponentCommands.OpenActiveCommandID:
                     layoutConfigurationManager.OpenConfiguration();

@@ -155,19 +155,24 @@ namespace torneTec.ModelDesk.PlotManager.Tests
     }
 
     [Fact]
-    public void J11_CloseDropsUnsavedChangesWithoutAskingAndDisablesTheNodes()
+    public void J11_CloseAsksAboutUnsavedChangesAndNoDropsThemAndDisablesTheNodes()
     {
       CreateActivateAndOpen("Cfg");
       AddLayout("L1", "Vehicle", "Chassis.v_x");
       Assert.True(Active.IsDirty);
       int lines = torneTec.Common.MessageHandler.MessageHandler.Lines.Count;
 
+      torneTec.Common.MessageHandler.MessageHandler.Answers.Enqueue(torneTec.Common.MessageHandler.DialogResultCode.Cancel);
+      host.Execute("PlotManager.Command.CloseConfiguration");
+      Assert.True(Active.IsOpen);
+      Assert.True(Active.IsDirty);
+      torneTec.Common.MessageHandler.MessageHandler.Answers.Enqueue(torneTec.Common.MessageHandler.DialogResultCode.No);
       host.Execute("PlotManager.Command.CloseConfiguration");
 
       Assert.False(Active.IsOpen);
       Assert.Equal(ConfigurationState.Closed, Active.ConfigurationState);
       string question = new Messages.IDS_LAYOUTCONFIGURATION_CHANGE("Cfg.xml").Text;
-      Assert.DoesNotContain(torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(lines), l => l.Contains(question));
+      Assert.Equal(2, torneTec.Common.MessageHandler.MessageHandler.Lines.Skip(lines).Count(l => l.Contains(question)));
       Assert.Empty(XDocument.Load(ConfigurationFile("Cfg.xml")).Root.Element("Layouts").Elements());
       Assert.All(Link("Cfg.xml").Children, c => Assert.Equal(0, c.Flags & DSConstants.NIF_ACCESSIBLE));
       // The discarded layout is no longer referenced.
@@ -181,9 +186,12 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       CreateActivateAndOpen("Cfg");
       AddLayout("L1", "Vehicle", "Chassis.v_x");
       host.Execute("PlotManager.Command.Save");
+      var states = new List<ConfigurationState>();
+      host.Configurations.ConfigurationStateChanged += (sender, state) => states.Add(state);
 
       host.Execute("PlotManager.Command.RemoveConfiguration");
 
+      Assert.Equal(ConfigurationState.Unloaded, states.Last());
       Assert.Null(Active);
       Assert.Null(Link("Cfg.xml"));
       Assert.True(File.Exists(ConfigurationFile("Cfg.xml")));

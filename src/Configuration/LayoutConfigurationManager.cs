@@ -911,6 +911,9 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                     ActiveLayoutConfiguration = null;
                 }
 
+                UnadviseFromLayouterEvents();
+                UnadviseProjectManagerEvents();
+
                 // dispose managed objects
                 projectManagerAdapter?.Dispose();
                 parametrizationAdapter?.Dispose();
@@ -1184,9 +1187,10 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
 
             ActiveLayoutConfiguration.SignalBufferSizeChanged -= ActiveLayoutConfiguration_SignalBufferSizeChanged;
 
-            ActiveLayoutConfiguration = null;
-
+            // set while the configuration is still active: SetConfigurationState acts on the active one only
             SetConfigurationState(ConfigurationState.Unloaded);
+
+            ActiveLayoutConfiguration = null;
         }
 
         /// <summary>
