@@ -354,6 +354,15 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       Assert.True(v_x.XValues.Length > 100);
       Assert.Equal(v_x.XValues.Length, v_x.YValues.Length);
       Assert.Equal("one", new string(((MLChar)capture.GetUserData("Tester")["Run"]).ExportChar()));
+      // User data that another tool wrote with a plain value before the component's structure.
+      string file = Path.Combine(host.ProjectFolder, "Measurements", "Run1.mat");
+      var main = (MLStructure)new torneTec.CSMatIO.Io.MatFileReader(file).Data.Single();
+      var userData = new MLStructure("UserData", new[] { 1, 1 });
+      userData["Count"] = new MLDouble("Count", new[] { 1.0 }, 1);
+      userData["Tester"] = ((MLStructure)main["UserData"])["Tester"];
+      main["UserData"] = userData;
+      new torneTec.CSMatIO.Io.MatFileWriter(file, new List<MLArray> { main }, true);
+      Assert.Equal("one", new string(((MLChar)host.Facade.GetCaptureInfo(file).GetUserData("Tester")["Run"]).ExportChar()));
       Assert.Null(host.Facade.GetCaptureInfo(Path.Combine(host.ProjectFolder, "Measurements", "None.mat")));
       Assert.Null(host.Facade.GetCaptureInfo(ConfigurationFile("Rec.xml")));
     }

@@ -75,7 +75,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
       MLStructure userdata = null;
       if (this.userData != null)
       {
-        foreach (MLStructure allField in this.userData.AllFields)
+        foreach (MLArray allField in this.userData.AllFields)
         {
           if (allField.Name.Equals(componentName))
           {
