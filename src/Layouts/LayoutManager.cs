@@ -404,13 +404,16 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
         {
             bool allRemoved = true;
 
-            // Each pass removes the entry at index 0 only when its sublink removal succeeds, so an
+            // Each pass removes the entry at index 0 only when its sublink removal succeeds. An
             // open layout that refuses to close, or a sublink that cannot be removed, stays at
-            // index 0 and this loop never ends. The return value is always true whatever the
-            // individual removals reported.
+            // index 0, so the loop ends there and the result is false.
             while (layoutList != null && layoutList.Count > 0)
             {
-                RemoveLayoutReference(layoutList[0].FileName);
+                if (!RemoveLayoutReference(layoutList[0].FileName))
+                {
+                    allRemoved = false;
+                    break;
+                }
             }
             return allRemoved;
         }
@@ -629,9 +632,9 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                             {
                                 //layout has to be opened; or undo-redo can not be set
                                 OpenLayout(file);
+                                //when everything was successfull -> remove old layout
+                                RemoveLayoutReference(oldLayoutName);
                             }
-                            //when everything was successfull -> remove old layout
-                            RemoveLayoutReference(oldLayoutName);
                         }
 
                     }
