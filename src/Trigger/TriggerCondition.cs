@@ -118,10 +118,13 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
         {
             if (newTriggerSignal != null && newTriggerSignal != selectedSignal)
             {
-                // The new signal is added before the old one is removed. The add happens even when
-                // the condition type is Time.
-                AddTriggerSignalToMeasurement(newTriggerSignal);
-                RemoveTriggerSignalFromMeasurement(selectedSignal);
+                // The new signal is added before the old one is removed. Only a signal condition has
+                // its signal registered; a time condition registers it when it becomes one.
+                if (conditionType == ConditionType.Signal)
+                {
+                    AddTriggerSignalToMeasurement(newTriggerSignal);
+                    RemoveTriggerSignalFromMeasurement(selectedSignal);
+                }
                 return true;
             }
             return false;

@@ -129,6 +129,7 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
         {
             creationDate = DateTime.Now;
             modifiedDate = DateTime.Now;
+            currentVersion = "2.0";
 
             this.triggerEditControl = triggerEditControl;
             this.messageWrapper = messageWrapper;
@@ -192,12 +193,12 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
             get { return name; }
             set 
             { 
-                // Null or blank values are ignored silently. The change event is raised before the
-                // field is assigned, so handlers still see the old name.
+                // Null or blank values are ignored silently. The field is assigned before the change
+                // event is raised, so the dirty flag and the handlers see the new name.
                 if(value != null && value.Trim() != string.Empty)
                 {
-                    RaiseTriggerRuleChangedEvent();
                     name = value; 
+                    RaiseTriggerRuleChangedEvent();
                 }
             }
         }
@@ -219,7 +220,8 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
             get { return comment; }
             set 
             { 
-                if(value != null && value.Trim() != string.Empty)
+                // An empty comment is kept: the user may clear it.
+                if(value != null)
                 {
                     RaiseTriggerRuleChangedEvent();
                     comment = value; 
@@ -597,6 +599,10 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
         /// </summary>
         public void Uninitialize()
         {
+            // Disabling while the list still holds the conditions removes the trigger signal from
+            // the measurement.
+            IsTriggerEnabled = EnableTriggerState.Disabled;
+
             // Handlers are detached one by one so that removed conditions no longer mark this rule
             // dirty.
             while (triggerConditionList.Count != 0)
@@ -607,9 +613,6 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
                 condition = null;
             }
 
-            // Disabling before the list is empty would remove the signal, but here the list is
-            // already empty, so nothing is removed from the measurement.
-            IsTriggerEnabled = EnableTriggerState.Disabled;
             IsTriggerRuleDirty = false;
             // Null is ignored by these setters, so the comment and author keep their values.
             Comment = null;
