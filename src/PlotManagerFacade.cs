@@ -710,12 +710,17 @@ namespace torneTec.ModelDesk.PlotManager
         // example, "C:\\a\\Config1.lcfg" becomes "Config1.xml".
         layoutConfiguration = Path.GetFileNameWithoutExtension(layoutConfiguration) + ".xml";
 
-        bool resultActivate = layoutConfigurationManager.ActivateLayoutConfiguration(layoutConfiguration, true, CloseOptions.NoSave);
-
-        // This restore is skipped if ActivateLayoutConfiguration throws, and the automated flag
-        // then stays set. The AutomationWrapper getter restores its flag in a finally block
-        // instead.
-        messageManager.IsAutomated = oldAutomationValue;
+        bool resultActivate;
+        try
+        {
+          resultActivate = layoutConfigurationManager.ActivateLayoutConfiguration(layoutConfiguration, true, CloseOptions.NoSave);
+        }
+        finally
+        {
+          // Restored even if ActivateLayoutConfiguration throws, as the AutomationWrapper getter
+          // restores its flag.
+          messageManager.IsAutomated = oldAutomationValue;
+        }
 
         if (!resultActivate)
         {

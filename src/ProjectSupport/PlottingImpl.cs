@@ -316,8 +316,8 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
             }
 
             IDataAcquisitionManager dataAcquisition = layoutConfiguration.MeasurementManager.DataAcquisitionManager;
-            // If acquisition is missing or already started, the temporary rules stay on the
-            // trigger manager and are reused by the next call.
+            // If acquisition is missing or already started, nothing starts; the temporary rules are
+            // cleared all the same, so the next call does not add its conditions to them again.
             if (dataAcquisition != null && dataAcquisition.DataAcquisitionState != DataAcquisitionState.Started)
             {
                 // Trigger signals must be in the measurement while acquisition starts; they are
@@ -328,11 +328,11 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 isRunning = dataAcquisition.StartDataAcquisition();
 
                 triggerManager.RemoveAllTemporaryTriggerSignalsFromMeasurement();
-
-
-                layoutConfiguration.TriggerManager.TemporaryStartTriggerRule = null;
-                layoutConfiguration.TriggerManager.TemporaryStopTriggerRule = null;
             }
+
+
+            layoutConfiguration.TriggerManager.TemporaryStartTriggerRule = null;
+            layoutConfiguration.TriggerManager.TemporaryStopTriggerRule = null;
             return isRunning;
         }
 
