@@ -693,14 +693,14 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         #region IDisposable Members
 
         /// <summary>
-        /// The references are cleared, then the control and its child controls are released.
+        /// Only the references are cleared; child controls and event handlers are not released
+        /// here.
         /// </summary>
         public void Dispose()
         {
             measurementManager = null;
             triggerManager = null;
             messageWrapper = null;
-            base.Dispose();
         }
         #endregion
 
