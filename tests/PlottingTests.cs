@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using MDLDParameterizationInternalLib;
 using PlatformAccessLib;
@@ -216,7 +215,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       host.Execute(Start);
       Assert.True(WaitFor(() => v_x.NumberOfMeasuredItems > 0));
       // Asking whether data is transmitted, while it is, leaves the acquisition as it is.
-      var controller = (Simulation.SimulationController)typeof(PlotManagerFacade).GetField("simulationController", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(host.Facade);
+      var controller = (Simulation.SimulationController)PropertiesDialogTests.Field(host.Facade, "simulationController");
       Assert.Equal(DataTransmissionState.Active, controller.DataTransmissionState);
 
       host.Execute(Stop);

@@ -24,7 +24,7 @@ namespace torneTec.ModelDesk.PlotManager.Tests
       this.host = host;
     }
 
-    private static object Field(object owner, string name)
+    internal static object Field(object owner, string name)
     {
       return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
