@@ -1340,14 +1340,17 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             List<ISignal> timeSignals = GetAllXAxisSignals(signals);
             List<ValueStoreClass> allYAxisValueStores = GetAllYAxisValueStores(signals);
             List<ValueStoreClass> allXAxisValueStores = GetAllXAxisValueStores(timeSignals);
+            // The recording's times are those of the first measurement of the signals that recorded;
+            // where none did, the time of the save is taken.
+            IMeasurement recording = signals.Select(signal => GetMeasurementByID(signal.MeasurementID)).FirstOrDefault(measurement => measurement != null && measurement.StartTimeStamp != DateTime.MinValue);
             return matFileSerializer.Serialize(timeSignals,
                                                 signals,
                                                 allXAxisValueStores,
                                                 allYAxisValueStores,
                                                 fileName,
                                                 storagePath,
-                                                DateTime.Now,
-                                                DateTime.Now,
+                                                recording?.StartTimeStamp ?? DateTime.Now,
+                                                recording?.StopTimeStamp ?? DateTime.Now,
                                                 projectManagerAdapter,
                                                 parametrizationAdapter,
                                                 messageWrapper);
