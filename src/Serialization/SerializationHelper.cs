@@ -168,16 +168,16 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
         /// </summary>
         /// <param name="fileType">The type of the file.</param>
         /// <param name="fileName">The name of the file.</param>
-        /// <param name="extenstion">The file extension.</param>
+        /// <param name="extension">The file extension.</param>
         /// <returns>The generated relative file path.</returns>
-        public string GenerateRelativeFilePath(FileTypes fileType, string fileName, string extenstion)
+        public string GenerateRelativeFilePath(FileTypes fileType, string fileName, string extension)
         {
             StringBuilder stringBuilder = new StringBuilder();
 
             // Can be true for GetAbsolutePath method to get access only to the simulation measurement folder.
-            if (extenstion == null)
+            if (extension == null)
             {
-                extenstion = string.Empty;
+                extension = string.Empty;
             }
 
             // File types without a case here add no pool folder, and the result starts with the
@@ -220,9 +220,9 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             }
 
             stringBuilder.Append(fileName);
-            if (extenstion != string.Empty)
+            if (extension != string.Empty)
             {
-                stringBuilder.Append(extenstion);
+                stringBuilder.Append(extension);
             }
             return stringBuilder.ToString();
         }
@@ -248,13 +248,13 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             // The extension is also passed to the storage lookup, not just appended to the file
             // name.
             string mdPath = mdldProjectManagerAdapter.GetStoragePath(ExperimentContentType.Data, scope, extension);
-            string relativPath = this.GenerateRelativeFilePath(fileTypes, fileName, extension);
+            string relativePath = this.GenerateRelativeFilePath(fileTypes, fileName, extension);
 
             // Storage path, backslash and relative pool path are joined in that order. Changing
             // the separator or the order changes every name derived by cutting prefixes.
             strBld.Append(mdPath);
             strBld.Append("\\");
-            strBld.Append(relativPath);
+            strBld.Append(relativePath);
 
             return strBld.ToString();
         }
