@@ -179,10 +179,10 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                     string baseTrace = string.Empty;
                     // The measurement manager has to be set beforehand, because this line
                     // dereferences it without a check.
-                    IMeasurement mess = measurementManager.GetMeasurementByID(condition.TriggerSignal.MeasurementID);
-                    if (mess != null)
+                    IMeasurement measurement = measurementManager.GetMeasurementByID(condition.TriggerSignal.MeasurementID);
+                    if (measurement != null)
                     {
-                        baseTrace = mess.BaseTracePath;
+                        baseTrace = measurement.BaseTracePath;
                     }
                     // An empty RTPath is written when the signal's measurement is unknown; loading
                     // then falls back to the first simulation measurement.
@@ -216,10 +216,10 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 triggerRule.TriggerConditions = new List<ITriggerCondition>();
 
                 // Every type other than StartTrigger is treated as a stop trigger here.
-                FileTypes triggerTypeStart = triggerRule.Type == TriggerType.StartTrigger ? FileTypes.StartTrigger : FileTypes.StopTrigger;
+                FileTypes triggerFileType = triggerRule.Type == TriggerType.StartTrigger ? FileTypes.StartTrigger : FileTypes.StopTrigger;
 
                 // Generate Absolute Path to Trigger File
-                String path = serializationHelper.GenerateAbsoluteFilePath(triggerTypeStart, triggerRule.Name, null, ScopeType.Session);
+                String path = serializationHelper.GenerateAbsoluteFilePath(triggerFileType, triggerRule.Name, null, ScopeType.Session);
 
                 if (File.Exists(path))
                 {
@@ -534,7 +534,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                 ConditionType conditionType = ConditionType.Start;
 
                 // Default Value in case the Blockpresentation cannot be found
-                ITriggerOperandItem triggerOpearandOperation = new TriggerOperandItem(TriggerOperand.NegativeEdge, Properties.Resources.IDS_TRIGGER_OPERAND_ITEM_NEG_EDGE);
+                ITriggerOperandItem triggerOperandOperation = new TriggerOperandItem(TriggerOperand.NegativeEdge, Properties.Resources.IDS_TRIGGER_OPERAND_ITEM_NEG_EDGE);
 
                 // Exactly seven children are required, matching the seven elements the serializer
                 // writes per condition. Any other count yields null with success false.
@@ -611,11 +611,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                             case "TriggerOperandItem":
                                 if (xmlNodeElement.InnerText == nameof(TriggerOperand.NegativeEdge))
                                 {
-                                    triggerOpearandOperation = blockPresentations[0];
+                                    triggerOperandOperation = blockPresentations[0];
                                 }
                                 else if (xmlNodeElement.InnerText == nameof(TriggerOperand.PositiveEdge))
                                 {
-                                    triggerOpearandOperation = blockPresentations[1];
+                                    triggerOperandOperation = blockPresentations[1];
                                 }
                                 else
                                 {
@@ -647,10 +647,10 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                 {
                                     // A blank RTPath takes the base trace path of the first
                                     // simulation measurement, if there is one.
-                                    IMeasurement messageCand = measurementManager.SimulationMeasurements.FirstOrDefault();
-                                    if (messageCand != null)
+                                    IMeasurement measurementCandidate = measurementManager.SimulationMeasurements.FirstOrDefault();
+                                    if (measurementCandidate != null)
                                     {
-                                        rtPath = messageCand.BaseTracePath;
+                                        rtPath = measurementCandidate.BaseTracePath;
                                     }
                                 }
                                 break;
@@ -665,7 +665,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 
                     // The arguments are passed as delay, signal, time, in that order, to the
                     // TriggerCondition constructor.
-                    return new TriggerCondition(trigSignal, triggerOpearandOperation, delayValue, signalValue, timeValue, conditionType, measurementManager);
+                    return new TriggerCondition(trigSignal, triggerOperandOperation, delayValue, signalValue, timeValue, conditionType, measurementManager);
                 }
                 else
                 {
