@@ -412,9 +412,8 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             {
                 foreach (XmlNode xmlNodeElement in headerBaseNode)
                 {
-                    String nodeName = xmlNodeElement.Name;
                     // Unknown header elements are skipped without raising an error.
-                    switch (nodeName)
+                    switch (xmlNodeElement.Name)
                     {
                         case "Version":
                             triggerRule.VersionOfDocument = xmlNodeElement.InnerText;
