@@ -46,7 +46,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
         public bool DeserializeLayoutConfiguration(string xmlFileName, ILayoutConfiguration layoutConfiguration)
         {
             bool result = false;
-            bool bIgnoreWarnings = false;
+            bool bInputsPresent = false;
             bool bErrorOccurred = false;
             bool bStartApplicationIfLoadingFails = true;
 
@@ -54,10 +54,10 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             // and the method returns false.
             if (!string.IsNullOrEmpty(xmlFileName) && layoutConfiguration != null && this.projectManagerAdapter != null && this.layoutConfigurationManager != null)
             {
-                bIgnoreWarnings = true;
+                bInputsPresent = true;
             }
 
-            if (bIgnoreWarnings)
+            if (bInputsPresent)
             {
                 try
                 {
