@@ -269,18 +269,16 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 
         public bool CheckXMLWithXSD(string xmlFileName, out XmlDocument doc)
         {
-            XmlDocument retVal = null;
             if (this.serializationHelper != null)
             {
                 // The schema is fixed to LayoutConfiguration.xsd. The returned flag is read from
                 // the helper after the call, so it reflects this check only.
-                retVal = this.serializationHelper.CheckXMLWithXSD(xmlFileName, "LayoutConfiguration.xsd");
-                doc = retVal;
+                doc = this.serializationHelper.CheckXMLWithXSD(xmlFileName, "LayoutConfiguration.xsd");
                 return this.serializationHelper.WasXSDCheckOk;
             }
 
             // Without a helper, the out parameter is still assigned null and the check fails.
-            doc = retVal;
+            doc = null;
             return false;
         }
 
