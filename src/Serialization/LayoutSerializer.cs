@@ -129,8 +129,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                             stream = stream as MultiAccessStream ?? new MultiAccessStream(stream);
                             stream.Position = 0;
                             BinaryFormatter bf = new BinaryFormatter();
-                            SerializationBinder sb = new InstrumentDeserializationBinder();
-                            bf.Binder = sb;
+                            bf.Binder = new InstrumentDeserializationBinder();
                             Dictionary<string, MultiAccessStream> instruments = (Dictionary<string, MultiAccessStream>)bf.Deserialize(stream);
                             foreach (KeyValuePair<string, MultiAccessStream> pair in instruments)
                             {
@@ -153,10 +152,8 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                                     DsCVariableInfo variableInfo = LoadFromStream(sInstrument);
                                                     if (variableInfo != null)
                                                     {
-                                                        IVaVariableInfo repairedVarInfo = variableInfo;
-                                                        repairedVarInfo = measurementManager.RepairVariableInfo(repairedVarInfo);
-                                                        ISignal signal = null;
-                                                        signal = measurementManager.GetSignal(repairedVarInfo);
+                                                        IVaVariableInfo repairedVarInfo = measurementManager.RepairVariableInfo(variableInfo);
+                                                        ISignal signal = measurementManager.GetSignal(repairedVarInfo);
                                                         if (signal != null)
                                                         {
                                                             IMeasurement measurement = measurementManager.GetMeasurementByID(signal.MeasurementID);
@@ -170,8 +167,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
                                                             }
                                                             else
                                                             {
-                                                                string signalName = repairedVarInfo.VariableName;
-                                                                messageManager.Submit(new IDS_LAYOUT_SIGNAL_NOT_FOUND(signalName));
+                                                                messageManager.Submit(new IDS_LAYOUT_SIGNAL_NOT_FOUND(repairedVarInfo.VariableName));
                                                                 break;
                                                             }
                                                         }
