@@ -489,7 +489,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 								}
 								break;
 						}
-						var doubleArray1 = doubleArraySource.ToArray();
+						var signalValues = doubleArraySource.ToArray();
 
 						char[] unit = ((MLChar)valueAxisArray[valueAxisArray._keys[3], index]).ExportChar();
 						string unitString = new string(unit);
@@ -535,7 +535,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 						valueSignal.Description = descriptionString;
 						valueSignal.Flags = flags;
 						valueSignal.ContainsRecordedData = true;
-						valueSignal.NumberOfValues = doubleArray1.Length;
+						valueSignal.NumberOfValues = signalValues.Length;
 
 						// XIndex is stored one-based (see GetXAxisIndexOfTimeSignal), so it is
 						// turned back into a zero-based position into the measurement's X axes. A
@@ -555,11 +555,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 							// Same left rotation as on save, so loaded signal samples follow the
 							// sorted time axis. The rotation happens after NumberOfValues is set,
 							// which is unaffected since the length does not change.
-							double[] before = doubleArray1.Take(sortIndex).ToArray();
-							double[] after = doubleArray1.Skip(sortIndex).Take(doubleArray1.Length - sortIndex).ToArray();
-							doubleArray1 = after.Concat(before).ToArray();
+							double[] before = signalValues.Take(sortIndex).ToArray();
+							double[] after = signalValues.Skip(sortIndex).Take(signalValues.Length - sortIndex).ToArray();
+							signalValues = after.Concat(before).ToArray();
 						}
-						measurement.AppendDataToValueStore(valueSignal, doubleArray1);
+						measurement.AppendDataToValueStore(valueSignal, signalValues);
 					}
 					catch (NullReferenceException)
 					{ }
