@@ -218,8 +218,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 							array = after.Concat(before).ToArray();
 						}
 						yStruct["Name", index] = new MLChar("Name", signal.FullPath);
-						int elementType = (int)StructElemType.siDoubleArray;
-						yStruct["Type", index] = new MLInt32("Type", new int[] { elementType }, 1);
+						yStruct["Type", index] = new MLInt32("Type", new int[] { (int)StructElemType.siDoubleArray }, 1);
 						yStruct["Data", index] = new MLDouble("Data", array, 1);
 						yStruct["Unit", index] = new MLChar("Unit", signal.Unit);
 						yStruct["Raster", index] = new MLChar("Raster", signal.Raster);
@@ -283,7 +282,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 				axisSortIndexes = new Dictionary<int, int>();
 				// Reader exceptions are not caught here and reach the caller; only the boolean
 				// CheckConsistency overload swallows them.
-				List<MLArray> mlArrayList = ((MatFileReader)new MatFileReader(fullPath)).Data;
+				List<MLArray> mlArrayList = new MatFileReader(fullPath).Data;
 				List<MLArray> mlAllFields = CheckConsistency(ref mlArrayList);
 				if (mlAllFields is not null)
 				{
@@ -639,7 +638,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 		{
 			// Seconds since the Unix epoch, with the epoch converted to local time first.
 			TimeSpan span = value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-			return (double)span.TotalSeconds;
+			return span.TotalSeconds;
 		}
 
 		int GetXAxisIndexOfTimeSignal(ISignal timeAxisSignal)
