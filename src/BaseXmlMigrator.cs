@@ -6,7 +6,6 @@ namespace torneTec.ModelDesk.PlotManager
     using System.Xml.Schema;
     using System.Xml.Xsl;
     using System.Xml.XPath;
-    using torneTec.Common.Configuration;
     using torneTec.ModelDesk.BaseLibraries.FrameSupport;
     using ProjectMigrationInterfacesLib;
     using ProjectMigrationSupportLib;
@@ -18,7 +17,7 @@ namespace torneTec.ModelDesk.PlotManager
 
         protected string GetXslPath(IDsVersion sourceVersion)
         {
-            var productRoot = ((IEnvironmentAccessor)ServiceProviderAdapter.EnvironmentAccessor).ProductRoot;
+            var productRoot = ServiceProviderAdapter.EnvironmentAccessor.ProductRoot;
             // For example, for source version 4.5 and folder Trigger this resolves to
             // <root>/<component>/MigrationInformation/XSL/Trigger/4.5.xsl.
             return Path.Combine(productRoot, Properties.Resources.ComponentName, "MigrationInformation", "XSL", FolderName, sourceVersion.VersionString + ".xsl");
@@ -26,14 +25,14 @@ namespace torneTec.ModelDesk.PlotManager
 
         protected string GetXsdPath(IDsVersion sourceVersion)
         {
-            var productRoot = ((IEnvironmentAccessor)ServiceProviderAdapter.EnvironmentAccessor).ProductRoot;
+            var productRoot = ServiceProviderAdapter.EnvironmentAccessor.ProductRoot;
             return Path.Combine(productRoot, Properties.Resources.ComponentName, "MigrationInformation", "XSD", FolderName, sourceVersion.VersionString + ".xsd");
         }
 
         protected string GetCurrentXsdPath()
         {
             // The current schema sits directly under the component folder, named after FolderName.
-            return Path.Combine(((IEnvironmentAccessor)ServiceProviderAdapter.EnvironmentAccessor).ProductRoot, Properties.Resources.ComponentName, FolderName + ".xsd");
+            return Path.Combine(ServiceProviderAdapter.EnvironmentAccessor.ProductRoot, Properties.Resources.ComponentName, FolderName + ".xsd");
         }
 
         public override bool IsMigrationNeccessaryInGeneral(string absoluteFilePath)
