@@ -52,9 +52,7 @@ namespace torneTec.ModelDesk.PlotManager
             WriteHeaderToLogfile(info.LogFilePath);
 
             //Check if it is neccessary to migrate at all
-            bool success = !migrationManager.IsMigrationNeccessary(info.VersionStep.SourceVersion) || migrationManager.MigrateAllFromSpecificVersion(info);
-            
-            return success;
+            return !migrationManager.IsMigrationNeccessary(info.VersionStep.SourceVersion) || migrationManager.MigrateAllFromSpecificVersion(info);
         }
 
         #endregion
