@@ -8,10 +8,10 @@ namespace ProjectMigrationInterfacesLib
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// InterfaceType 1 is InterfaceIsIUnknown, so calls go through the vtable in declared order and
+    /// InterfaceIsIUnknown means calls go through the vtable in declared order, so
     /// members must not be reordered or removed.
     /// </summary>
-    [ComImport, InterfaceType((short) 1), Guid("2E2AF44A-3256-4F8F-8704-C2740984C275")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("2E2AF44A-3256-4F8F-8704-C2740984C275")]
     public interface IDsMigrationSupportEvents
     {
         [MethodImpl(MethodImplOptions.InternalCall)]
@@ -24,7 +24,7 @@ namespace ProjectMigrationInterfacesLib
         void EndMigrationStep();
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("83CE458F-D697-4B09-9546-E8D95E7298B8")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("83CE458F-D697-4B09-9546-E8D95E7298B8")]
     public interface IDsMigrationSupportInfo
     {
         /// <summary>
@@ -39,14 +39,14 @@ namespace ProjectMigrationInterfacesLib
         string LogFilePath { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] get; [MethodImpl(MethodImplOptions.InternalCall)] [param: In, MarshalAs(UnmanagedType.BStr)] set; }
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("5196B811-4228-4965-BD1D-32712F349CA7")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("5196B811-4228-4965-BD1D-32712F349CA7")]
     public interface IDsProductInfo
     {
         [DispId(0x60010000)]
         IDsVersionSteps ProductVersionHistory { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] get; }
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("04EC3321-7E23-4EE1-9002-C303C0969067")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("04EC3321-7E23-4EE1-9002-C303C0969067")]
     public interface IDsVersion
     {
         /// <summary>
@@ -73,7 +73,7 @@ namespace ProjectMigrationInterfacesLib
         bool Equals([In, MarshalAs(UnmanagedType.Interface)] IDsVersion pOther);
     }
 
-    [ComImport, InterfaceType((short) 1), Guid("D451CAC7-5CD9-4B7C-97B9-5FF3B2A6EC1D")]
+    [ComImport, InterfaceType(ComInterfaceType.InterfaceIsIUnknown), Guid("D451CAC7-5CD9-4B7C-97B9-5FF3B2A6EC1D")]
     public interface IDsVersionStep
     {
         [DispId(0x60010000)]
