@@ -32,7 +32,7 @@ namespace torneTec.ModelDesk.PlotManager
                         // stays empty.
                         foreach (IDsVersionStep step in migInfo.ProductVersionHistory)
                         {
-                            //Add only Versionstesp from 4.5 to latest Version
+                            //Add only Versionsteps from 4.5 to latest Version
                             if (!startAdding && step.SourceVersion.Equals(MinModelDeskVersionToMigrate))
                             {
                                 startAdding = true;
