@@ -46,7 +46,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
         public bool DeserializeLayoutConfiguration(string xmlFileName, ILayoutConfiguration layoutConfiguration)
         {
             bool result = false;
-            bool bIgnoreWarnings = false;
+            bool bInputsPresent = false;
             bool bErrorOccurred = false;
             bool bStartApplicationIfLoadingFails = true;
 
@@ -54,10 +54,10 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             // and the method returns false.
             if (!string.IsNullOrEmpty(xmlFileName) && layoutConfiguration != null && this.projectManagerAdapter != null && this.layoutConfigurationManager != null)
             {
-                bIgnoreWarnings = true;
+                bInputsPresent = true;
             }
 
-            if (bIgnoreWarnings)
+            if (bInputsPresent)
             {
                 try
                 {
@@ -269,18 +269,16 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 
         public bool CheckXMLWithXSD(string xmlFileName, out XmlDocument doc)
         {
-            XmlDocument retVal = null;
             if (this.serializationHelper != null)
             {
                 // The schema is fixed to LayoutConfiguration.xsd. The returned flag is read from
                 // the helper after the call, so it reflects this check only.
-                retVal = this.serializationHelper.CheckXMLWithXSD(xmlFileName, "LayoutConfiguration.xsd");
-                doc = retVal;
+                doc = this.serializationHelper.CheckXMLWithXSD(xmlFileName, "LayoutConfiguration.xsd");
                 return this.serializationHelper.WasXSDCheckOk;
             }
 
             // Without a helper, the out parameter is still assigned null and the check fails.
-            doc = retVal;
+            doc = null;
             return false;
         }
 

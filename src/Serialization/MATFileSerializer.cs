@@ -218,8 +218,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 							array = after.Concat(before).ToArray();
 						}
 						yStruct["Name", index] = new MLChar("Name", signal.FullPath);
-						int elementType = (int)StructElemType.siDoubleArray;
-						yStruct["Type", index] = new MLInt32("Type", new int[] { elementType }, 1);
+						yStruct["Type", index] = new MLInt32("Type", new int[] { (int)StructElemType.siDoubleArray }, 1);
 						yStruct["Data", index] = new MLDouble("Data", array, 1);
 						yStruct["Unit", index] = new MLChar("Unit", signal.Unit);
 						yStruct["Raster", index] = new MLChar("Raster", signal.Raster);
@@ -283,7 +282,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 				axisSortIndexes = new Dictionary<int, int>();
 				// Reader exceptions are not caught here and reach the caller; only the boolean
 				// CheckConsistency overload swallows them.
-				List<MLArray> mlArrayList = ((MatFileReader)new MatFileReader(fullPath)).Data;
+				List<MLArray> mlArrayList = new MatFileReader(fullPath).Data;
 				List<MLArray> mlAllFields = CheckConsistency(ref mlArrayList);
 				if (mlAllFields is not null)
 				{
@@ -489,7 +488,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 								}
 								break;
 						}
-						var doubleArray1 = doubleArraySource.ToArray();
+						var signalValues = doubleArraySource.ToArray();
 
 						char[] unit = ((MLChar)valueAxisArray[valueAxisArray._keys[3], index]).ExportChar();
 						string unitString = new string(unit);
@@ -535,7 +534,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 						valueSignal.Description = descriptionString;
 						valueSignal.Flags = flags;
 						valueSignal.ContainsRecordedData = true;
-						valueSignal.NumberOfValues = doubleArray1.Length;
+						valueSignal.NumberOfValues = signalValues.Length;
 
 						// XIndex is stored one-based (see GetXAxisIndexOfTimeSignal), so it is
 						// turned back into a zero-based position into the measurement's X axes. A
@@ -555,11 +554,11 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 							// Same left rotation as on save, so loaded signal samples follow the
 							// sorted time axis. The rotation happens after NumberOfValues is set,
 							// which is unaffected since the length does not change.
-							double[] before = doubleArray1.Take(sortIndex).ToArray();
-							double[] after = doubleArray1.Skip(sortIndex).Take(doubleArray1.Length - sortIndex).ToArray();
-							doubleArray1 = after.Concat(before).ToArray();
+							double[] before = signalValues.Take(sortIndex).ToArray();
+							double[] after = signalValues.Skip(sortIndex).Take(signalValues.Length - sortIndex).ToArray();
+							signalValues = after.Concat(before).ToArray();
 						}
-						measurement.AppendDataToValueStore(valueSignal, doubleArray1);
+						measurement.AppendDataToValueStore(valueSignal, signalValues);
 					}
 					catch (NullReferenceException)
 					{ }
@@ -639,7 +638,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
 		{
 			// Seconds since the Unix epoch, with the epoch converted to local time first.
 			TimeSpan span = value - new DateTime(1970, 1, 1, 0, 0, 0, 0).ToLocalTime();
-			return (double)span.TotalSeconds;
+			return span.TotalSeconds;
 		}
 
 		int GetXAxisIndexOfTimeSignal(ISignal timeAxisSignal)
