@@ -666,7 +666,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// <returns></returns>
         public ProjectDataSupportResult ImportFile(string filePath, DataFileType typeFilter, ITriggerSerializer triggerSerializer)
         {
-            ProjectDataSupportResult imortState = ProjectDataSupportResult.ProjectDataWrongFileType;
+            ProjectDataSupportResult importState = ProjectDataSupportResult.ProjectDataWrongFileType;
 
             FileInfo sourceFile = new FileInfo(filePath);
 
@@ -679,15 +679,15 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 // the file as that type.
                 if (!this.MigrationNeeded(sourceFile, ref contentType))
                 {
-                    imortState = this.HandleImportFile(sourceFile, triggerSerializer);
+                    importState = this.HandleImportFile(sourceFile, triggerSerializer);
                 }
                 else
                 {
-                    imortState = this.ConvertAndImportFile(sourceFile, contentType, triggerSerializer);
+                    importState = this.ConvertAndImportFile(sourceFile, contentType, triggerSerializer);
                 }
             }
 
-            return imortState;
+            return importState;
         }
 
         /// <summary>
@@ -698,7 +698,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// <returns></returns>
         private ProjectDataSupportResult HandleImportFile(FileInfo sourceFile, ITriggerSerializer triggerSerializer)
         {
-            ProjectDataSupportResult imortState = ProjectDataSupportResult.ProjectDataWrongFileType;
+            ProjectDataSupportResult importState = ProjectDataSupportResult.ProjectDataWrongFileType;
 
             if (sourceFile.Exists)
             {
@@ -741,11 +741,11 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     // measurement
                     case ".mat":
                         {
-                            MATFileSerializer xmlMATFileSerializer = new MATFileSerializer();
+                            MATFileSerializer matFileSerializer = new MATFileSerializer();
                             // A .mat file that fails the consistency check leaves openFileTypes
                             // false, so nothing is copied or added and the result stays
                             // ProjectDataWrongFileType.
-                            if (!xmlMATFileSerializer.CheckConsistency(sourceFile.FullName))
+                            if (!matFileSerializer.CheckConsistency(sourceFile.FullName))
                             {
                                 break;
                             }
@@ -810,7 +810,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     {
                         if (this.AddFile(relativeFilePath, ScopeType.SCOPE_TypeExperiment, contentType, (int)flags))
                         {
-                            imortState = ProjectDataSupportResult.ProjectDataSupportOk;
+                            importState = ProjectDataSupportResult.ProjectDataSupportOk;
                             if (!skipMessage)
                             {
                                 this.messageWrapper.Submit(new IDS_IMPORT_SUCCESSFUL(fileTypeText, sourceFile.Name), DialogResultCode.OK);
@@ -826,14 +826,14 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         // A declined overwrite or a failed copy gives ProjectDataSupportFailed,
                         // while a failed AddFile after a successful copy keeps the WrongFileType
                         // result and only shows a message.
-                        imortState = ProjectDataSupportResult.ProjectDataSupportFailed;
+                        importState = ProjectDataSupportResult.ProjectDataSupportFailed;
                     }
                 }
 
                 // After a layout import succeeds, a portfolio (.cdc) file with the same base name
                 // beside it is imported too, and its result replaces the layout's result. For
                 // example, importing C:\a\x.lay also imports C:\a\x.cdc if that file exists.
-                if (ExperimentContentType.SCEnterMeasurementSetupLayout.Equals(contentType) && ProjectDataSupportResult.ProjectDataSupportOk.Equals(imortState))
+                if (ExperimentContentType.SCEnterMeasurementSetupLayout.Equals(contentType) && ProjectDataSupportResult.ProjectDataSupportOk.Equals(importState))
                 {
                     FileInfo portfolioFile = new FileInfo(Path.ChangeExtension(sourceFile.FullName, ".cdc"));
                     if (portfolioFile.Exists)
@@ -842,17 +842,17 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         // come from an older version even when the layout did not.
                         if (this.migrationManager.IsMigrationNeccessaryForFile(ExperimentContentType.SCEnterPortfolio, portfolioFile.FullName))
                         {
-                            imortState = this.ConvertAndImportFile(portfolioFile, ExperimentContentType.SCEnterPortfolio, triggerSerializer);
+                            importState = this.ConvertAndImportFile(portfolioFile, ExperimentContentType.SCEnterPortfolio, triggerSerializer);
                         }
                         else
                         {
-                            imortState = this.HandleImportFile(portfolioFile, triggerSerializer);
+                            importState = this.HandleImportFile(portfolioFile, triggerSerializer);
                         }
                     }
                 }
             }
 
-            return imortState;
+            return importState;
         }
 
         /// <summary>
@@ -1146,7 +1146,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
             if (convertFile)
             {
-                ProjectDataSupportResult imortState = ProjectDataSupportResult.ProjectDataSupportFailed;
+                ProjectDataSupportResult importState = ProjectDataSupportResult.ProjectDataSupportFailed;
 
                 // Migration never touches the user's source file: a copy is converted in the
                 // PlotManager subfolder of the temp path, and only the converted copy is imported.
@@ -1162,7 +1162,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 // The copy's attributes are set to Normal so a read-only source does not stop the
                 // migration from writing the copy or the later delete from removing it.
                 File.SetAttributes(convertedFilePath, FileAttributes.Normal);
-                FileInfo ConvertedFile = new FileInfo(convertedFilePath);
+                FileInfo convertedFile = new FileInfo(convertedFilePath);
 
                 this.messageWrapper.Submit(new MIGRATION_STARTING_MIGRATION(sourceFile.Name), DialogResultCode.OK);
                 if (this.migrationManager.MigrateToCurrentVersion(contentType, convertedFilePath))
@@ -1170,7 +1170,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     this.messageWrapper.Submit(new MIGRATION_FILE_MIGRATION_SUCCEEDED(sourceFile.Name), DialogResultCode.OK);
                     // The converted temp file goes through the normal import path, so it is copied
                     // into the experiment under its original name.
-                    imortState = this.HandleImportFile(ConvertedFile, triggerSerializer);
+                    importState = this.HandleImportFile(convertedFile, triggerSerializer);
                 }
                 else
                 {
@@ -1184,9 +1184,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 catch
                 {
-                    this.messageWrapper.Submit(new MIGRATION_TEMP_FILE_DELETE_FAILED(ConvertedFile.Name), DialogResultCode.OK);
+                    this.messageWrapper.Submit(new MIGRATION_TEMP_FILE_DELETE_FAILED(convertedFile.Name), DialogResultCode.OK);
                 }
-                return imortState;
+                return importState;
             }
             // Declining the conversion counts as a failed import; the unconverted file is never
             // imported.
