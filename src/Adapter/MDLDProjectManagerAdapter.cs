@@ -203,7 +203,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 try
                 {
                     string relativePath = this.GetRelativeExperimentPath(contentType, nodeName);
-                    return (torneTec.ProjectExperimentInternalLib5.IDSNavigatorItem)ComponentsCollectionAdapterExtensions.Instance.ExperimentModification.GetNodeProperties(relativePath, "PlotManager");
+                    return ComponentsCollectionAdapterExtensions.Instance.ExperimentModification.GetNodeProperties(relativePath, "PlotManager");
                 }
                 catch (Exception ee)
                 {
@@ -415,7 +415,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             {
                 try
                 {
-                    availableObjects = (IStrings)ComponentsCollectionAdapter.Instance.ProjectDataSupply.GetAvailableObjects(this.GetComponentNameByContentType(contentType), scope, contentType, visible, null);
+                    availableObjects = ComponentsCollectionAdapter.Instance.ProjectDataSupply.GetAvailableObjects(this.GetComponentNameByContentType(contentType), scope, contentType, visible, null);
                 }
                 catch (Exception ee)
                 {
@@ -1150,7 +1150,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
                 // Migration never touches the user's source file: a copy is converted in the
                 // PlotManager subfolder of the temp path, and only the converted copy is imported.
-                string tempDirectory = Path.Combine(((IEnvironmentAccessor)ServiceProviderAdapter.EnvironmentAccessor).TempPath, "PlotManager");
+                string tempDirectory = Path.Combine(ServiceProviderAdapter.EnvironmentAccessor.TempPath, "PlotManager");
 
                 if (!Directory.Exists(tempDirectory))
                 {
