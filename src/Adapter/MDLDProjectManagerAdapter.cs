@@ -305,15 +305,15 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// Add sub link
         /// </summary>
         /// <param name="nodePath"></param>
-        /// <param name="relativFileName"></param>
+        /// <param name="relativeFileName"></param>
         /// <returns></returns>
-        public Boolean AddSubLink(string nodePath, string relativFileName)
+        public Boolean AddSubLink(string nodePath, string relativeFileName)
         {
-            if (ComponentsCollectionAdapter.Instance.ProjectDataSupply != null && nodePath != null && relativFileName != null)
+            if (ComponentsCollectionAdapter.Instance.ProjectDataSupply != null && nodePath != null && relativeFileName != null)
             {
                 try
                 {
-                    ComponentsCollectionAdapter.Instance.ProjectDataSupply.AddSubLink(nodePath, "PlotManager", relativFileName);
+                    ComponentsCollectionAdapter.Instance.ProjectDataSupply.AddSubLink(nodePath, "PlotManager", relativeFileName);
                     return true;
                 }
                 catch (Exception ee)

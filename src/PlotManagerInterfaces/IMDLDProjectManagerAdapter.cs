@@ -12,7 +12,7 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
     bool RemoveLink(string nodeName);
     bool SetItemDirtyFlag(bool setDirtyFlag, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, string nodeName);
     bool AddLink(string nodeName, string fileName);
-    bool AddSubLink(string nodePath, string relativFileName);
+    bool AddSubLink(string nodePath, string relativeFileName);
     bool IsFileInPoolMissing(string fileName, torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType);
     bool RemoveSubLink(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string linkNameWithExtension, string activeLayoutConfiguration);
     bool AddFile(string relativeFileName, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, int flags);
