@@ -16,7 +16,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// Reference to the SerializationHelper. The RestrictedFileDialog provider must provide some functionality of the serialization help.
         /// Without the serialization helper, this provider cannot build any file paths.
         /// </summary>
-        ISerializationHelper m_SerializationHepler;
+        ISerializationHelper m_SerializationHelper;
 
         /// <summary>
         /// Constructor of this class
@@ -24,7 +24,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// <param name="serializationHelper">The SerializationHelper, that is used by this provider</param>
         public RestrictedFileDialogProvider(ISerializationHelper serializationHelper)
         {
-            this.m_SerializationHepler = serializationHelper;
+            this.m_SerializationHelper = serializationHelper;
         }
 
         /// <summary>
@@ -38,11 +38,11 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             string fileExtension = null;
             // Without the serialization helper no root path can be built, so null is returned and
             // no dialog is shown.
-            if (m_SerializationHepler != null)
+            if (m_SerializationHelper != null)
             {
                 // The root folder depends on the file type and is resolved in the application
                 // context scope, so each type opens in its own prepared folder.
-                string rootPath = this.m_SerializationHepler.GenerateAbsoluteFilePath(fileType, null, null, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.ApplicationContext);
+                string rootPath = this.m_SerializationHelper.GenerateAbsoluteFilePath(fileType, null, null, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.ApplicationContext);
                 //initialize the restricted file dialog of torneTec common (DSCRestrictedFileDialogWrapper)
                 DSCRestrictedFileDialogWrapper fileDialog = new DSCRestrictedFileDialogWrapper();
 
@@ -89,7 +89,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     DialogResult result = fileDialog.ShowDialog();
 
                     //return the path of the selected file
-                    if ((DialogResult.OK == result) && (fileDialog.SelectedFiles != null && fileDialog.SelectedFiles.Count != 0) && m_SerializationHepler.CheckExtension(fileDialog.SelectedFiles[0].ToString(), fileExtension))
+                    if ((DialogResult.OK == result) && (fileDialog.SelectedFiles != null && fileDialog.SelectedFiles.Count != 0) && m_SerializationHelper.CheckExtension(fileDialog.SelectedFiles[0].ToString(), fileExtension))
                     {
                         resultFilePath = (string)fileDialog.SelectedFiles[0].ToString();
                     }
@@ -108,10 +108,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         {
             // Null is returned when the helper is missing, the dialog is cancelled or nothing is
             // selected.
-            if (m_SerializationHepler != null)
+            if (m_SerializationHelper != null)
             {
                 //generate the root path and file extension for the restricted file dialog
-                string rootPath = this.m_SerializationHepler.GenerateAbsoluteFilePath(fileType, null, null, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.ApplicationContext);
+                string rootPath = this.m_SerializationHelper.GenerateAbsoluteFilePath(fileType, null, null, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.ApplicationContext);
                 string fileExtension = null;
 
                 //initialize the restricted file dialog
@@ -161,7 +161,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     //return the path of the selected file
                     if ((DialogResult.OK == result) && (fileDialog.SelectedFiles != null && fileDialog.SelectedFiles.Count != 0))
                     {
-                        if (m_SerializationHepler.CheckExtension(fileDialog.SelectedFiles[0].ToString(), fileExtension))
+                        if (m_SerializationHelper.CheckExtension(fileDialog.SelectedFiles[0].ToString(), fileExtension))
                         {
                             return (string)fileDialog.SelectedFiles[0].ToString();
                         }
@@ -187,7 +187,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// </summary>
         public void Dispose()
         {
-           this.m_SerializationHepler = null;
+           this.m_SerializationHelper = null;
         }
 
         #endregion
