@@ -91,7 +91,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     //return the path of the selected file
                     if ((DialogResult.OK == result) && (fileDialog.SelectedFiles != null && fileDialog.SelectedFiles.Count != 0) && m_SerializationHelper.CheckExtension(fileDialog.SelectedFiles[0].ToString(), fileExtension))
                     {
-                        resultFilePath = (string)fileDialog.SelectedFiles[0].ToString();
+                        resultFilePath = fileDialog.SelectedFiles[0].ToString();
                     }
                 }
             }
@@ -163,14 +163,14 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     {
                         if (m_SerializationHelper.CheckExtension(fileDialog.SelectedFiles[0].ToString(), fileExtension))
                         {
-                            return (string)fileDialog.SelectedFiles[0].ToString();
+                            return fileDialog.SelectedFiles[0].ToString();
                         }
                         else if (fileExtension != null)
                         {
                             // The extension is appended only when the name does not already pass
                             // CheckExtension, so "plot" becomes "plot.lay" for a layout while
                             // "plot.lay" stays unchanged.
-                            return (string)fileDialog.SelectedFiles[0].ToString() + fileExtension;
+                            return fileDialog.SelectedFiles[0].ToString() + fileExtension;
                         }
                     }
                 }
