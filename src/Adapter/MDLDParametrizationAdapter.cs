@@ -41,16 +41,16 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             {
                 // Starts as undefined, so with no configuration the getter reports no active
                 // platform.
-                MDLDParameterizationInternalLib.PlatformConstants activePlatformAsString = MDLDParameterizationInternalLib.PlatformConstants.pcUndefinedPlatform;
+                MDLDParameterizationInternalLib.PlatformConstants activePlatform = MDLDParameterizationInternalLib.PlatformConstants.pcUndefinedPlatform;
                 MDLDParameterizationInternalLib.ModelConfigurationInfo configInfo = this.ConfigInfo;
                 if (configInfo != null)
                 {
-                    activePlatformAsString = this.ConfigInfo.ActivePlatform;
+                    activePlatform = this.ConfigInfo.ActivePlatform;
 
                     // Only the three target platforms carry platform info; for any other platform
                     // the configured value is returned unchanged.
                     PlatformAccessLib.PlatformInfo platformInfo = null;
-                    switch (activePlatformAsString)
+                    switch (activePlatform)
                     {
                         case MDLDParameterizationInternalLib.PlatformConstants.pcHardware:
                             platformInfo = (PlatformAccessLib.PlatformInfo)this.ConfigInfo.PlatformInfoPHS;
@@ -72,23 +72,23 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         switch (platformInfo.PlatformKind)
                         {
                             case DsEPlatformKind.pfkPrototyping:
-                                activePlatformAsString = MDLDParameterizationInternalLib.PlatformConstants.pcHardware;
+                                activePlatform = MDLDParameterizationInternalLib.PlatformConstants.pcHardware;
                                 break;
                             case DsEPlatformKind.pfkSMART:
-                                activePlatformAsString = MDLDParameterizationInternalLib.PlatformConstants.pcPlatformAccess;
+                                activePlatform = MDLDParameterizationInternalLib.PlatformConstants.pcPlatformAccess;
                                 break;
                             case DsEPlatformKind.pfkVEOS:
-                                activePlatformAsString = MDLDParameterizationInternalLib.PlatformConstants.pcVEOS;
+                                activePlatform = MDLDParameterizationInternalLib.PlatformConstants.pcVEOS;
                                 break;
                             case DsEPlatformKind.pfkUndefined:
                             default:
-                                activePlatformAsString = MDLDParameterizationInternalLib.PlatformConstants.pcUndefinedPlatform;
+                                activePlatform = MDLDParameterizationInternalLib.PlatformConstants.pcUndefinedPlatform;
                                 break;
                         }
                     }
                 }
 
-                return activePlatformAsString;
+                return activePlatform;
             }
         }
 
