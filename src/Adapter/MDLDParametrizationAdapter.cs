@@ -53,13 +53,13 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     switch (activePlatform)
                     {
                         case MDLDParameterizationInternalLib.PlatformConstants.pcHardware:
-                            platformInfo = (PlatformAccessLib.PlatformInfo)this.ConfigInfo.PlatformInfoPHS;
+                            platformInfo = this.ConfigInfo.PlatformInfoPHS;
                             break;
                         case MDLDParameterizationInternalLib.PlatformConstants.pcPlatformAccess:
-                            platformInfo = (PlatformAccessLib.PlatformInfo)this.ConfigInfo.PlatformInfoSCALEXIO;
+                            platformInfo = this.ConfigInfo.PlatformInfoSCALEXIO;
                             break;
                         case MDLDParameterizationInternalLib.PlatformConstants.pcVEOS:
-                            platformInfo = (PlatformAccessLib.PlatformInfo)this.ConfigInfo.PlatformInfoVEOS;
+                            platformInfo = this.ConfigInfo.PlatformInfoVEOS;
                             break;
                         default:
                             break;
