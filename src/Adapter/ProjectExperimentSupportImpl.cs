@@ -228,9 +228,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.AddStopTriggerFromPool");
                         break;
                     case MdldProjectItemType.mdiLAYOUT:
-                        // Item-level commands are offered only when flag bit 32 is set on the
-                        // item. Otherwise the menu stays empty for this item.
-                        if ((32 & item.Flags) == 32)
+                        // Item-level commands are offered only when the flag NIF_ACCESSIBLE is set
+                        // on the item. Otherwise the menu stays empty for this item.
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.OpenActive", true);
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.RemoveConfiguration");
@@ -241,7 +241,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         }
                         break;
                     case MdldProjectItemType.mdiRECMEASUREMENT:
-                        if ((32 & item.Flags) == 32)
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.OpenMeasurement", true);
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.ShowMeasurementConfiguration");
@@ -250,7 +250,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         }
                         break;
                     case MdldProjectItemType.mdiLAY:
-                        if ((32 & item.Flags) == 32)
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             bool gridVisible = false;
 
@@ -281,7 +281,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         }
                         break;
                     case MdldProjectItemType.mdiSTART_TRIGGER:
-                        if ((32 & item.Flags) == 32)
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.RemoveStartTrigger");
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.SaveStartTrigger");
@@ -291,7 +291,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         break;
                     case MdldProjectItemType.mdiSTOP_TRIGGER:
                         {
-                            if ((32 & item.Flags) == 32)
+                            if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                             {
                                 this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.RemoveStopTrigger");
                                 this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.SaveStopTrigger");
