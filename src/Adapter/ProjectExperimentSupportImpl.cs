@@ -90,7 +90,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
                 if (projectManager != null)
                 {
-                    activeProject = (IDSProject3)projectManager.GetActiveProject();
+                    activeProject = projectManager.GetActiveProject();
                 }
                 return activeProject;
             }
