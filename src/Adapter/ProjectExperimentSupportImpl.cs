@@ -372,10 +372,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// </summary>
         public int RemoveItem(IDSNavigatorItem item)
         {
-            // The result is rTRUE only when isStd is set: container nodes always report true,
+            // The result is rTRUE only when removed is set: container nodes always report true,
             // while file items report true only after removal was allowed and the file is gone or
             // never existed.
-            bool isStd = false;
+            bool removed = false;
             bool mayBeRemoved = false;
             string fileName = item.Name;
             // The path is built from the storage path and the item name, so the item name is taken
@@ -409,12 +409,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 case MdldProjectItemType.mdiTRACES:
                 case MdldProjectItemType.mdiSTART_TRIGGERS:
                 case MdldProjectItemType.mdiSTOP_TRIGGERS:
-                    isStd = true;
+                    removed = true;
                     break;
                 // Plain nodes have no file of their own, so they are always removable and take the
                 // "file does not exist" branch below.
                 case MdldProjectItemType.mdiNODE:
-                    isStd = true;
+                    removed = true;
                     mayBeRemoved = true;
                     break;
             }
@@ -429,7 +429,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         File.SetAttributes(completeFileName, FileAttributes.Normal);
 
                         File.Delete(completeFileName);
-                        isStd = true;
+                        removed = true;
                     }
                     catch (Exception e)
                     {
@@ -438,11 +438,11 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 else
                 {
-                    isStd = true;
+                    removed = true;
                 }
             }
 
-            return (isStd) ? (int)DsEReturnCodes.rTRUE : (int)DsEReturnCodes.rFALSE;
+            return (removed) ? (int)DsEReturnCodes.rTRUE : (int)DsEReturnCodes.rFALSE;
         }
 
         /// <summary>
