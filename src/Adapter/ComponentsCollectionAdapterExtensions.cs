@@ -46,10 +46,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             // Stays null when the component collection offers no parameterization component or
             // when its object does not implement IDSParameterization.
             IDSParameterization parameterization = null;
-            _MDLDParameterization componentCollection = ComponentsCollectionAdapter.Instance.GetInterface<_MDLDParameterization>();
-            if (componentCollection != null)
+            _MDLDParameterization parameterizationComponent = ComponentsCollectionAdapter.Instance.GetInterface<_MDLDParameterization>();
+            if (parameterizationComponent != null)
             {
-                parameterization = componentCollection.Parameterization as IDSParameterization;
+                parameterization = parameterizationComponent.Parameterization as IDSParameterization;
             }
 
             return parameterization;
