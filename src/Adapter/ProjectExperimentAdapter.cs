@@ -146,7 +146,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     }
                     break;
                 #endregion layout configuration
-                #region errror console
+                #region error console
 
                 // Toggles logging to file on the message wrapper.
                 case (int)ContextMenuCommandID.CMDID_EXP_TOGGLE_ERROR_CONSOLE:
@@ -851,10 +851,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             localCommand.Add(newLC);
             localKey.Add(keyLC);
 
-            int cmdActiavteLC = (int)ContextMenuCommandID.CMDID_EXP_ACTIVATE_LC_FROM_POOL;
+            int cmdActivateLC = (int)ContextMenuCommandID.CMDID_EXP_ACTIVATE_LC_FROM_POOL;
             string activateLC = Resources.ResourceManager.GetString("CMDID_EXP_ACTIVATE_LC_FROM_POOL");
             int keyActivateLC = 0;
-            localID.Add(cmdActiavteLC);
+            localID.Add(cmdActivateLC);
             localCommand.Add(activateLC);
             localKey.Add(keyActivateLC);
 
@@ -1040,7 +1040,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
             ILayout layout = m_LayoutManager.FindLayout(layoutName);
 
-            #region coonect the layout configuration
+            #region connect the layout configuration
             int cmdConnectLayout = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_SHOW;
             bool layoutOpen = false;
             if (layout != null)
@@ -1064,7 +1064,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             defaultValue = cmdConnectLayout;
 
 
-            #endregion coonect the layout configuration
+            #endregion connect the layout configuration
 
             #region show/hide grid
             int cmdShowHideGrid = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_GRID_SHOW;
@@ -1359,7 +1359,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 localCommand.Add(propStart);
                 localKey.Add(keyPropStart);
-                #endregion properties of start triggr
+                #endregion properties of start trigger
             }
             else
             {
