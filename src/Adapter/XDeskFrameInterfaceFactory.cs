@@ -28,7 +28,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
         #endregion Fields
 
-        #region Construction / Destruciton
+        #region Construction / Destruction
 
         /// <summary>
         /// The frame may be null, in which case every getter returns null.
@@ -47,7 +47,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             m_xDeskFrame = new ServiceProviderClass().GetService(
                 typeof(IXFApplication).GUID) as _Application;
         }
-        #endregion Construction / Destruciton
+        #endregion Construction / Destruction
 
         #region Methods
 
