@@ -1083,13 +1083,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             localID.Add(layoutOpen ? cmdShowHideGrid : -cmdShowHideGrid);
             #endregion show/hide grid
             
-            // This flag is true when acquisition is Stopped or when there is no acquisition
-            // manager... no. It is true only when an acquisition manager exists and its state is
-            // Stopped. Remove, Save, Save As, Open and Close are negated whenever it is true.
-            bool dataAcqusitionPresent = false;
+            // This flag is true only when an acquisition manager exists and its state is Stopped.
+            // Remove, Save, Save As, Open and Close are negated whenever it is true.
+            bool dataAcquisitionStopped = false;
             if (m_DataAcquisitionManager != null)
             {
-                dataAcqusitionPresent = m_DataAcquisitionManager.DataAcquisitionState == DataAcquisitionState.Stopped;
+                dataAcquisitionStopped = m_DataAcquisitionManager.DataAcquisitionState == DataAcquisitionState.Stopped;
             }
 
             #region remove Layout Reference
@@ -1098,7 +1097,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int keyRemoveLReference = 0;
             localCommand.Add(removeLReference);
             localKey.Add(keyRemoveLReference);
-            if (!dataAcqusitionPresent)
+            if (!dataAcquisitionStopped)
             {
                 localID.Add(cmdRemoveLReference);
 
@@ -1115,7 +1114,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int keySaveLayout = 0;
             localCommand.Add(saveLayout);
             localKey.Add(keySaveLayout);
-            if ((layoutOpen) && (!dataAcqusitionPresent))
+            if ((layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdSaveLayout);
             }
@@ -1128,7 +1127,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int cmdSaveLayoutAs = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_SAVE_AS;
             string saveLayoutAs = Resources.ResourceManager.GetString("CMDID_EXP_L_REFERENCE_SAVE_AS");
             int keySaveLayoutAs = 0;
-            if ((layoutOpen) && (!dataAcqusitionPresent))
+            if ((layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdSaveLayoutAs);
             }
@@ -1144,7 +1143,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             string showLayout= Resources.ResourceManager.GetString("CMDID_EXP_L_REFERENCE_OPEN");
             int keyShowLayout = 0;
             // Open is the opposite of Close: it is offered only while the layout is not open.
-            if ((!layoutOpen) && (!dataAcqusitionPresent))
+            if ((!layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdShowLayout);
             }
@@ -1159,7 +1158,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int cmdCloseLayout = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_CLOSE;
             string closeLayout = Resources.ResourceManager.GetString("CMDID_EXP_L_REFERENCE_CLOSE");
             int keyCloseLayout = 0;
-            if ((layoutOpen) && (!dataAcqusitionPresent))
+            if ((layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdCloseLayout);
             }
