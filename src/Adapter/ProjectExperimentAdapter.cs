@@ -1284,7 +1284,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// Every entry here is negated while acquisition is Stopped. Without an acquisition manager
         /// the menu stays empty and an internal error is reported. The name parameter is not read.
         /// </summary>
-        private void CreateReferencedStartTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string measurementName)
+        private void CreateReferencedStartTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string triggerName)
         {
             IStrings localCommand = new StringsClass();
             ILongs localID = new LongsClass();
@@ -1376,7 +1376,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// Mirrors the start-trigger menu: entries are negated while acquisition is Stopped, and
         /// the menu is empty when there is no acquisition manager.
         /// </summary>
-        private void CreateReferencedStopTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string measurementName)
+        private void CreateReferencedStopTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string triggerName)
         {
             IStrings localCommand = new StringsClass();
             ILongs localID = new LongsClass();
