@@ -4,7 +4,7 @@ using torneTec.Common.ServiceProvider;
 namespace torneTec.ModelDesk.PlotManager.Adapter
 {
   /// <summary>
-  /// Provider for configuartion
+  /// Provider for configuration
   /// </summary>
   public static class ConfigurationProvider
   {

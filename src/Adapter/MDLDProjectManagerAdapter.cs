@@ -30,7 +30,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         private ImportState convertOnImport = ImportState.PerFile;
         
         /// <summary>
-        /// Contructor
+        /// Constructor
         /// </summary>
         /// <param name="messageWrapper"></param>
         /// <param name="migrationManager"></param>
@@ -601,7 +601,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         }
 
         /// <summary>
-        /// Check if file is missing in ActivLayoutConfiguration's corresponding pool folder
+        /// Check if file is missing in ActiveLayoutConfiguration's corresponding pool folder
         /// </summary>
         /// <param name="fileName"></param>
         /// <param name="fileType"></param>

@@ -175,7 +175,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     }
                 }
             }
-            //if no return happend, null is returned
+            //if no return happened, null is returned
             return null;
         }
       
