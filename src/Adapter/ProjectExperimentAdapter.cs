@@ -146,7 +146,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                     }
                     break;
                 #endregion layout configuration
-                #region errror console
+                #region error console
 
                 // Toggles logging to file on the message wrapper.
                 case (int)ContextMenuCommandID.CMDID_EXP_TOGGLE_ERROR_CONSOLE:
@@ -851,10 +851,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             localCommand.Add(newLC);
             localKey.Add(keyLC);
 
-            int cmdActiavteLC = (int)ContextMenuCommandID.CMDID_EXP_ACTIVATE_LC_FROM_POOL;
+            int cmdActivateLC = (int)ContextMenuCommandID.CMDID_EXP_ACTIVATE_LC_FROM_POOL;
             string activateLC = Resources.ResourceManager.GetString("CMDID_EXP_ACTIVATE_LC_FROM_POOL");
             int keyActivateLC = 0;
-            localID.Add(cmdActiavteLC);
+            localID.Add(cmdActivateLC);
             localCommand.Add(activateLC);
             localKey.Add(keyActivateLC);
 
@@ -1040,7 +1040,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
             ILayout layout = m_LayoutManager.FindLayout(layoutName);
 
-            #region coonect the layout configuration
+            #region connect the layout configuration
             int cmdConnectLayout = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_SHOW;
             bool layoutOpen = false;
             if (layout != null)
@@ -1064,7 +1064,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             defaultValue = cmdConnectLayout;
 
 
-            #endregion coonect the layout configuration
+            #endregion connect the layout configuration
 
             #region show/hide grid
             int cmdShowHideGrid = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_GRID_SHOW;
@@ -1083,13 +1083,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             localID.Add(layoutOpen ? cmdShowHideGrid : -cmdShowHideGrid);
             #endregion show/hide grid
             
-            // This flag is true when acquisition is Stopped or when there is no acquisition
-            // manager... no. It is true only when an acquisition manager exists and its state is
-            // Stopped. Remove, Save, Save As, Open and Close are negated whenever it is true.
-            bool dataAcqusitionPresent = false;
+            // This flag is true only when an acquisition manager exists and its state is Stopped.
+            // Remove, Save, Save As, Open and Close are negated whenever it is true.
+            bool dataAcquisitionStopped = false;
             if (m_DataAcquisitionManager != null)
             {
-                dataAcqusitionPresent = m_DataAcquisitionManager.DataAcquisitionState == DataAcquisitionState.Stopped;
+                dataAcquisitionStopped = m_DataAcquisitionManager.DataAcquisitionState == DataAcquisitionState.Stopped;
             }
 
             #region remove Layout Reference
@@ -1098,7 +1097,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int keyRemoveLReference = 0;
             localCommand.Add(removeLReference);
             localKey.Add(keyRemoveLReference);
-            if (!dataAcqusitionPresent)
+            if (!dataAcquisitionStopped)
             {
                 localID.Add(cmdRemoveLReference);
 
@@ -1115,7 +1114,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int keySaveLayout = 0;
             localCommand.Add(saveLayout);
             localKey.Add(keySaveLayout);
-            if ((layoutOpen) && (!dataAcqusitionPresent))
+            if ((layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdSaveLayout);
             }
@@ -1128,7 +1127,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int cmdSaveLayoutAs = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_SAVE_AS;
             string saveLayoutAs = Resources.ResourceManager.GetString("CMDID_EXP_L_REFERENCE_SAVE_AS");
             int keySaveLayoutAs = 0;
-            if ((layoutOpen) && (!dataAcqusitionPresent))
+            if ((layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdSaveLayoutAs);
             }
@@ -1144,7 +1143,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             string showLayout= Resources.ResourceManager.GetString("CMDID_EXP_L_REFERENCE_OPEN");
             int keyShowLayout = 0;
             // Open is the opposite of Close: it is offered only while the layout is not open.
-            if ((!layoutOpen) && (!dataAcqusitionPresent))
+            if ((!layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdShowLayout);
             }
@@ -1159,7 +1158,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
             int cmdCloseLayout = (int)ContextMenuCommandID.CMDID_EXP_L_REFERENCE_CLOSE;
             string closeLayout = Resources.ResourceManager.GetString("CMDID_EXP_L_REFERENCE_CLOSE");
             int keyCloseLayout = 0;
-            if ((layoutOpen) && (!dataAcqusitionPresent))
+            if ((layoutOpen) && (!dataAcquisitionStopped))
             {
                 localID.Add(cmdCloseLayout);
             }
@@ -1285,7 +1284,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// Every entry here is negated while acquisition is Stopped. Without an acquisition manager
         /// the menu stays empty and an internal error is reported. The name parameter is not read.
         /// </summary>
-        private void CreateReferencedStartTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string measurementName)
+        private void CreateReferencedStartTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string triggerName)
         {
             IStrings localCommand = new StringsClass();
             ILongs localID = new LongsClass();
@@ -1359,7 +1358,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 localCommand.Add(propStart);
                 localKey.Add(keyPropStart);
-                #endregion properties of start triggr
+                #endregion properties of start trigger
             }
             else
             {
@@ -1377,7 +1376,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// Mirrors the start-trigger menu: entries are negated while acquisition is Stopped, and
         /// the menu is empty when there is no acquisition manager.
         /// </summary>
-        private void CreateReferencedStopTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string measurementName)
+        private void CreateReferencedStopTriggerContextMenu(out IStrings Commands, out ILongs IDs, out ILongs Keys, out int defaultValue, string triggerName)
         {
             IStrings localCommand = new StringsClass();
             ILongs localID = new LongsClass();

@@ -90,7 +90,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
 
                 if (projectManager != null)
                 {
-                    activeProject = (IDSProject3)projectManager.GetActiveProject();
+                    activeProject = projectManager.GetActiveProject();
                 }
                 return activeProject;
             }
@@ -228,9 +228,9 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.AddStopTriggerFromPool");
                         break;
                     case MdldProjectItemType.mdiLAYOUT:
-                        // Item-level commands are offered only when flag bit 32 is set on the
-                        // item. Otherwise the menu stays empty for this item.
-                        if ((32 & item.Flags) == 32)
+                        // Item-level commands are offered only when the flag NIF_ACCESSIBLE is set
+                        // on the item. Otherwise the menu stays empty for this item.
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.OpenActive", true);
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.RemoveConfiguration");
@@ -241,7 +241,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         }
                         break;
                     case MdldProjectItemType.mdiRECMEASUREMENT:
-                        if ((32 & item.Flags) == 32)
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.OpenMeasurement", true);
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.ShowMeasurementConfiguration");
@@ -250,7 +250,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         }
                         break;
                     case MdldProjectItemType.mdiLAY:
-                        if ((32 & item.Flags) == 32)
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             bool gridVisible = false;
 
@@ -281,7 +281,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         }
                         break;
                     case MdldProjectItemType.mdiSTART_TRIGGER:
-                        if ((32 & item.Flags) == 32)
+                        if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                         {
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.RemoveStartTrigger");
                             this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.SaveStartTrigger");
@@ -291,7 +291,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         break;
                     case MdldProjectItemType.mdiSTOP_TRIGGER:
                         {
-                            if ((32 & item.Flags) == 32)
+                            if ((DSConstants.NIF_ACCESSIBLE & item.Flags) == DSConstants.NIF_ACCESSIBLE)
                             {
                                 this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.RemoveStopTrigger");
                                 this.AddComponentCommand(ref localCommands, ref localIds, ref localKeys, ref localDefault, "PlotManager.Command.SaveStopTrigger");
@@ -372,10 +372,10 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
         /// </summary>
         public int RemoveItem(IDSNavigatorItem item)
         {
-            // The result is rTRUE only when isStd is set: container nodes always report true,
+            // The result is rTRUE only when removed is set: container nodes always report true,
             // while file items report true only after removal was allowed and the file is gone or
             // never existed.
-            bool isStd = false;
+            bool removed = false;
             bool mayBeRemoved = false;
             string fileName = item.Name;
             // The path is built from the storage path and the item name, so the item name is taken
@@ -409,12 +409,12 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 case MdldProjectItemType.mdiTRACES:
                 case MdldProjectItemType.mdiSTART_TRIGGERS:
                 case MdldProjectItemType.mdiSTOP_TRIGGERS:
-                    isStd = true;
+                    removed = true;
                     break;
                 // Plain nodes have no file of their own, so they are always removable and take the
                 // "file does not exist" branch below.
                 case MdldProjectItemType.mdiNODE:
-                    isStd = true;
+                    removed = true;
                     mayBeRemoved = true;
                     break;
             }
@@ -429,7 +429,7 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                         File.SetAttributes(completeFileName, FileAttributes.Normal);
 
                         File.Delete(completeFileName);
-                        isStd = true;
+                        removed = true;
                     }
                     catch (Exception e)
                     {
@@ -438,11 +438,11 @@ namespace torneTec.ModelDesk.PlotManager.Adapter
                 }
                 else
                 {
-                    isStd = true;
+                    removed = true;
                 }
             }
 
-            return (isStd) ? (int)DsEReturnCodes.rTRUE : (int)DsEReturnCodes.rFALSE;
+            return (removed) ? (int)DsEReturnCodes.rTRUE : (int)DsEReturnCodes.rFALSE;
         }
 
         /// <summary>
