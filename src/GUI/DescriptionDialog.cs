@@ -599,7 +599,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
       this.txtName.Location = new System.Drawing.Point(152, 9);
       this.txtName.MaximumValue = 0D;
       this.txtName.Name = "txtName";
-      this.txtName.OnlyPositivValues = false;
+      this.txtName.OnlyPositiveValues = false;
       this.txtName.SelectedTextBoxValue = RestrictedTextBox.TextBoxValues.FileNames;
       this.txtName.Size = new System.Drawing.Size(205, 20);
       this.txtName.TabIndex = 9;

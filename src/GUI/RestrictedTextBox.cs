@@ -20,7 +20,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         private string m_CurrentText = string.Empty;
 
         public TextBoxValues SelectedTextBoxValue { get; set; }
-        public Boolean OnlyPositivValues { get; set; }
+        public Boolean OnlyPositiveValues { get; set; }
         public Double MaximumValue { get; set; }
 
         public enum TextBoxValues
@@ -106,7 +106,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                         if (String.Compare(this.Text, "-") == 0)
                         {
                             // Accept negativ sign if negative values are allowed
-                            if (this.OnlyPositivValues == false)
+                            if (this.OnlyPositiveValues == false)
                                 blnTextOk = true;
                         }
 
@@ -137,9 +137,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                             }
                         }
                     }
-                    // OnlyPositivValues rejects any text with a leading minus; MaximumValue is not
+                    // OnlyPositiveValues rejects any text with a leading minus; MaximumValue is not
                     // checked here.
-                    if (this.OnlyPositivValues && this.Text.StartsWith("-"))
+                    if (this.OnlyPositiveValues && this.Text.StartsWith("-"))
                     {
                         blnTextOk = false;
                     }

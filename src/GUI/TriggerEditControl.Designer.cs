@@ -171,7 +171,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.txtStartSignalValue.Location = new System.Drawing.Point(270, 77);
             this.txtStartSignalValue.MaximumValue = 0D;
             this.txtStartSignalValue.Name = "txtStartSignalValue";
-            this.txtStartSignalValue.OnlyPositivValues = false;
+            this.txtStartSignalValue.OnlyPositiveValues = false;
             this.txtStartSignalValue.SelectedTextBoxValue = torneTec.ModelDesk.PlotManager.GUI.RestrictedTextBox.TextBoxValues.DoubleValues;
             this.txtStartSignalValue.Size = new System.Drawing.Size(100, 20);
             this.txtStartSignalValue.TabIndex = 7;
@@ -181,7 +181,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.txtStartDelay.Location = new System.Drawing.Point(465, 77);
             this.txtStartDelay.MaximumValue = 0D;
             this.txtStartDelay.Name = "txtStartDelay";
-            this.txtStartDelay.OnlyPositivValues = true;
+            this.txtStartDelay.OnlyPositiveValues = true;
             this.txtStartDelay.SelectedTextBoxValue = torneTec.ModelDesk.PlotManager.GUI.RestrictedTextBox.TextBoxValues.DoubleValues;
             this.txtStartDelay.Size = new System.Drawing.Size(100, 20);
             this.txtStartDelay.TabIndex = 10;
@@ -191,7 +191,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.txtStartTimeLimit.Location = new System.Drawing.Point(94, 23);
             this.txtStartTimeLimit.MaximumValue = 0D;
             this.txtStartTimeLimit.Name = "txtStartTimeLimit";
-            this.txtStartTimeLimit.OnlyPositivValues = true;
+            this.txtStartTimeLimit.OnlyPositiveValues = true;
             this.txtStartTimeLimit.SelectedTextBoxValue = torneTec.ModelDesk.PlotManager.GUI.RestrictedTextBox.TextBoxValues.DoubleValues;
             this.txtStartTimeLimit.Size = new System.Drawing.Size(100, 20);
             this.txtStartTimeLimit.TabIndex = 1;
@@ -328,7 +328,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.txtStopDelay.Location = new System.Drawing.Point(465, 77);
             this.txtStopDelay.MaximumValue = 0D;
             this.txtStopDelay.Name = "txtStopDelay";
-            this.txtStopDelay.OnlyPositivValues = true;
+            this.txtStopDelay.OnlyPositiveValues = true;
             this.txtStopDelay.SelectedTextBoxValue = torneTec.ModelDesk.PlotManager.GUI.RestrictedTextBox.TextBoxValues.DoubleValues;
             this.txtStopDelay.Size = new System.Drawing.Size(100, 20);
             this.txtStopDelay.TabIndex = 10;
@@ -338,7 +338,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.txtStopSignalValue.Location = new System.Drawing.Point(270, 77);
             this.txtStopSignalValue.MaximumValue = 0D;
             this.txtStopSignalValue.Name = "txtStopSignalValue";
-            this.txtStopSignalValue.OnlyPositivValues = false;
+            this.txtStopSignalValue.OnlyPositiveValues = false;
             this.txtStopSignalValue.SelectedTextBoxValue = torneTec.ModelDesk.PlotManager.GUI.RestrictedTextBox.TextBoxValues.DoubleValues;
             this.txtStopSignalValue.Size = new System.Drawing.Size(100, 20);
             this.txtStopSignalValue.TabIndex = 7;
@@ -348,7 +348,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.txtStopTimeLimit.Location = new System.Drawing.Point(94, 23);
             this.txtStopTimeLimit.MaximumValue = 0D;
             this.txtStopTimeLimit.Name = "txtStopTimeLimit";
-            this.txtStopTimeLimit.OnlyPositivValues = true;
+            this.txtStopTimeLimit.OnlyPositiveValues = true;
             this.txtStopTimeLimit.SelectedTextBoxValue = torneTec.ModelDesk.PlotManager.GUI.RestrictedTextBox.TextBoxValues.DoubleValues;
             this.txtStopTimeLimit.Size = new System.Drawing.Size(100, 20);
             this.txtStopTimeLimit.TabIndex = 1;
