@@ -7,7 +7,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        private System.Windows.Forms.Label lblTimeLimet;
+        private System.Windows.Forms.Label lblTimeLimit;
         private DraggableTabControl tcTrigger;
         private System.Windows.Forms.TabPage tbStartTriggerRule;
         private System.Windows.Forms.CheckBox cbEnableStartCondition;
@@ -61,7 +61,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         /// </summary>
         private void InitializeComponent()
         {
-            this.lblTimeLimet = new System.Windows.Forms.Label();
+            this.lblTimeLimit = new System.Windows.Forms.Label();
             this.tcTrigger = new DraggableTabControl();
             this.tbStartTriggerRule = new System.Windows.Forms.TabPage();
             this.cbEnableStartCondition = new System.Windows.Forms.CheckBox();
@@ -100,14 +100,14 @@ namespace torneTec.ModelDesk.PlotManager.GUI
             this.grbStopCondition.SuspendLayout();
             this.SuspendLayout();
             // 
-            // lblTimeLimet
+            // lblTimeLimit
             // 
-            this.lblTimeLimet.AutoSize = true;
-            this.lblTimeLimet.Location = new System.Drawing.Point(200, 23);
-            this.lblTimeLimet.Name = "lblTimeLimet";
-            this.lblTimeLimet.Size = new System.Drawing.Size(18, 13);
-            this.lblTimeLimet.TabIndex = 3;
-            this.lblTimeLimet.Text = "[s]";
+            this.lblTimeLimit.AutoSize = true;
+            this.lblTimeLimit.Location = new System.Drawing.Point(200, 23);
+            this.lblTimeLimit.Name = "lblTimeLimit";
+            this.lblTimeLimit.Size = new System.Drawing.Size(18, 13);
+            this.lblTimeLimit.TabIndex = 3;
+            this.lblTimeLimit.Text = "[s]";
             // 
             // tcTrigger
             // 
