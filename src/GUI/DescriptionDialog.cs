@@ -146,8 +146,8 @@ namespace torneTec.ModelDesk.PlotManager.GUI
 
             string extension = string.Empty;
             string message = string.Empty;
-            FileTypes fileType = FileTypes.Unknow;
-            // Any type other than these four keeps FileTypes.Unknow and an empty extension.
+            FileTypes fileType = FileTypes.Unknown;
+            // Any type other than these four keeps FileTypes.Unknown and an empty extension.
             // Layouts use ".lay"; the other three use ".xml".
             switch (this.m_selectedFileType)
             {
@@ -192,7 +192,7 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                   if (Path.GetFileName(entry) == Path.GetFileName(filePath))
                   {
                     //Filename is already in use. Overwrite?
-                    DialogResultCode result = (DialogResultCode)this.m_MessageWrapper.Submit(new IDS_EXISTING_FILE_OVERWRITE(message, (name + extension)));
+                    DialogResultCode result = this.m_MessageWrapper.Submit(new IDS_EXISTING_FILE_OVERWRITE(message, (name + extension)));
                     if (result == DialogResultCode.No)
                       this.DialogResult = DialogResult.None;
                     else
