@@ -109,9 +109,9 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                     // Go through selection and determine/store all signals contained in it
                     foreach (object selectedElement in this.treeListControl.SelectedItems)
                     {
-                        TreeListNode rowHandleNode2 = this.treeListControl.View.GetNodeByContent(selectedElement);
+                        TreeListNode selectedNode = this.treeListControl.View.GetNodeByContent(selectedElement);
                         // Selected items that are filtered out of view are skipped.
-                        if (rowHandleNode2 != null && rowHandleNode2.IsFiltered == false)
+                        if (selectedNode != null && selectedNode.IsFiltered == false)
                         {
                             if (selectedElement is ISignal)
                             {
@@ -136,8 +136,8 @@ namespace torneTec.ModelDesk.PlotManager.GUI
                     {
                         // Payload is a list of (measurement ID, full path) pairs under the
                         // variable description format.
-                        DataObject format = new DataObject(ClipboardDataFormats.VariableDescription, signals);
-                        DragDrop.DoDragDrop(this, format, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
+                        DataObject dragData = new DataObject(ClipboardDataFormats.VariableDescription, signals);
+                        DragDrop.DoDragDrop(this, dragData, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
                     }
                 }
             }
