@@ -121,7 +121,7 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
             string propertyName, object variable)
         {
             //Check the type of the object
-            if (connectionObject is CurveVariable internalCurve)
+            if (connectionObject is CurveVariable curveVariable)
             {
                 //Get the active curve
                 Curve curve = (sender as XYPlotterInstrument).ActiveXYPlot.Curves.ActiveCurve;
@@ -131,7 +131,7 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
                 {
                     // The curve passed on is the plot's active curve, not one found from the
                     // connected variable.
-                    SignalAdded?.Invoke(curve, internalCurve);
+                    SignalAdded?.Invoke(curve, curveVariable);
                 }
             }
         }
@@ -147,13 +147,13 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
             object connectionObject, string propertyName, object variable)
         {
             //Check the type of the object
-            if (connectionObject is CurveVariable internalCurve &&
-               internalCurve.VariableManager != null &&
-               internalCurve.VariableManager.MainVariableAdapter != null &&
-               internalCurve.VariableManager.MainVariableAdapter.VariableAccessor != null)
+            if (connectionObject is CurveVariable curveVariable &&
+               curveVariable.VariableManager != null &&
+               curveVariable.VariableManager.MainVariableAdapter != null &&
+               curveVariable.VariableManager.MainVariableAdapter.VariableAccessor != null)
             {
                 //The variable
-                torneTec.Common.VariableAccessLib.IVaVariableInfo variableInfo = internalCurve.VariableManager.MainVariableAdapter.VariableAccessor.VariableInfo;
+                torneTec.Common.VariableAccessLib.IVaVariableInfo variableInfo = curveVariable.VariableManager.MainVariableAdapter.VariableAccessor.VariableInfo;
                 // The variable is resolved through the main adapter's accessor, which is
                 // null-checked step by step in the condition above.
                 if (variableInfo == null || MeasurementManager == null) return;
@@ -173,7 +173,7 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
                 if (curve != null)
                 {
                     //Invoke the corresponding event
-                    SignalRemoved?.Invoke(curve, internalCurve);
+                    SignalRemoved?.Invoke(curve, curveVariable);
                 }
             }
         }
