@@ -130,23 +130,23 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
             this.m_MeasurementManager = measurementManager;
             if (parent != null)
             {
-                IInstrumentCore intrumentCore = null;
+                IInstrumentCore instrumentCore = null;
                 switch (parent.LayoutType)
                 {
                     case LayoutType.LayoutAssistent_Alternative:
                         {
                             // A child that is not an IInstrumentCore is still wrapped, with a null
                             // core.
-                            intrumentCore = plotterArrayInstrument.Childs.GetItem(0) as IInstrumentCore;
-                            m_plotterList.Add(new Plotter(intrumentCore, this, m_MeasurementManager));
+                            instrumentCore = plotterArrayInstrument.Childs.GetItem(0) as IInstrumentCore;
+                            m_plotterList.Add(new Plotter(instrumentCore, this, m_MeasurementManager));
                             break;
                         }
                     case LayoutType.LayoutAssistent_1_Zeile_2_Spalten:
                         {
                             for (int i = 0; i < 2; i++)
                             {
-                                intrumentCore = plotterArrayInstrument.Childs.GetItem(i) as IInstrumentCore;
-                                m_plotterList.Add(new Plotter(intrumentCore, this, m_MeasurementManager));
+                                instrumentCore = plotterArrayInstrument.Childs.GetItem(i) as IInstrumentCore;
+                                m_plotterList.Add(new Plotter(instrumentCore, this, m_MeasurementManager));
                             }
                             break;
                         }
@@ -154,8 +154,8 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
                         {
                             for (int i = 0; i < 2; i++)
                             {
-                                intrumentCore = plotterArrayInstrument.Childs.GetItem(i) as IInstrumentCore;
-                                m_plotterList.Add(new Plotter(intrumentCore, this, m_MeasurementManager));
+                                instrumentCore = plotterArrayInstrument.Childs.GetItem(i) as IInstrumentCore;
+                                m_plotterList.Add(new Plotter(instrumentCore, this, m_MeasurementManager));
                             }
                             break;
                         }
@@ -163,8 +163,8 @@ namespace torneTec.ModelDesk.PlotManager.Instruments
                         {
                             for (int i = 0; i < 4; i++)
                             {
-                                intrumentCore = plotterArrayInstrument.Childs.GetItem(i) as IInstrumentCore;
-                                m_plotterList.Add(new Plotter(intrumentCore, this, m_MeasurementManager));
+                                instrumentCore = plotterArrayInstrument.Childs.GetItem(i) as IInstrumentCore;
+                                m_plotterList.Add(new Plotter(instrumentCore, this, m_MeasurementManager));
                             }
                             break;
                         }
