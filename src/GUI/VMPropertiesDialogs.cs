@@ -194,17 +194,17 @@ namespace torneTec.ModelDesk.PlotManager.GUI
         {
             get
             {
-                // Despite the name, this factor is applied as bytes per value, giving 8 bytes per
+                // The factor is the number of bytes per value, giving 8 bytes per
                 // sample.
-                double bitsPerValue = 8.0;
-                double bitsPerMebiByte = 1024 * 1024; // 1 MiB = 1024 * 1024 bytes
+                double bytesPerValue = 8.0;
+                double bytesPerMebiByte = 1024 * 1024; // 1 MiB = 1024 * 1024 bytes
                 // Example: 10 signals with a buffer of 1000000 give 80000000, which divided by
                 // 1048576 is about 76, shown as "~76 MB".
-                double maximumBits = (bitsPerValue * this.connectedSignals) * this.signalBufferSize;
+                double maximumBytes = (bytesPerValue * this.connectedSignals) * this.signalBufferSize;
                 // The getter caches the result in memoryMebiByte, and
                 // IsMemoryConsumptionWarningVisible reads that cached value, so the warning
                 // reflects this display only after it has been read.
-                this.memoryMebiByte = maximumBits / bitsPerMebiByte;
+                this.memoryMebiByte = maximumBytes / bytesPerMebiByte;
                 return "~" + this.memoryMebiByte.ToString("0") + " MB";
             }
         }
