@@ -25,7 +25,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
 
         Thread readDataThread;
 
-        IList<string> contentIDsOfstopTrigger;
+        IList<string> contentIDsOfStopTrigger;
 
         bool startTriggerEnabled = false;
         bool stopTriggerEnabled = false;
@@ -45,9 +45,9 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             this.messageWrapper = messageWrapper;
         }
 
-        public void SetTriggerConditions(string contentIDOfStartTrigger, IList<string> contentIDsOfstopTrigger)
+        public void SetTriggerConditions(string contentIDOfStartTrigger, IList<string> contentIDsOfStopTrigger)
         {
-            this.contentIDsOfstopTrigger = contentIDsOfstopTrigger; 
+            this.contentIDsOfStopTrigger = contentIDsOfStopTrigger; 
             this.contentIDOfStartTrigger = contentIDOfStartTrigger;
         }
         #endregion
@@ -96,7 +96,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                     startTriggerConditionMet = !startTriggerEnabled;
 
                     // A null or empty stop list turns the stop trigger off.
-                    stopTriggerEnabled = contentIDsOfstopTrigger?.Count > 0;
+                    stopTriggerEnabled = contentIDsOfStopTrigger?.Count > 0;
 
                     stopTriggerConditionMet = false;
                     triggerWaitingOnStartConditionMessageShown = false;
@@ -123,7 +123,6 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         /// </summary>
         private bool InitializeSignals()
         {
-            bool ret = true;
             foreach (IMeasurement measurement in measurementManager.SimulationMeasurements)
             {
                 foreach (ISignal signal in measurement.MeasurementSignalList.Values)
@@ -133,7 +132,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 }
             }
 
-            return ret;
+            return true;
         }
 
         private bool StopRead()
@@ -306,7 +305,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                                 if (stopTriggerEnabled && startTriggerConditionMet && !stopTriggerConditionMet)
                                 {
                                     string stopTriggerID = contentID.ToString();
-                                    if (contentIDsOfstopTrigger.Contains(stopTriggerID))
+                                    if (contentIDsOfStopTrigger.Contains(stopTriggerID))
                                     {
                                         // Stop rows count only with data type 4, unlike the start
                                         // trigger, which takes BOOLEAN or ENUM.
@@ -357,7 +356,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                                 }
                                 if (null != measurementData)
                                 {
-                                    measurementData.AddMeasurement((double)timeStamp, data);
+                                    measurementData.AddMeasurement(timeStamp, data);
                                 }
                                 else
                                 {
@@ -393,7 +392,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                         {
                             submitMeasurements = false;
                         }
-                    }//eng using
+                    }//end using
 
                     // Check watch dog !submitMeasurements
                     if (!submitMeasurements)
