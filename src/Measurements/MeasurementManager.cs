@@ -24,7 +24,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
     {
         #region Fields
 
-        private ISignalSelector signalSeclectorView = null;
+        private ISignalSelector signalSelectorView = null;
         private ISerializationHelper serializationHelper = null;
         private IMessageWrapperExt messageWrapper = null;
         private List<IMeasurement> measurements = null;
@@ -55,16 +55,16 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         #region Constructor
 
         public MeasurementManager(IMDLDProjectManagerAdapter mdldProjectManagerAdapter, ISignalSelector signalSelectorView, ISerializationHelper serializationHelper, IMessageWrapperExt messageWrapper,
-                                                                        IRestrictedFileDialogProvider restictedFileDialogProvider, IMDLDParametrizationAdapter parametrizationAdapter)
+                                                                        IRestrictedFileDialogProvider restrictedFileDialogProvider, IMDLDParametrizationAdapter parametrizationAdapter)
         {
             projectManagerAdapter = mdldProjectManagerAdapter;
-            signalSeclectorView = signalSelectorView;
+            this.signalSelectorView = signalSelectorView;
             this.serializationHelper = serializationHelper;
             this.messageWrapper = messageWrapper;
             measurements = new List<IMeasurement>();
 
 
-            this.restrictedFileDialogProvider = restictedFileDialogProvider;
+            this.restrictedFileDialogProvider = restrictedFileDialogProvider;
             this.parametrizationAdapter = parametrizationAdapter;
         }
 
@@ -148,7 +148,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
 
         public bool ActivateRecordedMeasurementFromPool()
         {
-            bool refactoringSuccessfull = false;
+            bool activationSuccessful = false;
             if (projectManagerAdapter != null)
             {
                 // Path.GetFileName returns null for a null path, so a cancelled dialog falls
@@ -164,8 +164,8 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                     {
                         if (!IsRecordedMeasurementActive(selectedFileName))
                         {
-                            refactoringSuccessfull = ActivateRecordedMeasurement(selectedFileName);
-                            if (refactoringSuccessfull)
+                            activationSuccessful = ActivateRecordedMeasurement(selectedFileName);
+                            if (activationSuccessful)
                             {
                                 OpenRecordedMeasurement(selectedFileName);
                             }
@@ -174,7 +174,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 }
             }
 
-            return refactoringSuccessfull;
+            return activationSuccessful;
         }
 
         public IMeasurement AddNewRecordedMeasurement(string fileName, MeasurementType measurementType)
@@ -188,10 +188,10 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 // to the active layout, then open it. A failed step skips the rest, and null is
                 // returned even if earlier steps already took effect. On success the measurement
                 // that activating listed and opening opened is returned.
-                bool addSuccessfull = AddMeasurementToProject(measurement)
+                bool addSuccessful = AddMeasurementToProject(measurement)
                     && ActivateRecordedMeasurement(fileName)
                     && OpenRecordedMeasurement(fileName);
-                if (addSuccessfull && GetRecordedMeasurementByFileName(fileName, out measurement))
+                if (addSuccessful && GetRecordedMeasurementByFileName(fileName, out measurement))
                 {
                     return measurement;
                 }
@@ -492,7 +492,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         /// </summary>
         /// <param name="fileName">File name only without extension or absolute/relative path.</param>
         /// <returns>True if the measurement could be deserialized otherwise false.</returns>
-        public bool DeserializeRecordedMeasurementWithoutActiviaton(string fileName)
+        public bool DeserializeRecordedMeasurementWithoutActivation(string fileName)
         {
             bool retVal = false;
 
@@ -567,7 +567,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 retVal = measurement.Close(options);
                 if (retVal)
                 {
-                    signalSeclectorView?.Remove(measurement);
+                    signalSelectorView?.Remove(measurement);
                     if (MeasurementRemoved != null)
                     {
                         MeasurementRemoved(measurement);
@@ -640,7 +640,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                 // open. The message group is always closed in finally.
                 if (measurement.Open())
                 {
-                    signalSeclectorView?.New(measurement);
+                    signalSelectorView?.New(measurement);
 
                     retVal = true;
                     measurement.OnSignalAdded += OnSignalAddedEventSink;
@@ -722,16 +722,16 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
 
             if (chooseSignalDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                string absolutFileName = restrictedFileDialogProvider.SaveRestrictedFileDialog(FileTypes.Measurement);
+                string absoluteFileName = restrictedFileDialogProvider.SaveRestrictedFileDialog(FileTypes.Measurement);
                 // Computed before the null check, which Path.GetFileName tolerates for null input.
-                string relativeFileName = Path.GetFileName(absolutFileName);
+                string relativeFileName = Path.GetFileName(absoluteFileName);
 
-                if (absolutFileName != null)
+                if (absoluteFileName != null)
                 {
-                    FileInfo fileInfo = new FileInfo(absolutFileName);
+                    FileInfo fileInfo = new FileInfo(absoluteFileName);
 
                     bool proceed = false;
-                    if (!File.Exists(absolutFileName))
+                    if (!File.Exists(absoluteFileName))
                     {
                         proceed = true;
                     }
@@ -1221,7 +1221,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         public void Dispose()
         {
             projectManagerAdapter = null;
-            signalSeclectorView = null;
+            signalSelectorView = null;
             serializationHelper = null;
             messageWrapper = null;
             measurements = null;
@@ -1505,21 +1505,21 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         }
         #endregion
 
-        #region DataAcqusition Action Handling
+        #region DataAcquisition Action Handling
 
         private void OnDAQStateChanged(object sender, DataAcquisitionState state)
         {
             // The signal selector is disabled only while acquisition is Started. Every other state
             // enables it.
-            if (signalSeclectorView != null)
+            if (signalSelectorView != null)
             {
                 switch (state)
                 {
                     case DataAcquisitionState.Started:
-                        signalSeclectorView.IsEnabled = false;
+                        signalSelectorView.IsEnabled = false;
                         break;
                     default:
-                        signalSeclectorView.IsEnabled = true;
+                        signalSelectorView.IsEnabled = true;
                         break;
                 }
             }
