@@ -400,11 +400,11 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                         // measurement closed.
                         if (File.Exists(path))
                         {
-                            MATFileSerializer mi = new MATFileSerializer();
+                            MATFileSerializer matFileSerializer = new MATFileSerializer();
                             //check the consistency of the mat file
-                            if (mi.CheckConsistency(path))
+                            if (matFileSerializer.CheckConsistency(path))
                             {
-                                mi.Deserialize(path, this);
+                                matFileSerializer.Deserialize(path, this);
                                 opened = true;
                             }
                             else
@@ -842,19 +842,19 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         /// <param name="y">secondItem</param>
         private static int CompareSignalsByInitialArrayPosition(ISignal x, ISignal y)
         {
-            int comparisionValue = 0;
+            int comparisonValue = 0;
 
             if (x.InitialArrayPosition > y.InitialArrayPosition)
             {
 
-                comparisionValue = 1;
+                comparisonValue = 1;
             }
             else if (x.InitialArrayPosition < y.InitialArrayPosition)
             {
-                comparisionValue = -1;
+                comparisonValue = -1;
             }
 
-            return comparisionValue;
+            return comparisonValue;
         }
 
         public void Uninitialize()
@@ -924,11 +924,11 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
             string path = m_SerializationHelper.GenerateAbsoluteFilePath(FileTypes.MAT, this.Name, null, ScopeType.Run);
             if (File.Exists(path))
             {
-                MATFileSerializer mi = new MATFileSerializer();
+                MATFileSerializer matFileSerializer = new MATFileSerializer();
                 //check the consistency of the mat file
-                if (mi.CheckConsistency(path))
+                if (matFileSerializer.CheckConsistency(path))
                 {
-                    mi.Deserialize(path, this);
+                    matFileSerializer.Deserialize(path, this);
                 }
                 else
                 {
