@@ -220,7 +220,6 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         /// </summary>
         private void ReadData(object variableReaderObject)
         {
-            IDsVariableReader variableReader = this.m_VariableReader;
             try
             {
                 while (m_bRunThread)
@@ -588,9 +587,9 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
                             break;
                         case ConditionType.VariableConditionType:
                             string fullPath = currCondition.TriggerSignal.TracePath.CompletePath;
-                            // A less-than operand maps to enum value 1; every other operand maps
-                            // to 2.
-                            DsETriggerConditionType conditionType = (DsETriggerConditionType)(((currCondition.TriggerOperandItem.TriggerTerm == TriggerOperand.TriggerLessOperandType)) ? (1) : (2));
+                            // A less-than operand maps to a falling edge; every other operand maps
+                            // to a rising edge.
+                            DsETriggerConditionType conditionType = (currCondition.TriggerOperandItem.TriggerTerm == TriggerOperand.TriggerLessOperandType) ? DsETriggerConditionType.FallingEdge : DsETriggerConditionType.RisingEdge;
                             double triggerValue = currCondition.SignalValue;
                             triggerConfiguration.AddTriggerVariable(fullPath, conditionType, triggerValue);
                             triggerConfiguration.Delay = Math.Max(triggerConfiguration.Delay, currCondition.DelayValue);
