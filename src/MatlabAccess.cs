@@ -93,10 +93,10 @@ namespace torneTec.ModelDesk.PlotManager
 					{
 						return true;
 					}
-					bool matlabRunning1 = false;
-					matlabAccess.IsMUMatlabOpen(ref matlabRunning1);
+					bool matlabRunning = false;
+					matlabAccess.IsMUMatlabOpen(ref matlabRunning);
 
-					return matlabRunning1;
+					return matlabRunning;
 				}
 			}
 			catch (Exception)
@@ -143,17 +143,17 @@ namespace torneTec.ModelDesk.PlotManager
 				try
 				{
 					string installationRoot = parametrization.MatlabInstallationRoot;
-					MatlabConnection _matlabConnection = new MatlabConnection();
-					if (_matlabConnection != null)
+					MatlabConnection matlabConnection = new MatlabConnection();
+					if (matlabConnection != null)
 					{
 						// With no installation root configured, no connection is tried and the
 						// result stays false.
 						if (!string.IsNullOrEmpty(installationRoot))
 						{
-							IMatlabConnectionCreator _matlabConnectionCreator = _matlabConnection.GetMatlabConnectionCreator();
-							if (_matlabConnectionCreator != null)
+							IMatlabConnectionCreator matlabConnectionCreator = matlabConnection.GetMatlabConnectionCreator();
+							if (matlabConnectionCreator != null)
 							{
-								matlabAccess = _matlabConnectionCreator.CreateConnection(installationRoot);
+								matlabAccess = matlabConnectionCreator.CreateConnection(installationRoot);
 								result = (matlabAccess != null);
 							}
 						}
