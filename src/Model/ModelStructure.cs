@@ -273,10 +273,10 @@ public class ModelStructure : IModelStructure
             switch (name)
             {
                 case "Node":
-                    var tmp = it.Current.GetAttribute("Name", "");
+                    var nodeName = it.Current.GetAttribute("Name", "");
                     var node = new SignalTreeNode
                     {
-                        Name = tmp
+                        Name = nodeName
                     };
 
                     if (parent != null)
@@ -284,11 +284,11 @@ public class ModelStructure : IModelStructure
                         node.ParentID = parent.ID;
                         // Example: parent path "Model.Sub" and node "Gain" give "Model.Sub.Gain";
                         // top-level nodes carry only their own name.
-                        node.FullPath = parent.FullPath + "." + tmp;
+                        node.FullPath = parent.FullPath + "." + nodeName;
                     }
                     else
                     {
-                        node.FullPath = tmp;
+                        node.FullPath = nodeName;
                     }
 
                     collection.Add(node);
