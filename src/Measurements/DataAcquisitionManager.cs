@@ -350,7 +350,7 @@ namespace torneTec.ModelDesk.PlotManager.Measurements
         #region Handler methods
 
         /// <summary>
-        /// Raises the DataAcqusitionError event
+        /// Raises the DataAcquisitionError event
         /// </summary>
         /// <param name="sender">
         /// Sender of this method. Type: object.
