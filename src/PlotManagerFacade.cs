@@ -109,7 +109,7 @@ namespace torneTec.ModelDesk.PlotManager
     /// <summary>
     /// Instance of measurement manager.
     /// </summary>
-    private IDataAcquisitionManager dataAcquisistionManager;
+    private IDataAcquisitionManager dataAcquisitionManager;
 
     /// <summary>
     /// Instance of model manager.
@@ -197,16 +197,16 @@ namespace torneTec.ModelDesk.PlotManager
       triggerSerializer = new TriggerSerializer(serializationHelper, triggerEditControl, messageManager, projectManagerAdapter);
       modelManager = new ModelManager(messageManager, parametrizationAdapter);
       simulationController = new SimulationController(modelManager, messageManager);
-      dataAcquisistionManager = new DataAcquisitionManager(messageManager, modelManager, simulationController);
+      dataAcquisitionManager = new DataAcquisitionManager(messageManager, modelManager, simulationController);
       // Every collaborator passed here must already be constructed. The layout configuration
       // manager is created last and then pushed back into the data acquisition manager and the
       // data supply, because those were built before it existed.
-      layoutConfigurationManager = new torneTec.ModelDesk.PlotManager.Configuration.LayoutConfigurationManager(messageManager, projectManagerAdapter, serializationHelper, triggerSerializer, parametrizationAdapter, dataAcquisistionManager, triggerEditControl, projectManagerEvents, signalSelectorView);
+      layoutConfigurationManager = new torneTec.ModelDesk.PlotManager.Configuration.LayoutConfigurationManager(messageManager, projectManagerAdapter, serializationHelper, triggerSerializer, parametrizationAdapter, dataAcquisitionManager, triggerEditControl, projectManagerEvents, signalSelectorView);
       // Subscribe before any configuration can be activated. Otherwise the trigger and measurement
       // managers of the first active configuration would not reach the model manager, trigger
       // editor, serializer and simulation controller.
       layoutConfigurationManager.PropertyChanged += LayoutConfigurationManagerOnPropertyChanged;
-      dataAcquisistionManager.LayoutConfigurationManager = layoutConfigurationManager;
+      dataAcquisitionManager.LayoutConfigurationManager = layoutConfigurationManager;
       plotManagerDataSupplyImpl.LayoutConfigurationManager = layoutConfigurationManager;
 
       // Until this point projectExperimentAdapter is null. The navigator entry points that forward
@@ -216,10 +216,10 @@ namespace torneTec.ModelDesk.PlotManager
       // Shared singleton configuration used by the visualization layer. Uninitialize resets these
       // entries to null, so the layouter loses access after teardown.
       Visualization.Layouter.Configuration.Instance.SerializationHelper = serializationHelper;
-      Visualization.Layouter.Configuration.Instance.DataAcquisition = dataAcquisistionManager;
+      Visualization.Layouter.Configuration.Instance.DataAcquisition = dataAcquisitionManager;
 
       // Create menu command handler and bind all commands to the interface functionality
-      componentCommandManager = ComponentCommandManager.CreateInstance(dataAcquisistionManager, layoutConfigurationManager, projectExperimentAdapter);
+      componentCommandManager = ComponentCommandManager.CreateInstance(dataAcquisitionManager, layoutConfigurationManager, projectExperimentAdapter);
       // Commands are bound to the site stored by SetSite, so SetSite must have run before
       // Initialize.
       componentCommandManager.BindCommands(componentSite);
@@ -312,10 +312,10 @@ namespace torneTec.ModelDesk.PlotManager
         simulationController = null;
       }
 
-      if (dataAcquisistionManager != null)
+      if (dataAcquisitionManager != null)
       {
-        dataAcquisistionManager.Dispose();
-        dataAcquisistionManager = null;
+        dataAcquisitionManager.Dispose();
+        dataAcquisitionManager = null;
       }
 
       if (layoutConfigurationManager != null)
@@ -1047,9 +1047,9 @@ namespace torneTec.ModelDesk.PlotManager
         case ReferencedItemTypes.startTrigger:
           if (layoutConfigurationManager.TriggerManager != null)
           {
-            foreach (ITriggerRule triggerRules in layoutConfigurationManager.TriggerManager.StartTriggerRules)
+            foreach (ITriggerRule triggerRule in layoutConfigurationManager.TriggerManager.StartTriggerRules)
             {
-              stringList.Add(triggerRules.Name);
+              stringList.Add(triggerRule.Name);
             }
           }
 
@@ -1057,9 +1057,9 @@ namespace torneTec.ModelDesk.PlotManager
         case ReferencedItemTypes.stopTrigger:
           if (layoutConfigurationManager.TriggerManager != null)
           {
-            foreach (ITriggerRule triggerRules in layoutConfigurationManager.TriggerManager.StopTriggerRules)
+            foreach (ITriggerRule triggerRule in layoutConfigurationManager.TriggerManager.StopTriggerRules)
             {
-              stringList.Add(triggerRules.Name);
+              stringList.Add(triggerRule.Name);
             }
           }
 
