@@ -72,20 +72,20 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
     /// </summary>
     public MLStructure GetUserData(string componentName)
     {
-      MLStructure userdata = null;
+      MLStructure componentData = null;
       if (this.userData != null)
       {
-        foreach (MLArray allField in this.userData.AllFields)
+        foreach (MLArray field in this.userData.AllFields)
         {
-          if (allField.Name.Equals(componentName))
+          if (field.Name.Equals(componentName))
           {
-            userdata = allField as MLStructure;
+            componentData = field as MLStructure;
             break;
           }
         }
       }
 
-      return userdata;
+      return componentData;
     }
   }
 }

@@ -25,7 +25,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
         layoutConfigurationManager = value;
         // Keeps the cached plotting in step with the configuration: it is uninitialized when
         // another configuration becomes active or the configuration is closed.
-        layoutConfigurationManager.ConfigurationStateChanged += (Sender, state) =>
+        layoutConfigurationManager.ConfigurationStateChanged += (sender, state) =>
         {
           if (plottingImpl != null)
           {
@@ -35,15 +35,15 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 // Reactivating the same configuration keeps the current plotting.
                 if (plottingImpl.ConfigurationName.Equals(layoutConfigurationManager.ActiveLayoutConfiguration.Name))
                   break;
-                plottingImpl.Uninitalize();
+                plottingImpl.Uninitialize();
                 break;
               case ConfigurationState.Closed:
               case ConfigurationState.ClosedDiscard:
-                plottingImpl.Uninitalize();
+                plottingImpl.Uninitialize();
                 break;
             }
           }
-        }; ;
+        };
       }
     }
 
@@ -233,7 +233,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
     }
 
     /// <summary>
-    /// Remove any robot reference of current layout configurtion.
+    /// Remove any robot reference of current layout configuration.
     /// </summary>
     public void RemoveConfigurationLink()
     {
@@ -243,7 +243,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
     /// <summary>
     /// Check if the current layout configuration is modified.
     /// </summary>
-    /// <returns><see langword="true"/> if the layout configurastion is modified,
+    /// <returns><see langword="true"/> if the layout configuration is modified,
     /// otherwise <see langword="false"/>.</returns>
     public bool IsModified()
     {

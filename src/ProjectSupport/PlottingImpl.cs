@@ -73,7 +73,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
         }
 
         /// <summary>
-        /// Valid only between Initialize and Uninitalize; outside that window both accessors throw
+        /// Valid only between Initialize and Uninitialize; outside that window both accessors throw
         /// instead of returning a default.
         /// </summary>
         public long Downsampling
@@ -259,8 +259,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 IDSSignalTriggerInfoInput signal = item as IDSSignalTriggerInfoInput;
                 if (signal != null)
                 {
-                    ISignal s = null;
-                    s = layoutConfiguration.MeasurementManager.GetSignalByPlotCollectorName(signal.PlotCollector, signal.Signal);
+                    ISignal s = layoutConfiguration.MeasurementManager.GetSignalByPlotCollectorName(signal.PlotCollector, signal.Signal);
                     if (s != null)
                     {
                         ITriggerOperandItem edge = new TriggerOperandItem(signal.Edge, string.Empty);
@@ -290,8 +289,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 IDSSignalTriggerInfoInput signal = item as IDSSignalTriggerInfoInput;
                 if (signal != null)
                 {
-                    ISignal s = null;
-                    s = layoutConfiguration.MeasurementManager.GetSignalByPlotCollectorName(signal.PlotCollector, signal.Signal);
+                    ISignal s = layoutConfiguration.MeasurementManager.GetSignalByPlotCollectorName(signal.PlotCollector, signal.Signal);
                     if (s != null)
                     {
                         ITriggerOperandItem edge = new TriggerOperandItem(signal.Edge, string.Empty);
@@ -338,7 +336,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
 
         public bool StopPlotting()
         {
-            bool isRunning = false;
+            bool isStopped = false;
             if (IsValid)
             {
                 IDataAcquisitionManager dataAcquisition = layoutConfiguration.MeasurementManager.DataAcquisitionManager;
@@ -346,11 +344,11 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
                 // already stopped.
                 if (dataAcquisition != null && dataAcquisition.DataAcquisitionState != DataAcquisitionState.Stopped)
                 {
-                    isRunning = dataAcquisition.StopDataAcquisition();
+                    isStopped = dataAcquisition.StopDataAcquisition();
                 }
             }
 
-            return isRunning;
+            return isStopped;
         }
 
         /// <summary>
@@ -395,7 +393,7 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
         /// Safe to call repeatedly or before Initialize; the signal dictionary is kept, so a later
         /// Initialize only adds to it.
         /// </summary>
-        internal void Uninitalize()
+        internal void Uninitialize()
         {
             if (layoutConfiguration != null)
             {
@@ -468,6 +466,6 @@ namespace torneTec.ModelDesk.PlotManager.ProjectSupport
             }
         }
 
-        #endregion #nethods
+        #endregion methods
     }
 }
