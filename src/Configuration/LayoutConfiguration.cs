@@ -574,7 +574,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
 
             // The dialog shows the total number of signals connected to layouts and triggers
             // combined.
-            int ConnectedSignals = layoutSignals.Count + triggerSignals.Count;
+            int connectedSignals = layoutSignals.Count + triggerSignals.Count;
 
             VMLayoutConfigurationPropertiesDialog viewModel = new VMLayoutConfigurationPropertiesDialog(this.serializationHelper, this.projectManagerAdapter, this.messageWrapper, PropertiesDialogUsageType.ShowProperties);
             viewModel.DialogTitle = Properties.Resources.IDS_TITLE_CONFIGURATION_PROPERTIES;
@@ -584,7 +584,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
             viewModel.Name = this.Name;
             viewModel.Downsampling = this.Downsampling;
             viewModel.SignalBufferSize = this.SignalBufferSize;
-            viewModel.ConnectedSignals = ConnectedSignals;
+            viewModel.ConnectedSignals = connectedSignals;
             IMeasurement simulationMeasurement = this.measurementManager.SimulationMeasurements.FirstOrDefault();
             if (simulationMeasurement != null)
             {
@@ -597,7 +597,6 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
             {
                 // Confirming the dialog always marks the configuration dirty, even when nothing
                 // was changed.
-                bool isDirty = true;
                 if (!this.Author.Equals(viewModel.Author))
                 {
                     this.Author = viewModel.Author;
@@ -622,7 +621,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                     this.SignalBufferSize = viewModel.SignalBufferSize;
                 }
 
-                this.IsDirty = isDirty;
+                this.IsDirty = true;
             }
         }
 

@@ -156,7 +156,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
         public bool CreateNewLayoutConfiguration()
         {
             var blnResult = false;
-            var blnCreated = true;
+            var blnCancelled = true;
             var newName = string.Empty;
 
             messageManager.OpenMessageGroup(new IDS_CONFIGURATION_CREATING());
@@ -190,7 +190,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                             // Open LayoutConfiguration
                             OpenConfiguration();
                         }
-                        blnCreated = false;
+                        blnCancelled = false;
                     }
                 }
             }
@@ -207,7 +207,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
             {
                 messageManager.Submit(new IDS_CREATED_NEW_FILE(Properties.Resources.IDS_USER_TYPE_LAYOUT_CONFIGURATION, newName));
             }
-            else if (!blnCreated)
+            else if (!blnCancelled)
             {
                 messageManager.Submit(new IDS_CREATED_NEW_FILE_FAILED(newName));
             }
@@ -300,10 +300,10 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                     {
                         doClose = false;
                         // Create user msg
-                        var options2 = MessageOptions.StandardButton;
+                        var messageOptions = MessageOptions.StandardButton;
                         if ((options & CloseOptions.AskForSave) == CloseOptions.AskForSave)
                         {
-                            options2 = MessageOptions.OkCancelButton;
+                            messageOptions = MessageOptions.OkCancelButton;
                         }
                         var result = DialogResultCode.IDYES;
                         if ((options & CloseOptions.Discard) == CloseOptions.Discard)
@@ -313,9 +313,8 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         }
                         else if (!messageManager.IsAutomated)
                         {
-                            result = (DialogResultCode)
-                                     messageManager.Submit(
-                                         new IDS_LAYOUTCONFIGURATION_CHANGE(ActiveLayoutConfiguration.Name), options2,
+                            result = messageManager.Submit(
+                                         new IDS_LAYOUTCONFIGURATION_CHANGE(ActiveLayoutConfiguration.Name), messageOptions,
                                          default(DialogResultCode));
                         }
                         if (result == DialogResultCode.IDYES)
@@ -563,7 +562,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                         var outResult = messageManager.Submit(
                             new IDS_LAYOUTCONFIGURATION_CREATE_OVERWRITE(filePath));
 
-                        saveConfiguration = (DialogResultCode.IDYES == (DialogResultCode) outResult);
+                        saveConfiguration = (DialogResultCode.IDYES == outResult);
                     }
                 }
                 else
@@ -823,7 +822,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                 var isAutomated = messageManager.IsAutomated;
                 var result = messageManager.Submit(new IDS_ACTIVE_CONFIGURATION_SIGNAL_BUFFER_SIZE_CHANGED(config.Name));
                 CloseConfiguration(CloseOptions.AskForSave);
-                if (isAutomated || (DialogResultCode)result == DialogResultCode.IDYES)
+                if (isAutomated || result == DialogResultCode.IDYES)
                 {
                     OpenConfiguration();
                 }
@@ -843,7 +842,7 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
                 var isAutomated = messageManager.IsAutomated;
                 var result = messageManager.Submit(new IDS_ACTIVE_MODEL_CHANGED(config.Name));
                 CloseConfiguration(CloseOptions.AskForSave);
-                if (isAutomated || (DialogResultCode) result == DialogResultCode.IDYES)
+                if (isAutomated || result == DialogResultCode.IDYES)
                 {
                     OpenConfiguration();
                 }
@@ -855,21 +854,21 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
         /// Creates a new ILayoutConfiguration instance with the specified name.
         /// </summary>
         /// <param name="name">The name of the new layout configuration.</param>
-        /// <returns>The newly created ILayoutConfiguration instanc.e</returns>
+        /// <returns>The newly created ILayoutConfiguration instance.</returns>
         public ILayoutConfiguration CreateLayoutConfigurationInstance(string name)
         {
-            var measurement = CreateMeasurementManagerInstance();
-            var layout = CreateLayoutManagerInstance(measurement);
-            var trigger = CreateTriggerManagerInstance(measurement);
+            var measurementManager = CreateMeasurementManagerInstance();
+            var layoutManager = CreateLayoutManagerInstance(measurementManager);
+            var triggerManager = CreateTriggerManagerInstance(measurementManager);
 
-            return new LayoutConfiguration(name, messageManager, measurement, layout, serializationHelper,
-                                           trigger, projectManagerAdapter);
+            return new LayoutConfiguration(name, messageManager, measurementManager, layoutManager, serializationHelper,
+                                           triggerManager, projectManagerAdapter);
         }
 
         /// <summary>
         /// Creates a new ILayoutConfigurationSerializer instance.
         /// </summary>
-        /// <returns>The newly created ILayoutConfigurationSerializer instanc.e</returns>
+        /// <returns>The newly created ILayoutConfigurationSerializer instance.</returns>
         public ILayoutConfigurationSerializer CreateLayoutConfigurationSerializerInstance()
         {
             return FactoryManager.Instance.GetFactory<ILayoutConfigurationSerializerFactory>().Create(
@@ -1051,8 +1050,8 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
         {
             MeasurementManager measurementManager = new MeasurementManager(projectManagerAdapter,
                 signalSelectorView, serializationHelper, messageManager, restrictedFileDialogProvider, parametrizationAdapter);
-            (measurementManager as IMeasurementManager).DataAcquisitionManager = dataAcquisitionManager;
-            (measurementManager as IMeasurementManager).LayoutConfigurationManager = this;
+            measurementManager.DataAcquisitionManager = dataAcquisitionManager;
+            measurementManager.LayoutConfigurationManager = this;
             return measurementManager;
         }
 
