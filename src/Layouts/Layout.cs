@@ -239,11 +239,11 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                         }
                         else if (instrument is XYPlotterInstrument)
                         {
-                            var xYPlotter = new XYPlotter();
+                            var xyPlotter = new XYPlotter();
 
-                            if (xYPlotter.Initialize(instrument, this.measurementManager))
+                            if (xyPlotter.Initialize(instrument, this.measurementManager))
                             {
-                                instruments.Add(xYPlotter);
+                                instruments.Add(xyPlotter);
                             }
                             else
                             {
@@ -415,14 +415,14 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                         return false;
                     }
 
-                    string oldLayoutFilePathAbsolutePath = this.serializationHelper.GenerateAbsoluteFilePath(FileTypes.Layout, this.layoutDocument.Title, ".lay", ScopeType.StandardExperiment);
+                    string oldLayoutFilePathAbsolute = this.serializationHelper.GenerateAbsoluteFilePath(FileTypes.Layout, this.layoutDocument.Title, ".lay", ScopeType.StandardExperiment);
 
                     // The source file on disk is brought up to date before it is copied. If the
                     // save fails, nothing is copied or registered.
                     success = this.Save();
                     if (success)
                     {
-                        System.IO.File.Copy(oldLayoutFilePathAbsolutePath, newLayoutFilePathAbsolute, true);
+                        System.IO.File.Copy(oldLayoutFilePathAbsolute, newLayoutFilePathAbsolute, true);
 
                         // The copy is registered with the project by its relative path and the
                         // fixed ".lay" extension, whatever extension the caller passed.
@@ -820,17 +820,17 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                     // ask user for saving before closing
                     if (this.IsLayoutDirty == true)
                     {
-                        MessageOptions messOptions = MessageOptions.Default;
+                        MessageOptions messageOptions = MessageOptions.Default;
 
                         // With NoUserMessageQuestion the save question is still submitted, but
                         // with MessageOptions.NoQuestion, so the message wrapper supplies the
                         // answer.
                         if ((this.activeCloseOptions & CloseOptions.NoUserMessageQuestion) == CloseOptions.NoUserMessageQuestion)
                         {
-                            messOptions = MessageOptions.NoQuestion;
+                            messageOptions = MessageOptions.NoQuestion;
                         }
 
-                        DialogResultCode userAnswer = (DialogResultCode)this.messageWrapper.Submit(new IDS_SAVE_LAYOUT_QUESTION(this.FileName), messOptions, DialogResultCode.Ok);
+                        DialogResultCode userAnswer = this.messageWrapper.Submit(new IDS_SAVE_LAYOUT_QUESTION(this.FileName), messageOptions, DialogResultCode.Ok);
                         // Any answer other than Cancel or Yes closes without saving.
                         switch (userAnswer)
                         {
@@ -987,7 +987,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
         private bool CreateInstruments()
         {
             // create new instruments according to instruments count
-            bool instumentsCreated = true;
+            bool instrumentsCreated = true;
 
             IContainerWindowPosition2 iContainerWindowPosition = this.InstrumentManager.ContainerWindow as IContainerWindowPosition2;
 
@@ -1011,7 +1011,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
             // All plotters are grouped so that MaximizeInstruments can resize them as one item.
             this.GroupInstruments(true);
 
-            return instumentsCreated;
+            return instrumentsCreated;
         }
 
         /// <summary>

@@ -51,7 +51,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
         {
             get
             {
-                List<string> gridList = new List<string>();
+                List<string> layoutFileNames = new List<string>();
                 var nxFiles = projectManagerAdapter.GetAvailableObjects(ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType.Local, ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType.VisualizationResource, 0);
 
                 foreach (var item in nxFiles)
@@ -60,9 +60,9 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                     // appended.
                     string name = serializationHelper.FileNameWithExtension(item.ToString(), FileTypes.PlotManager_Layout);
 
-                    gridList.Add(name);
+                    layoutFileNames.Add(name);
                 }
-                return gridList;
+                return layoutFileNames;
             }
         }
 
@@ -195,7 +195,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
 
         private bool LayoutAlreadyReferenced(string layoutName)
         {
-            return FindLayout(layoutName) != null ? true : false;
+            return FindLayout(layoutName) != null;
         }
 
         private bool AddLayoutToPool(string fileName)
@@ -288,9 +288,9 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
                 // The dialog returns the name without its extension.
                 string fileName = descriptionDialog.FileName + ".lay";
                 string authorName = descriptionDialog.Author;
-                string commentName = descriptionDialog.Description;
+                string comment = descriptionDialog.Description;
 
-                isAdded = CreateAndInitializeLayout(layoutType, fileName, commentName, authorName);
+                isAdded = CreateAndInitializeLayout(layoutType, fileName, comment, authorName);
 
                 if (isAdded)
                 {
@@ -595,7 +595,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
         public bool SaveLayoutAs(string oldLayoutName)
         {
             bool saved = false;
-            bool layoutRemoved = false;
+            bool targetNameFree = false;
 
             string filePath = restrictedFileDialogProvider.SaveRestrictedFileDialog(FileTypes.PlotManager_Layout);
             // Path.GetFileName returns null for a null path, so this is harmless before the null
@@ -604,18 +604,16 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
 
             if (filePath != null)
             {
-                // Save As proceeds only when the chosen name is not already in the pool. In this
-                // method, layoutRemoved means "the target name is free", not that anything was
-                // removed.
+                // Save As proceeds only when the chosen name is not already in the pool.
                 if (projectManagerAdapter.IsFileInPoolMissing(file, FileTypes.PlotManager_Layout) == false)
                 {
                     messageWrapper.Submit(new IDS_LAYOUT_SAVE_AS_FAILED_EXISTING());
                 }
                 else
                 {
-                    layoutRemoved = true;
+                    targetNameFree = true;
                 }
-                if (layoutRemoved)
+                if (targetNameFree)
                 {
                     try
                     {
@@ -658,7 +656,7 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
             }
             else
             {
-                if (layoutRemoved)
+                if (targetNameFree)
                 {
                     messageWrapper.Submit(new IDS_LAYOUT_SAVED_FAILED_WITH_NAME(file));
                 }
@@ -760,10 +758,9 @@ namespace torneTec.ModelDesk.PlotManager.Layouts
 
                         if (dataAcquisitionManager != null)
                         {
-                            // The cast assumes the manager also implements IDataAcquisition. The
-                            // layout starts measuring on its own only while acquisition is idle,
-                            // so a running measurement is not restarted.
-                            if (((IDataAcquisition)dataAcquisitionManager).DataAcquisitionState == DataAcquisitionState.Idle)
+                            // The layout starts measuring on its own only while acquisition is
+                            // idle, so a running measurement is not restarted.
+                            if (dataAcquisitionManager.DataAcquisitionState == DataAcquisitionState.Idle)
                             {
                                 //only start new measurement if measurement
                                 //is in idle state
