@@ -403,9 +403,7 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
             // conditions are ignored here.
             if (triggerConditionList.Count > 0)
             {
-                ITriggerCondition tempCondition = triggerConditionList[0];
-                
-                AddTriggerSignalToMeasurement(tempCondition);
+                AddTriggerSignalToMeasurement(triggerConditionList[0]);
             }
 
             return true;
@@ -417,9 +415,7 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
 
             if (triggerConditionList.Count > 0)
             {
-                ITriggerCondition tempCondition = triggerConditionList[0];
-                
-                RemoveTriggerSignalFromMeasurement(tempCondition);
+                RemoveTriggerSignalFromMeasurement(triggerConditionList[0]);
             }
 
             return true;
@@ -689,8 +685,7 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
                 {
                     // enable all triggers 
 
-                    ITriggerCondition tempCondition = triggerConditionList[0];
-                    AddTriggerSignalToMeasurement(tempCondition);
+                    AddTriggerSignalToMeasurement(triggerConditionList[0]);
                 }
             }
             else if (isTriggerEnabled == EnableTriggerState.Enabled && newState == EnableTriggerState.Disabled)
@@ -698,8 +693,7 @@ namespace torneTec.ModelDesk.PlotManager.Trigger
                 // disable all triggers
                 if (triggerConditionList.Count > 0)
                 {
-                    ITriggerCondition tempCondition = triggerConditionList[0];
-                    RemoveTriggerSignalFromMeasurement(tempCondition);
+                    RemoveTriggerSignalFromMeasurement(triggerConditionList[0]);
                 }
             }
         }
