@@ -29,31 +29,31 @@ namespace torneTec.ModelDesk.PlotManager
 		/// <summary>
 		/// Adds the user data.
 		/// </summary>
-		/// <param name="UserData">The user data.</param>
+		/// <param name="userData">The user data.</param>
 		/// <returns>True, if successfully; otherwise, false.</returns>
-		public bool AddUserData(MLStructure UserData)
+		public bool AddUserData(MLStructure userData)
 		{
-			bool alreadyEnabled = false;
+			bool alreadyHeld = false;
 
 			foreach (MLStructure storedData in this.UserData)
 			{
 				// The name comparison is ordinal and case-sensitive, so names that differ only in
 				// case are both kept.
-				if (storedData.Name.Equals(UserData.Name))
+				if (storedData.Name.Equals(userData.Name))
 				{
-					alreadyEnabled = true;
+					alreadyHeld = true;
 					break;
 				}
 			}
 
-			if (!alreadyEnabled)
+			if (!alreadyHeld)
 			{
-				this.UserData.Add(UserData);
+				this.UserData.Add(userData);
 			}
 
 			// Returns false when a structure with the same name is already held; the new one is
 			// then dropped, not merged.
-			return !alreadyEnabled;
+			return !alreadyHeld;
 		}
 
 	}

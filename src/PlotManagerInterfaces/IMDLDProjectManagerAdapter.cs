@@ -12,12 +12,12 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
     bool RemoveLink(string nodeName);
     bool SetItemDirtyFlag(bool setDirtyFlag, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, string nodeName);
     bool AddLink(string nodeName, string fileName);
-    bool AddSubLink(string nodePath, string relativFileName);
+    bool AddSubLink(string nodePath, string relativeFileName);
     bool IsFileInPoolMissing(string fileName, torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType);
     bool RemoveSubLink(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string linkNameWithExtension, string activeLayoutConfiguration);
     bool AddFile(string relativeFileName, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, int flags);
     IStrings GetAvailableObjects(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, int visible);
-    IEnumerable<object> GetAvailableObjects(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType experiment, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType plotProject);
+    IEnumerable<object> GetAvailableObjects(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType);
     bool ActivateItem(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, string itemName);
     string GetActiveContent(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType);
     bool AddNodeUnderReferencedLC(torneTec.ProjectExperimentInternalLib5.MdldProjectItemType itemType, string name, string parentName);

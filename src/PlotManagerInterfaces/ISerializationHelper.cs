@@ -9,12 +9,12 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
     string FileNameWithExtension(string selectedFile, torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType);
     System.Xml.XmlDocument CheckXMLWithXSD(string xmlFile, string xsdFile);
     void Dispose();
-    string GenerateRelativeFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string fileName, string extenstion);
+    string GenerateRelativeFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string fileName, string extension);
     bool WasXSDCheckOk { get; }
     string FileNameWithExtension(string selectedFile, torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, bool absoluteFilePath);
     string GenerateAbsoluteFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileTypes, string fileName, string extension, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope);
-    string GenerateAbsoluteFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes layoutConfiguration, string fileName, string arg2);
-    string GenerateAbsoluteFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes layoutConfiguration, string fileName);
+    string GenerateAbsoluteFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string fileName, string extension);
+    string GenerateAbsoluteFilePath(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string fileName);
     bool CheckExtension(string fileName, string extension);
   }
 }

@@ -19,13 +19,13 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
     void TriggerStarted();
     void TriggerStoped();
     void Uninitialize();
-    bool ActivateTrigger(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void ActivateTriggerFromPool(torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void NewTriggerRuleFromRestictedFileDialog(torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void OpenTrigger(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void RemoveTriggerReference(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void SaveTrigger(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void SaveTriggerAs(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType startTrigger);
-    void RemoveAllTriggerReferences(torneTec.ModelDesk.PlotManagerInterfaces.TriggerType start);
+    bool ActivateTrigger(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void ActivateTriggerFromPool(torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void NewTriggerRuleFromRestictedFileDialog(torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void OpenTrigger(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void RemoveTriggerReference(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void SaveTrigger(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void SaveTriggerAs(string name, torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
+    void RemoveAllTriggerReferences(torneTec.ModelDesk.PlotManagerInterfaces.TriggerType triggerType);
   }
 }

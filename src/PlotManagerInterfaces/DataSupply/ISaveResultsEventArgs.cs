@@ -7,6 +7,6 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces.DataSupply
   {
     List<torneTec.CSMatIO.Types.MLStructure> UserData { get; }
     string FileName { get; }
-    bool AddUserData(torneTec.CSMatIO.Types.MLStructure UserData);
+    bool AddUserData(torneTec.CSMatIO.Types.MLStructure userData);
   }
 }
