@@ -1080,12 +1080,12 @@ namespace torneTec.ModelDesk.PlotManager.Configuration
 
             if (newConfiguration.Save(serializer))
             {
-                var exportingPath = serializationHelper.GenerateRelativeFilePath(FileTypes.LayoutConfiguration, name);
+                var relativePath = serializationHelper.GenerateRelativeFilePath(FileTypes.LayoutConfiguration, name);
 
                 try
                 {
                     // Add file to project
-                    if (projectManagerAdapter.AddFile(exportingPath, ScopeType.SYE_SCOPE_USER, ExperimentContentType.ET_VISU_LAYOUTCONFIGURATION))
+                    if (projectManagerAdapter.AddFile(relativePath, ScopeType.SYE_SCOPE_USER, ExperimentContentType.ET_VISU_LAYOUTCONFIGURATION))
                     {
                         // Activate layout configuration in experiment and get corresponding instance
                         blnResult = ActivateLayoutConfiguration(name, true);
