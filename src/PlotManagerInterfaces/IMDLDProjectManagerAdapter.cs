@@ -17,7 +17,7 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
     bool RemoveSubLink(torneTec.ModelDesk.PlotManagerInterfaces.FileTypes fileType, string linkNameWithExtension, string activeLayoutConfiguration);
     bool AddFile(string relativeFileName, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, int flags);
     IStrings GetAvailableObjects(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, int visible);
-    IEnumerable<object> GetAvailableObjects(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType experiment, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType plotProject);
+    IEnumerable<object> GetAvailableObjects(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ScopeType scope, torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType);
     bool ActivateItem(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType, string itemName);
     string GetActiveContent(torneTec.ScenarioManagement.ScenarioAccess.Data.Core.Utils.Interfaces.ExperimentContentType contentType);
     bool AddNodeUnderReferencedLC(torneTec.ProjectExperimentInternalLib5.MdldProjectItemType itemType, string name, string parentName);
