@@ -20,17 +20,17 @@ namespace torneTec.ModelDesk.PlotManager.Factories
         /// <param name="messageWrapper">
         /// The message Wrapper
         /// </param>
-        /// <param name="mSerializationHelper">
+        /// <param name="serializationHelper">
         /// The serialization Helper
         /// </param>
         /// <returns>
         /// A ModelStructure instance.
         /// </returns>
-        public IModelStructure Create(string structureFilePath, ModelTopologyType modelTopologyType, IMessageWrapperExt messageWrapper, ISerializationHelper mSerializationHelper)
+        public IModelStructure Create(string structureFilePath, ModelTopologyType modelTopologyType, IMessageWrapperExt messageWrapper, ISerializationHelper serializationHelper)
         {
             // All arguments are passed straight through, and a new instance is created on every
             // call.
-            return new ModelStructure(structureFilePath, modelTopologyType, messageWrapper, mSerializationHelper);
+            return new ModelStructure(structureFilePath, modelTopologyType, messageWrapper, serializationHelper);
         }
     }
 }

@@ -39,12 +39,12 @@ public class ModelStructure : IModelStructure
     /// <summary>
     /// Creates a model structure for the given structure file.
     /// </summary>
-    public ModelStructure(string structureFilePath, ModelTopologyType modelTopologyType, IMessageWrapperExt messageWrapper, ISerializationHelper mSerializationHelper)
+    public ModelStructure(string structureFilePath, ModelTopologyType modelTopologyType, IMessageWrapperExt messageWrapper, ISerializationHelper serializationHelper)
     {
         m_structureFilePath = structureFilePath;
         m_modelTopologyType = modelTopologyType;
         m_messageWrapper = messageWrapper;
-        m_serializationHelper = mSerializationHelper;
+        m_serializationHelper = serializationHelper;
     }
     #endregion
 

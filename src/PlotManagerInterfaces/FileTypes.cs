@@ -7,7 +7,6 @@ namespace torneTec.ModelDesk.PlotManagerInterfaces
   public enum FileTypes
   {
     Unknown = 0,
-    Unknow = Unknown,
     /// <summary>A layout configuration (.xml).</summary>
     LayoutConfiguration = 1,
     Configuration = LayoutConfiguration,

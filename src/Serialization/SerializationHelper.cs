@@ -230,12 +230,12 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
         /// <summary>
         /// Method to generate the absolute file path based on the provided parameters.
         /// </summary>
-        /// <param name="fileTypes">Specifies the type of file.</param>
+        /// <param name="fileType">Specifies the type of file.</param>
         /// <param name="fileName">The name of the file.</param>
         /// <param name="extension">The file extension.</param>
         /// <param name="scope">The scope of the file.</param>
         /// <returns>The absolute file path generated from the provided parameters.</returns>
-        public string GenerateAbsoluteFilePath(FileTypes fileTypes, string fileName, string extension, ScopeType scope)
+        public string GenerateAbsoluteFilePath(FileTypes fileType, string fileName, string extension, ScopeType scope)
         {
             StringBuilder strBld = new StringBuilder();
 
@@ -248,7 +248,7 @@ namespace torneTec.ModelDesk.PlotManager.Serialization
             // The extension is also passed to the storage lookup, not just appended to the file
             // name.
             string mdPath = mdldProjectManagerAdapter.GetStoragePath(ExperimentContentType.Data, scope, extension);
-            string relativePath = this.GenerateRelativeFilePath(fileTypes, fileName, extension);
+            string relativePath = this.GenerateRelativeFilePath(fileType, fileName, extension);
 
             // Storage path, backslash and relative pool path are joined in that order. Changing
             // the separator or the order changes every name derived by cutting prefixes.
